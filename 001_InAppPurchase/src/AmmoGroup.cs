@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class AmmoGroup : MonoBehaviour {
+	
+	public GameObject[] _AmmoArray = null;
+	
+}

@@ -1,0 +1,59 @@
+using UnityEngine;
+
+public class ExplosionManager : MonoBehaviour
+{
+	private static ExplosionManager mInstance = null;
+	private int mLayerMask;
+
+	public ForceMode _ExplosionForceMode;
+
+	public static ExplosionManager pInstance
+	{
+		get { return mInstance; }
+	}
+
+	void Start()
+	{
+		mInstance = this; 
+		mLayerMask = 1 << LayerMask.NameToLayer("Impact");
+		
+		enabled = false;
+	}
+	
+	public void ExplodeObject(float explosionForce, Vector3 pos, float explosionRadius, float damageAtRadius, float damageAtCenter)
+	{
+		// Apply a force to any rigidbody within a certain radius
+		
+		Collider[] hitColliders = Physics.OverlapSphere(pos, explosionRadius, mLayerMask);
+		
+		float minDamage = ((damageAtRadius * 0.01f) * damageAtCenter);
+
+		Rigidbody holder = null;
+		GameObject targetObj = null;
+
+		foreach (Collider hit in hitColliders)
+		{
+			targetObj = hit.gameObject;
+			Vector3 targetPosition = targetObj.transform.position;
+
+			holder = targetObj.GetComponentInChildren<Rigidbody>();
+
+			if (holder)
+			{
+				float dist = Vector3.Distance(targetPosition, pos);
+				float forceAtPoint = explosionForce - ((explosionForce / explosionRadius) * dist);
+				Vector3 _ExplosionDirPoint = (targetPosition - pos).normalized;
+
+				holder.AddForce(_ExplosionDirPoint * forceAtPoint, _ExplosionForceMode);
+
+				float damageAtThisPoint = (damageAtCenter - ((damageAtCenter - minDamage) / explosionRadius) * dist);
+
+				ObImpact impact = targetObj.GetComponent<ObImpact>();
+				if (impact != null)
+				{
+					impact.ReduceLife(damageAtThisPoint);
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,7 @@
+[System.Serializable]
+public class GradesInfo
+{
+	public LocaleString _SkillDisplayLabel;
+	public LocaleString _SkillParentLabel;
+	public LocaleString _SkillGradeLabel;
+}

@@ -1,0 +1,11 @@
+/*
+ * Holds a value together with a double proportion attached to it.
+ */
+using UnityEngine;
+
+public class ProportionValue<T> 
+{
+    public double _Proportion { get; set; }
+
+    public T _Value { get; set; }
+}

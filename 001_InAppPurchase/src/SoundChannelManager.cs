@@ -1,0 +1,10 @@
+using UnityEngine; 
+
+public class SoundChannelManager : MonoBehaviour
+{
+	void Start ()
+	{
+		DontDestroyOnLoad(gameObject);
+		GameSettings.pInstance.AddToInGameDontDestroyObjects(gameObject);
+	}
+}

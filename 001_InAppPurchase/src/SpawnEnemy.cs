@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SpawnEnemy : MonoBehaviour 
+{
+	void Start ()
+	{
+		BeaversManager.pInstance.pEnemyCount ++;
+	}
+}

@@ -1,0 +1,6 @@
+public class ThresholdInfo 
+{
+	public int oneStarThreshold;
+	public int twostarthreshold;
+	public int threestarthreshold;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class UiABLoading : KAUI
+{ 
+	public UiABLoading()
+	{
+	}
+} 
