@@ -2,7 +2,6 @@ using System;
 
 using UnityEngine;
 
-public enum Mode{ FORWARD_INFINITE,FORWARD_ONESHOT, PINGPONG,REVERSE_INFINITE,REVERSE_ONESHOT };
 
 [Serializable]
 public class AlphaKey

@@ -646,7 +646,7 @@ public class BeaverAmmunition : MMOMonoBehaviour {
 			PenguinNPCManager.pInstance.PlayAnim(PenguinNPCManager.NPCs.PRIVATE, "Fly",WrapMode.Loop,0.5f);
 			_PrivateGO.GetComponent<PenguinWobble>().enabled = true;
 			
-			PenguinNPCManager.pInstance.SetNPC(PenguinNPCManager.NPCs.PRIVATE, null);
+			PenguinNPCManager.pInstance.SetNPC(PenguinNPCManager.NPCs.PRIVATE, (GameObject)null);
 			
 			EmitAmmoParticles(true);
 

@@ -136,7 +136,7 @@ public class KnobDrag : MMOMonoBehaviour, ITouchCallback
 	{
 		if(isHelpRound || BeaversManager.pInstance.pShowEquationatorTut)
 		{
-			if(EquationatorManager.pInstance._UiEquationator.pEquationDifficulty   != EquationatorEquDifficulty.EASY)
+			if(EquationatorManager.pInstance._UiEquationator.pEquationDifficulty   != UiEquationator.Difficulty.EASY)
 			{
 				gameObject.transform.rotation = mDefualtRotationForTutorial;
 				mInitHeading = gameObject.transform.up;

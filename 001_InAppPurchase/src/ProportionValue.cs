@@ -9,3 +9,11 @@ public class ProportionValue<T>
 
     public T _Value { get; set; }
 }
+
+public static class ProportionValue
+{
+    public static ProportionValue<T> Create<T>(double proportion, T value)
+    {
+        return new ProportionValue<T> { _Proportion = proportion, _Value = value };
+    }
+}

@@ -969,7 +969,7 @@ public class UiEquationator : KAUI {
                 }
                 else
                 {          
-                    int index = mEqAnswers[i]._Index; ;
+                    index = mEqAnswers[i]._Index; ;
                     if (mCurFails > 0)
                     {
                         UtDebug.Log("prev = " + mPrevSelectedEquation);

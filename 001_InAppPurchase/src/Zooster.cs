@@ -107,12 +107,3 @@ public class Zooster : MMOMonoBehaviour
         }
     }
 }
-
-public enum ZoosterType
-{
-    NONE = -1,
-    PRIVATE,
-    RICO,
-    KOWALSKI,
-    GLORIA
-};
