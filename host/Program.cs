@@ -11,6 +11,7 @@ class Program
 		string save = Path.Combine(Path.GetTempPath(), "game-host-save"), file = null;
 		for (int i = 0; i < args.Length; i++)
 			if (args[i] == "--save" && i + 1 < args.Length) save = args[++i];
+			else if (args[i] == "--server" && i + 1 < args.Length) WsWebService.pSettingsFile = Path.GetFullPath(args[++i]);
 			else file = args[i];
 		string data = FindData(AppContext.BaseDirectory) ?? FindData(Directory.GetCurrentDirectory());
 		if (data == null) { Console.Error.WriteLine("001_InAppPurchase/ not found"); return 1; }

@@ -20,6 +20,7 @@ namespace UnityEngine
 		internal static readonly List<KeyValuePair<Object, float>> sDestroyQueue = new List<KeyValuePair<Object, float>>();
 		internal static readonly List<Invocation> sInvokes = new List<Invocation>();
 		internal static readonly List<Coroutine> sCoroutines = new List<Coroutine>();
+		internal static readonly List<Action> sLater = new List<Action>();
 		internal static readonly List<string> sLog = new List<string>();
 		internal static StringBuilder sCapture;
 
@@ -334,6 +335,15 @@ namespace UnityEngine
 			}
 		}
 
+		// Stand-ins' answers (server, billing): run at the start of the next frame.
+		internal static void Later(Action action) { sLater.Add(action); }
+		static void RunLater()
+		{
+			Action[] due = sLater.ToArray();
+			sLater.Clear();
+			foreach (Action a in due) { try { a(); } catch (Exception e) { Debug.LogException(e); } }
+		}
+
 		// ---- the frame ----
 		internal static void Frame()
 		{
@@ -341,6 +351,7 @@ namespace UnityEngine
 			Time.deltaTime = Time.Step * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Time.realtimeSinceStartup += Time.Step;
+			RunLater();
 			for (int pass = 0; pass < 8; pass++)
 			{
 				bool any = false;
@@ -385,7 +396,8 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			foreach (GameObject go in sObjects) { go.mDestroyed = true; go.mLive = false; foreach (Component c in go.mComponents) c.mDestroyed = true; }
-			sObjects.Clear(); sDestroyQueue.Clear(); sInvokes.Clear(); sCoroutines.Clear(); sLog.Clear();
+			sObjects.Clear(); sDestroyQueue.Clear(); sInvokes.Clear(); sCoroutines.Clear(); sLog.Clear(); sLater.Clear();
+			WsWebService.Reset(); NtNotificationManager.Reset();
 			Resources.sLoaded.Clear(); AssetBundle.sOpen.Clear();
 			Time.frameCount = 0; Time.time = Time.realtimeSinceStartup = Time.deltaTime = Time.sLevelStart = 0f;
 			Time.timeScale = 1f; Time.fixedDeltaTime = Time.Step;
