@@ -45,58 +45,9 @@ public class EventsData
 
 // ---------------------------------------------------------------- product, user, login
 
-public static class ProductConfig
-{
-    public static bool pIsReady { get { return false; } }
-    public static string pApiKey { get { return null; } }
-    public static string pSecret { get { return null; } }
-    public static string pProductVersion { get { return null; } }
-    public static string pToken;
-
-    public static void Init() { }
-}
-
-public class ProductData : MonoBehaviour
-{
-    public static void Destroy() { }
-}
-
 public class LocaleData : MonoBehaviour
 {
     public static void Destroy() { }
-}
-
-public class AvAvatar : MonoBehaviour
-{
-    public static void Destroy() { }
-}
-
-public static class CommonInventoryData
-{
-    public static void Init() { }
-}
-
-public class UserInfo : MonoBehaviour
-{
-    public static void Destroy() { }
-
-    public static GameObject _MsgObj;
-    public static string pDisplayName;
-    public static int pDisplayNameID;
-    public static UserInfo pInstance { get { return null; } }
-    public static bool pIsReady { get { return false; } }
-
-    public string UserID;
-
-    public void InitUserInfo() { }
-
-    public static void WsGetEventHandler(WsServiceType inType, WsServiceEvent inEvent, float inProgress, object inObject, object inUserData) { }
-}
-
-public static class TripleDES
-{
-    public static string EncryptUnicode(string inText, string inKey) { return null; }
-    public static string DecryptUnicode(string inText, string inKey) { return null; }
 }
 
 public class UiLogIn : MonoBehaviour
@@ -120,21 +71,6 @@ public class UiPasswordRecover : MonoBehaviour { }
 
 // ---------------------------------------------------------------- data and utilities
 
-public delegate void PairDataEventHandler(PairData pData, object inUserData);
-
-public class PairData
-{
-    public static void Load(int inPairID, PairDataEventHandler inCallback) { }
-    public static void Load(int inPairID, PairDataEventHandler inCallback, object inUserData) { }
-    public static void Save(int inPairID) { }
-
-    public bool GetBoolValue(string inKey, bool inDefault) { return inDefault; }
-    public int GetIntValue(string inKey, int inDefault) { return inDefault; }
-    public string GetStringValue(string inKey, string inDefault) { return inDefault; }
-    public void SetValue(string inKey, string inValue) { }
-    public void SetValueAndSave(string inKey, string inValue) { }
-}
-
 public class LocaleString
 {
     public int _ID;
@@ -155,44 +91,9 @@ public static class StringTable
     public static string GetStringData(int inID, string inDefault) { return inDefault; }
 }
 
-public static class UtDebug
-{
-    public static void Log(object inMessage) { }
-    public static void Log(object inMessage, int inLevel) { }
-    public static void LogWarning(object inMessage) { }
-    public static void LogError(object inMessage) { }
-}
-
 public static class UtIgnoreTimeScale
 {
     public static float pRealTimeDelta { get { return 0; } }
-}
-
-public class UtTable
-{
-    public int GetFieldIndex(string inFieldName) { return -1; }
-    public int GetRecordCount() { return 0; }
-    public T GetValue<T>(int inFieldIndex, int inRecord) { return default(T); }
-}
-
-public class UtTableXMLReader
-{
-    public UtTable this[string inTableName] { get { return null; } }
-
-    public void LoadString(string inXml) { }
-}
-
-public static class UtUtilities
-{
-    public static void Alert(string inTitle, string inMessage) { }
-    public static string GetLocaleLanguage() { return null; }
-    public static Texture GetObjectTexture(GameObject inObject, int inMaterialIndex) { return null; }
-    public static void SetObjectTexture(GameObject inObject, int inMaterialIndex, Texture inTexture) { }
-    public static string GetUniqueID() { return null; }
-    public static bool IsConnectedToWWW() { return false; }
-    public static bool IsValidEmail(string inEmail) { return false; }
-    public static void SetLayerRecursively(GameObject inObject, int inLayer) { }
-    public static void TextRenderTexture(Camera inCamera, GUIText inText, Texture inTexture, GUITexture inBkgTexture) { }
 }
 
 public static class UiCursorManager
@@ -249,54 +150,6 @@ public class MMOMonoBehaviour : MonoBehaviour { }
 
 public class ObStatus : MonoBehaviour { }
 
-public class Receipt { }
-
-// ---------------------------------------------------------------- sound
-
-public enum SnEventType
-{
-    END,
-    STOP
-}
-
-public class SnEvent
-{
-    public AudioClip mClip;
-    public SnEventType mType;
-}
-
-public class SnIChannel
-{
-    public bool pLoop;
-
-    public void Stop() { }
-}
-
-public class SnSettings
-{
-    public bool _Loop;
-    public float _MaxVolume;
-    public float _MinVolume;
-    public float _Pitch;
-    public string _Pool;
-    public int _Priority;
-}
-
-public static class SnChannel
-{
-    public static SnIChannel Play(AudioClip inClip, string inPool, bool inLoop) { return null; }
-    public static SnIChannel Play(AudioClip inClip, SnSettings inSettings, bool inLoop) { return null; }
-    public static SnIChannel Play(AudioClip inClip, string inPool, int inPriority, bool inLoop) { return null; }
-    public static SnIChannel Play(AudioClip inClip, string inPool, int inPriority, bool inLoop, GameObject inMsgObject) { return null; }
-    public static void MutePool(string inPool, bool inMute) { }
-    public static void StopPool(string inPool) { }
-}
-
-public static class SnUtility
-{
-    public static bool SafeClipCompare(AudioClip inClip1, AudioClip inClip2) { return false; }
-}
-
 // ---------------------------------------------------------------- content
 
 public class CmQuestionItem
@@ -349,50 +202,6 @@ public static class CmLessonData
     public static int pPacket;
     public static bool pSetByLessonMenu;
     public static int pSubject;
-}
-
-// ---------------------------------------------------------------- store
-
-public enum IAPCategoryType
-{
-    Consumable,
-    NonConsumable
-}
-
-public class IAPItemCategory
-{
-    public string CategoryName;
-    public IAPCategoryType CategoryType;
-    public InAppPurchase.IAPItemData[] ItemDataList;
-}
-
-public class IAPStoreData
-{
-    public IAPItemCategory[] CategoryData;
-
-    public InAppPurchase.IAPItemData GetItemDataOfProductID(string inProductID) { return null; }
-}
-
-namespace InAppPurchase
-{
-    public class IAPItemData
-    {
-        public string AppStoreID;
-        public string FormattedPrice;
-        public UnityEngine.Purchasing.ProductType ItemType;
-        public bool ItemAvailable;
-    }
-
-    public class IAPManager : MonoBehaviour
-    {
-        public static IAPManager pInstance { get { return null; } }
-        public static IAPStoreData pIAPStoreData { get { return null; } }
-
-        public void IAPInit(IAPStoreData inStoreData) { }
-        public void AddToMsglist(GameObject inObject) { }
-        public void RemoveFromMsglist(GameObject inObject) { }
-        public void PurchaseProduct(IAPItemData inItem, IAPStoreCategory inCategory, GameObject inMsgObject) { }
-    }
 }
 
 // ---------------------------------------------------------------- tutorials
