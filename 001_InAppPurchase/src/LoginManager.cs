@@ -166,6 +166,7 @@ public class LoginManager : MonoBehaviour
     {
         pHasUserPerformedLogout = false;
         DontDestroyOnLoad(gameObject);
+        InitGameSettings();
     }
 
 	public string pLocale
