@@ -220,10 +220,6 @@ public class ProductData : MonoBehaviour
     public static void Destroy() { }
 }
 
-public class LocaleData : MonoBehaviour
-{
-    public static void Destroy() { }
-}
 
 public class AvAvatar : MonoBehaviour
 {
@@ -294,25 +290,6 @@ public class PairData
     public void SetValueAndSave(string inKey, string inValue) { }
 }
 
-public class LocaleString
-{
-    public int _ID;
-    public string _Text;
-
-    public LocaleString(string inText) { _Text = inText; }
-
-    public string GetLocalizedString() { return _Text; }
-}
-
-public static class LocaleTable
-{
-    public static void Init() { }
-}
-
-public static class StringTable
-{
-    public static string GetStringData(int inID, string inDefault) { return inDefault; }
-}
 
 public static class UtDebug
 {
