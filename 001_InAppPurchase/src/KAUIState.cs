@@ -1,0 +1,7 @@
+public enum KAUIState
+{
+    INTERACTIVE,
+    NOT_INTERACTIVE,
+    DISABLED,
+    BUSY
+}

@@ -1,0 +1,4 @@
+// Data a screen hangs on a widget (SetUserData/GetUserData); screens derive their own kinds.
+public class KAWidgetUserData
+{
+}
