@@ -611,47 +611,6 @@ public class UserHand
     public void UpdateTouch() { }
 }
 
-// ---------------------------------------------------------------- older UI toolkit
-
-public class UiItemInfo
-{
-    public int _TextID;
-    public string _Text;
-}
-
-public class UiItem : MonoBehaviour
-{
-    public UiItemInfo mItemInfo = new UiItemInfo();
-
-    public string GetName() { return name; }
-    public void SetBlendColor(Color inColor) { }
-    public void SetDisabled(bool inDisabled) { }
-    public void SetInteractive(bool inInteractive) { }
-    public void SetPosition(float inX, float inY) { }
-    public void SetTexture(Texture inTexture) { }
-    public void SetVisibility(bool inVisible) { }
-}
-
-public class UiToggleButton : UiItem
-{
-    public bool IsUp() { return true; }
-    public void SetStateUp(bool inUp) { }
-}
-
-public class UiGenericDB : UiInterface
-{
-    public GameObject _MessageObject;
-    public string _YesMessage = "";
-    public string _NoMessage = "";
-    public string _OKMessage = "";
-    public string _CloseMessage = "";
-    public string _TextMessage = "";
-    public string _BuyCoinsMessage = "";
-    public string _ButtonClickedMessage = "";
-
-    public virtual void ProcessClicked(UiItem item) { }
-}
-
 // ---------------------------------------------------------------- game
 
 public class BeaversManager : MonoBehaviour
