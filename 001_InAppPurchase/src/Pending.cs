@@ -299,10 +299,6 @@ public static class UtDebug
     public static void LogError(object inMessage) { }
 }
 
-public static class UtIgnoreTimeScale
-{
-    public static float pRealTimeDelta { get { return 0; } }
-}
 
 public class UtTable
 {
@@ -331,18 +327,6 @@ public static class UtUtilities
     public static void TextRenderTexture(Camera inCamera, GUIText inText, Texture inTexture, GUITexture inBkgTexture) { }
 }
 
-public static class UiCursorManager
-{
-    public static void SetCursor(string inName, bool inShow) { }
-}
-
-public static class TouchManager
-{
-    public static void AddListener(ITouchCallback inListener, int inPriority) { }
-    public static void RemoveListener(ITouchCallback inListener) { }
-}
-
-public interface ITouchCallback { }
 
 public class GrBitmap
 {
@@ -605,11 +589,6 @@ public class DateMenu
     public void OnDateChange(int inYear, int inMonth, int inDate) { }
 }
 
-public class UserHand
-{
-    public Vector2 GetAvgDisplacements(int inStart, int inCount) { return Vector2.zero; }
-    public void UpdateTouch() { }
-}
 
 // ---------------------------------------------------------------- game
 
