@@ -27,11 +27,14 @@ namespace Engine
 		public static void Frame() { Rt.Frame(); Input.Reset(); }
 		public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
 
-		// The active object whose path from its root ends with NAME (a name or A/B).
+		// The active object whose path from its root ends with NAME (a name or A/B); NAME#N is the
+		// N-th such object (1-based), for items that share a name.
 		public static GameObject Find(string name)
 		{
+			int nth = 1, hash = name.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth)) name = name.Substring(0, hash);
 			foreach (GameObject go in Rt.sObjects)
-				if (go.activeInHierarchy && (go.name == name || Rt.PathOf(go).EndsWith("/" + name))) return go;
+				if (go.activeInHierarchy && ("/" + Rt.PathOf(go)).EndsWith("/" + name) && --nth == 0) return go;
 			return null;
 		}
 
