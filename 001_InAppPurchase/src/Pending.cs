@@ -45,11 +45,6 @@ public class EventsData
 
 // ---------------------------------------------------------------- product, user, login
 
-public class LocaleData : MonoBehaviour
-{
-    public static void Destroy() { }
-}
-
 public class UiLogIn : MonoBehaviour
 {
     public static int _RewardForRegistering;
@@ -70,44 +65,6 @@ public class UiLogIn : MonoBehaviour
 public class UiPasswordRecover : MonoBehaviour { }
 
 // ---------------------------------------------------------------- data and utilities
-
-public class LocaleString
-{
-    public int _ID;
-    public string _Text;
-
-    public LocaleString(string inText) { _Text = inText; }
-
-    public string GetLocalizedString() { return _Text; }
-}
-
-public static class LocaleTable
-{
-    public static void Init() { }
-}
-
-public static class StringTable
-{
-    public static string GetStringData(int inID, string inDefault) { return inDefault; }
-}
-
-public static class UtIgnoreTimeScale
-{
-    public static float pRealTimeDelta { get { return 0; } }
-}
-
-public static class UiCursorManager
-{
-    public static void SetCursor(string inName, bool inShow) { }
-}
-
-public static class TouchManager
-{
-    public static void AddListener(ITouchCallback inListener, int inPriority) { }
-    public static void RemoveListener(ITouchCallback inListener) { }
-}
-
-public interface ITouchCallback { }
 
 public class GrBitmap
 {
@@ -263,157 +220,6 @@ public class InteractiveTutManager : MonoBehaviour
 
 // ---------------------------------------------------------------- KA UI
 
-public enum KAUIState
-{
-    INTERACTIVE,
-    NOT_INTERACTIVE,
-    DISABLED,
-    BUSY
-}
-
-public class KAWidgetUserData { }
-
-public class KAWidget : MonoBehaviour
-{
-    public UISlicedSprite pBackground { get { return null; } }
-
-    public void ColorBlendTo(Color inFrom, Color inTo, float inDuration) { }
-    public KAWidget FindChildItem(string inName) { return null; }
-    public UILabel GetLabel() { return null; }
-    public KAWidget GetParentItem() { return null; }
-    public Vector3 GetPosition() { return Vector3.zero; }
-    public Vector3 GetScreenPosition() { return Vector3.zero; }
-    public Vector3 GetWorldPosition() { return Vector3.zero; }
-    public KAUIState GetState() { return KAUIState.INTERACTIVE; }
-    public string GetText() { return null; }
-    public KAWidgetUserData GetUserData() { return null; }
-    public bool GetVisibility() { return false; }
-    public void MoveTo(Vector3 inTo, float inDuration) { }
-    public void MoveTo(Vector3 inFrom, Vector3 inTo, float inDuration) { }
-    public void PlayAnim(string inName, int inLoopCount) { }
-    public void SetPosition(Vector3 inPosition) { }
-    public void SetPosition(float inX, float inY) { }
-    public void SetSprite(string inSprite) { }
-    public void SetState(KAUIState inState) { }
-    public void SetText(string inText) { }
-    public void SetTextByID(int inID, string inText) { }
-    public void SetTexture(Texture inTexture) { }
-    public void SetTexture(Texture inTexture, bool inPixelPerfect) { }
-    public void SetToScreenPosition(Vector3 inScreenPos) { }
-    public void SetUserData(KAWidgetUserData inUserData) { }
-    public void SetVisibility(bool inVisible) { }
-}
-
-public class KAButton : KAWidget { }
-
-public class KACheckBox : KAWidget
-{
-    public void SetChecked(bool inChecked) { }
-}
-
-public class KAToggleButton : KAWidget
-{
-    public bool IsChecked() { return false; }
-    public void SetChecked(bool inChecked) { }
-}
-
-public class KAEditBox : KAWidget
-{
-    public int _MaxCharacterCount;
-}
-
-public class KAUI : MonoBehaviour
-{
-    public static KAUI _GlobalExclusiveUI;
-    public KAUIMenu[] _MenuList;
-
-    protected virtual void Awake() { }
-    protected virtual void Start() { }
-    protected virtual void Update() { }
-
-    public virtual void OnClick(KAWidget inWidget) { }
-    public virtual void OnPress(KAWidget inWidget, bool inPressed) { }
-    public virtual void EndMoveTo(KAWidget inWidget) { }
-    public virtual void SetVisibility(bool inVisible) { }
-
-    public static void SetExclusive(KAUI inUI) { }
-    public static void SetExclusive(KAUI inUI, Color inMaskColor) { }
-    public static void SetExclusive(KAUI inUI, Texture2D inMaskTexture) { }
-    public static void RemoveExclusive(KAUI inUI) { }
-
-    public KAWidget FindItem(string inName) { return null; }
-    public KAWidget FindItemAt(int inIndex) { return null; }
-    public KAWidget GetClickedItem() { return null; }
-    public int GetItemCount() { return 0; }
-    public KAUIState GetState() { return KAUIState.INTERACTIVE; }
-    public bool GetVisibility() { return false; }
-    public void SetState(KAUIState inState) { }
-    public void SlideIn() { }
-    public void SlideOut() { }
-}
-
-public delegate void KAUIMenuPageChange(int inPageNumber);
-
-public class KAUIMenu : KAUI
-{
-    public bool _ResetItemsOnVisibility;
-    public float _SlideDuration;
-    public Vector3 _SlideInPosition;
-    public Vector3 _SlideOutPosition;
-    public KAWidget _Template;
-    public KAUIMenuPageChange onPageChange;
-    protected List<KAWidget> mItemInfo = new List<KAWidget>();
-    protected BoxCollider mSwipeCollider;
-
-    public void ClearItems() { }
-    public KAWidget CreateWidget(string inTemplateName) { return null; }
-    public int FindItemIndex(KAWidget inWidget) { return -1; }
-    public KAWidget FindLastItem() { return null; }
-    public List<KAWidget> GetItems() { return mItemInfo; }
-    public int GetNumItems() { return 0; }
-    public int GetPageCount() { return 0; }
-    public KAWidget GetSelectedItem() { return null; }
-    public int GetSelectedItemIndex() { return -1; }
-    public void GoToPage(int inPage) { }
-    public void ResetScrollBar() { }
-    public void SetSelectedItem(KAWidget inWidget) { }
-    public void SlideTo(Vector3 inFrom, Vector3 inTo, float inDuration) { }
-}
-
-public delegate void KAUIDropDownItemSelected(KAWidget inWidget, KAUIDropDown inDropDown);
-
-public class KAUIDropDown : KAUIMenu
-{
-    public GameObject _BackgroundObject;
-    public UIGrid _DefaultGrid;
-    public KAUIDropDownItemSelected onItemSelected;
-
-    public void UpdateState(bool inShow) { }
-}
-
-public class KAUiGenericDB : KAUI
-{
-    public GameObject _MessageObject;
-    public string _YesMessage = "";
-    public string _NoMessage = "";
-    public string _OKMessage = "";
-    public string _CloseMessage = "";
-    public string _TextMessage = "";
-    public string _BuyCoinsMessage = "";
-    public string _ButtonClickedMessage = "";
-
-    public void SetButtonVisibility(bool inYes, bool inNo, bool inOK, bool inClose, bool inBuyCoins) { }
-    public void SetHeader(string inText) { }
-    public void SetPriority(int inPriority) { }
-    public void SetText(string inText, bool inLocalize) { }
-    public void SetTextByID(int inID, string inText, bool inLocalize) { }
-    public void SetTextLeftAligned(string inText, bool inLocalize) { }
-}
-
-public class KAUiCreditsScroll : KAUI
-{
-    public GameObject _MessageObject;
-}
 
 public class UiMonthMenu : KAUIDropDown
 {
@@ -429,52 +235,6 @@ public class DateMenu
     public void OnDateChange(int inYear, int inMonth, int inDate) { }
 }
 
-public class UserHand
-{
-    public Vector2 GetAvgDisplacements(int inStart, int inCount) { return Vector2.zero; }
-    public void UpdateTouch() { }
-}
-
-// ---------------------------------------------------------------- older UI toolkit
-
-public class UiItemInfo
-{
-    public int _TextID;
-    public string _Text;
-}
-
-public class UiItem : MonoBehaviour
-{
-    public UiItemInfo mItemInfo = new UiItemInfo();
-
-    public string GetName() { return name; }
-    public void SetBlendColor(Color inColor) { }
-    public void SetDisabled(bool inDisabled) { }
-    public void SetInteractive(bool inInteractive) { }
-    public void SetPosition(float inX, float inY) { }
-    public void SetTexture(Texture inTexture) { }
-    public void SetVisibility(bool inVisible) { }
-}
-
-public class UiToggleButton : UiItem
-{
-    public bool IsUp() { return true; }
-    public void SetStateUp(bool inUp) { }
-}
-
-public class UiGenericDB : UiInterface
-{
-    public GameObject _MessageObject;
-    public string _YesMessage = "";
-    public string _NoMessage = "";
-    public string _OKMessage = "";
-    public string _CloseMessage = "";
-    public string _TextMessage = "";
-    public string _BuyCoinsMessage = "";
-    public string _ButtonClickedMessage = "";
-
-    public virtual void ProcessClicked(UiItem item) { }
-}
 
 // ---------------------------------------------------------------- game
 
