@@ -191,9 +191,7 @@ namespace UnityEngine
 			}
 			if (tok is JObject obj)
 			{
-				// As the engine's serializer: a class with no parameterless constructor is made without one.
-				object inst = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-					? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+				object inst = Activator.CreateInstance(t, true);
 				SetMembers(inst, obj, null);
 				return inst;
 			}

@@ -1,5 +1,7 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using Engine;
 using UnityEngine;
 using Xunit;
@@ -16,6 +18,27 @@ public class StartTests
 		Assert.True(PenguinsStoreData.pIsReady);
 		Assert.True(GameSettings.pInstance.pCanLoadTitleScene && GameSettings.pInstance.pIsCheckProductVersionComplete);
 		Assert.Contains("BtnPlay \"Play\"", Driver.Run("screen"));
+	}
+
+	[Fact]
+	public void MustUpgradeAnswerStopsTheStartAndItsOkQuits()
+	{
+		string settings = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid().ToString("N") + ".json");
+		File.WriteAllText(settings, "{ \"MinVersion\": \"2.0.0\", \"LatestVersion\": \"2.0.0\" }");
+		WsWebService.pSettingsFile = settings;
+		try
+		{
+			GameRun.Start();
+			Driver.Run("wait 5");
+			Assert.Equal("Startup", Application.loadedLevelName);
+			Assert.Contains("You need to update the game", Driver.Run("screen"));
+			Driver.Run("click OKBtn");
+			Assert.True(Driver.QuitRequested);
+		}
+		finally
+		{
+			WsWebService.pSettingsFile = null;
+		}
 	}
 
 	[Fact]
