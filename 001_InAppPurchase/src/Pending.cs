@@ -384,30 +384,6 @@ public class GrScrollUV : MonoBehaviour
     public Material pMaterial { get { return null; } }
 }
 
-public class SplineControl : MonoBehaviour
-{
-    public float Speed;
-    public Transform SplineObject;
-    protected object mSpline;
-    protected bool mEndReached;
-
-    public virtual void Update() { }
-    public bool MoveOnSpline(float inDistance) { return false; }
-    public void ResetSpline() { }
-    public void SetPosOnSpline(float inPos) { }
-}
-
-public class CoAnimController : MonoBehaviour
-{
-    public virtual void Start() { }
-    public virtual void Update() { }
-    public virtual void OnLoadLevel(string level) { }
-}
-
-public class MMOMonoBehaviour : MonoBehaviour { }
-
-public class ObStatus : MonoBehaviour { }
-
 public class Receipt { }
 
 // ---------------------------------------------------------------- sound
@@ -824,101 +800,6 @@ public class UiGenericDB : UiInterface
     public string _ButtonClickedMessage = "";
 
     public virtual void ProcessClicked(UiItem item) { }
-}
-
-// ---------------------------------------------------------------- game
-
-public class BeaversManager : MonoBehaviour
-{
-    public static bool[] _IsAmmoHelpShown;
-    public static BeaversManager pInstance { get { return null; } }
-
-    public float _AmmoDestroyTime;
-    public BeaverAmmunition _AmmoInFlight;
-    public LocaleString _BuyNextLevelText;
-    public float _CancelShotDistance;
-    public int _FloorLayerNumber;
-    public bool _IsFirstAmmoLaunched;
-    public Camera _MainCamera;
-    public float _MaxTailAngle;
-    public List<GameObject> _MsgObjectList;
-    public float _ObjectIdleVelocity;
-    public string _PrivateRootName;
-    public LocaleString _SkipLevelNoCoins;
-    public float _SoundTreshold;
-    public GameObject _SpeedIncreasedParticle;
-    public float _SwapDuration;
-    public float _TrailGap;
-    public GameObject _TrailObject;
-    public UiEquationator _UiEquationator;
-    public float _VelocityCorrectionFactor;
-    public GameObject _ZoosterParachute;
-    public GameObject _ZoosterReleaseParticle;
-    public float _ZoosterReleaseScale;
-
-    public GameObject pAmmoOnTail;
-    public int pAmmoRemaining;
-    public bool pCheckStructureStatus;
-    public BeaversLauncher pCurrLauncher;
-    public int pEnemyCount;
-    public Helicopter pHelicopterRef;
-    public UiHUD pHUD;
-    public bool pIsAmmosReady;
-    public bool pIsAmmoSwapping;
-    public bool pIsAmmunitionDragged;
-    public bool pIsEnemiesCleared;
-    public bool pIsGamePaused;
-    public bool pIsLevelEnd;
-    public bool pIsLevelLoaded;
-    public bool pIsStructureStable;
-    public int pLevelLoadedFrame;
-    public GameObject pLevelObject;
-    public int pNumberOfZoosters;
-    public int pScore;
-    public bool pShowEquationatorTut;
-    public bool pShowingHelpInstructions;
-    public GameObject pTrajectoryObj;
-    public Transform[] pZoosterEndMarker;
-
-    public static void DestroyBuyDB() { }
-    public static void DestroyGenericDB() { }
-    public static void ShowBuyCoins(string inText, GameObject inMsgObject, string inYesMessage, string inCloseMessage) { }
-    public static void ShowCheckboxGenericDB(string inText, string inYesMessage, string inNoMessage, GameObject inMsgObject) { }
-    public static void ShowGenericDB(string inText, string inYesMessage, string inNoMessage, GameObject inMsgObject) { }
-    public static void ShowGenericMessage(string inText, bool inFlag, GameObject inMsgObject) { }
-
-    public void AddAmmoToList(GameObject inAmmo) { }
-    public void AmmoDied() { }
-    public void AmmoLaunched(GameObject inAmmoBody, GameObject inAmmo) { }
-    public void CancelLevelEndInvoke() { }
-    public void CheckAmmoCleared() { }
-    public void ClearPrevTrajectory() { }
-    public void DeductEnemyCount() { }
-    public int GetStarLevelForCurrentScore() { return 0; }
-    public int GetStarsForScore(int inScore) { return 0; }
-    public void InstantiateAmmos(bool inForcedToStop) { }
-    public void InstantiateScoreParticles(GameObject inParticle, int inScore, Vector3 inPosition) { }
-    public bool IsAmmoLeft() { return false; }
-    public bool IsDayPassed(string inKey) { return false; }
-    public bool IsLevelLost() { return false; }
-    public bool IsScoredMore() { return false; }
-    public bool IsTapAllowed() { return false; }
-    public void LoadNextLevel() { }
-    public void OnAmmoDragged(bool inDragged) { }
-    public void OnAmmosReady(List<GameObject> inAmmos) { }
-    public void OnEquationatorClose() { }
-    public GameObject RandomZooster() { return null; }
-    public void ResetLevel() { }
-    public void ResetParams() { }
-    public void SeGeneratorReference(AmmoGenerator inGenerator) { }
-    public void SetAmmosIdlePos(GameObject[] inMarkers) { }
-    public void SetPauseStatus(bool inPaused) { }
-    public void SetSkipLevel() { }
-    public void ShowLuckySpin(WaitEndEvent inDone) { }
-    public void SwapAmmos(GameObject inAmmo) { }
-    public void SwitchCamera(bool inChecked) { }
-    public void UpdateRemainingCount() { }
-    public void UpdateScore(int inScore) { }
 }
 
 // ---------------------------------------------------------------- imported namespaces
