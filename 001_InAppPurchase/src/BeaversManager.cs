@@ -10,6 +10,7 @@
  * It also pauses, restarts, goes on to the next level, and opens the game's dialogs (static members).
  */
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -262,7 +263,6 @@ public class BeaversManager : MonoBehaviour
 		{
 			mHUD.SetPauseInteractive(false);
 			mHUD.SetPowerupBtnsState(KAUIState.DISABLED);
-			CameraMovement.pInstance.StartFocusCountDown();
 			Invoke("ShowLevelEnd", _LevelEndDelay);
 		}
 	}
@@ -381,6 +381,13 @@ public class BeaversManager : MonoBehaviour
 		mAmmoList.AddRange(inAmmos);
 		mAmmoRemaining = inAmmos.Count;
 		mIsAmmosReady = true;
+		StartCoroutine(MoveFirstAmmoToLaunch());
+	}
+
+	// The new ammo start in the next frame; then the first one goes to the launcher.
+	IEnumerator MoveFirstAmmoToLaunch()
+	{
+		yield return null;
 		MoveNextAmmoToLaunch();
 	}
 

@@ -378,12 +378,6 @@ public class GrBitmap
     public void RenderText(string inText, bool inFlag, bool inDoUpdate) { }
 }
 
-public class GrScrollUV : MonoBehaviour
-{
-    public float _USpeed;
-    public Material pMaterial { get { return null; } }
-}
-
 public class Receipt { }
 
 // ---------------------------------------------------------------- sound
