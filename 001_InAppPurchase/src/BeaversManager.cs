@@ -269,7 +269,7 @@ public class BeaversManager : MonoBehaviour
 
 	void ShowLevelEnd()
 	{
-		mHUD.ShowLevelEndMenu(true);
+		_UiEquationator.BeginRound(false, false);
 	}
 
 	// The saved scores of the chapter are kept under the player's id (as GameSettings.GetTotalScore reads them).
@@ -559,6 +559,7 @@ public class BeaversManager : MonoBehaviour
 	public void OnEquationatorClose()
 	{
 		SetPauseStatus(false);
+		mHUD.ShowLevelEndMenu(true);
 	}
 
 	#region DIALOGS

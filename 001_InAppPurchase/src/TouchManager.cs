@@ -1,7 +1,7 @@
 /*
  * Turns the engine's mouse/touch input into gestures for its listeners (lowest priority number
  * first): a press is OnTouch, moving while pressed is OnDrag, the release is OnDragEnd after a
- * drag and OnTap without one. Its frame hook lives on an object of the current scene.
+ * drag and OnTap without one. Its frame hook is kept across level loads.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -27,7 +27,7 @@ public static class TouchManager
         int index = mListeners.FindIndex(l => l.Key > inPriority);
         mListeners.Insert(index < 0 ? mListeners.Count : index, new KeyValuePair<int, ITouchCallback>(inPriority, inListener));
         if (mHook == null)
-            mHook = new GameObject("TouchManager", typeof(Hook));
+            Object.DontDestroyOnLoad(mHook = new GameObject("TouchManager", typeof(Hook)));
     }
 
     public static void RemoveListener(ITouchCallback inListener)
