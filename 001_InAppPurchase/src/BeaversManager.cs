@@ -170,12 +170,6 @@ public class BeaversManager : MonoBehaviour
 		mCurrLauncher = launcher.GetComponent<BeaversLauncher>();
 		PlaceNPC(PenguinNPCManager.NPCs.RICO, mCurrLauncher._RecoMarker);
 		PlaceNPC(PenguinNPCManager.NPCs.KOWASKI, mCurrLauncher._KowaskiMarker);
-		if (PenguinNPCManager.pInstance.pIsReady)
-		{
-			GameObject skipper = (GameObject)Instantiate(PenguinNPCManager.pInstance.GetRefObject(PenguinNPCManager.NPCs.SKIPPER));
-			PenguinNPCManager.pInstance.SetNPC(PenguinNPCManager.NPCs.SKIPPER, skipper);
-			skipper.transform.position = mCurrLauncher._SkipperMarker.transform.position;
-		}
 
 		mPrevHighScore = GameSettings.pInstance.pPairData.GetIntValue(GetScoreKey() + GameSettings.pInstance.pLevelNumber + "_HighScore", 0);
 		mLevelLoadedFrame = Time.frameCount;
@@ -200,6 +194,15 @@ public class BeaversManager : MonoBehaviour
 
 	void Update()
 	{
+		// The selected skipper joins the launcher once its bundle is in.
+		if (mIsLevelLoaded && PenguinNPCManager.pInstance.GetNPC(PenguinNPCManager.NPCs.SKIPPER) == null && PenguinNPCManager.pInstance.pIsReady)
+		{
+			GameObject skipper = (GameObject)Instantiate(PenguinNPCManager.pInstance.GetRefObject(PenguinNPCManager.NPCs.SKIPPER));
+			PenguinNPCManager.pInstance.SetNPC(PenguinNPCManager.NPCs.SKIPPER, skipper);
+			skipper.transform.position = mCurrLauncher._SkipperMarker.transform.position;
+			skipper.transform.parent = mCurrLauncher._SkipperMarker.transform;
+		}
+
 		// A press on an ammo (on the launcher or waiting) tells it.
 		if (!mIsLevelLoaded || mIsGamePaused || mIsLevelEnd || !Input.GetMouseButtonDown(0) || _MainCamera == null)
 			return;
