@@ -130,11 +130,6 @@ public class BeaversManager : MonoBehaviour
 			if (order.gameObject.activeInHierarchy)
 				levelOrder = order;
 		}
-		if (levelOrder == null)
-		{
-			UtDebug.LogError("No LevelOrder in " + Application.loadedLevelName);
-			return;
-		}
 		mLevelInfo = levelOrder._LevelInfo[GameSettings.pInstance.pLevelNumber - 1];
 		foreach (LevelOrder.BeaversLevelInfo info in levelOrder._LevelInfo)
 		{
@@ -538,6 +533,7 @@ public class BeaversManager : MonoBehaviour
 		return mScore > mPrevHighScore;
 	}
 
+	// The level has the one camera, which follows the ammo itself; it stays on.
 	public void SwitchCamera(bool inAmmoCamera)
 	{
 		_MainCamera.enabled = true;
