@@ -77,6 +77,7 @@ public class GrBitmap
     public void RenderText(string inText, bool inFlag, bool inDoUpdate) { }
 }
 
+
 // ---------------------------------------------------------------- content
 
 public class CmQuestionItem
