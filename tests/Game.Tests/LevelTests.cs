@@ -56,7 +56,7 @@ public class LevelTests
 		Assert.Null(Driver.Find("Enemy1"));
 
 		// Two fish left over score 1000 each: 2700 is two stars, counted up on the end screen.
-		Driver.Run("wait 1.2");
+		EquationatorTests.FailFirstRound();
 		Assert.Contains("TxtLevelEnd \"Level Completed!\"", Driver.Run("screen"));
 		Assert.DoesNotContain("Score 2700", Driver.Run("screen"));
 		Driver.Run("wait 2");
@@ -86,6 +86,7 @@ public class LevelTests
 			Shoot();
 			Driver.Run("wait 4");
 		}
+		EquationatorTests.FailFirstRound();
 		Assert.True(BeaversManager.pInstance.IsLevelLost());
 		string screen = Driver.Run("screen");
 		Assert.Contains("TxtLevelEnd \"Level Failed\"", screen);
