@@ -72,8 +72,8 @@ public class EquationatorTests
 		Driver.Run("click BtnVerify");
 	}
 
-	// The other difficulties: for each "?" in turn the knob is turned from its grip to the option that fills it
-	// rightly (or wrongly); then Verify.
+	// The other difficulties: for each "?" in turn the knob is turned from its grip to near the option that fills
+	// it rightly (or wrongly), passing the centre on one side; then Verify.
 	static void Turn(bool inRight)
 	{
 		List<string> options = "1234".Select(n => Ui.FindItem("TxtOption" + n).GetText()).ToList();
@@ -83,7 +83,7 @@ public class EquationatorTests
 			int option = options.FindIndex(o => Holds(equation.Replace("?", o)) == inRight);
 			Transform knob = Ui.FindItem("AniKnob").transform;
 			int from = (int)(knob.eulerAngles.z / 90f + 0.5f) % 4;
-			float angle = (90f * option - ((option - from + 4) % 4 == 2 ? 20f : 0f)) * Mathf.Deg2Rad;
+			float angle = (90f * option - ((option - from + 4) % 4 == 2 ? 20f : 10f)) * Mathf.Deg2Rad;
 			Vector3 grip = knob.GetComponent<Collider>().bounds.center;
 			Vector3 move = Camera.main.WorldToScreenPoint(knob.position + new Vector3(-Mathf.Sin(angle), Mathf.Cos(angle), 0f) * 2f) - Camera.main.WorldToScreenPoint(grip);
 			Driver.Run("drag AniKnob " + move.x + " " + move.y + " 10");
