@@ -84,7 +84,7 @@ namespace Engine
 				case "hold":
 					if ((go = Target(w[1])) == null) break;
 					go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-					Frames((int)Math.Round(Num(w[2]) * 30f));
+					Frames((int)Math.Round(Num(w[2]) * 30f) + 1);   // at least SECONDS pass between press and release
 					if (go) go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 					Frame();
 					break;
@@ -136,13 +136,15 @@ namespace Engine
 		{
 			GameObject go = Target(name);
 			if (go == null) return;
+			// Where no main camera shows the object (a screen of widgets), the drag starts mid-screen.
 			Camera cam = Camera.main;
-			if (cam == null) { Rt.Print("error: no main camera", false); return; }
 			Collider col = go.GetComponent<Collider>();
-			Vector2 start = cam.WorldToScreenPoint(col != null ? col.bounds.center : go.transform.position), step = new Vector2(dx, dy) / Math.Max(frames, 1), p = start;
-			Pointer(start, TouchPhase.Began); Frame();
+			Vector2 start = cam != null ? (Vector2)cam.WorldToScreenPoint(col != null ? col.bounds.center : go.transform.position) : new Vector2(UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 2);
+			Vector2 step = new Vector2(dx, dy) / Math.Max(frames, 1), p = start;
+			// As NGUI does, the object under the touch gets OnPress(true) and, at the release, OnPress(false).
+			Pointer(start, TouchPhase.Began); go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver); Frame();
 			for (int i = 0; i < frames; i++) { p += step; Pointer(p, TouchPhase.Moved); Frame(); }
-			Pointer(p, TouchPhase.Ended); Frame();
+			Pointer(p, TouchPhase.Ended); if (go) go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver); Frame();
 		}
 
 		// Both objects get OnCollisionEnter (OnTriggerEnter where either collider is a trigger) with the force along the line between them.
