@@ -45,24 +45,6 @@ public class EventsData
 
 // ---------------------------------------------------------------- product, user, login
 
-public class UiLogIn : MonoBehaviour
-{
-    public static int _RewardForRegistering;
-    public static bool pShowRegistrationPage;
-    public LoginStrings _Strings;
-
-    public static LoginStrings GetStrings() { return null; }
-
-    public bool CheckForConnection(ConnectivityErrorLocation inLocation) { return false; }
-    public void DisableRegister() { }
-    public KAWidget GetLoginButton() { return null; }
-    public void LoginParent(string inUserName, string inPassword) { }
-    public void OnClick(KAWidget inWidget) { }
-    public void ResetLoginInformation() { }
-    public void SetVisibility(bool inVisible) { }
-}
-
-public class UiPasswordRecover : MonoBehaviour { }
 
 // ---------------------------------------------------------------- data and utilities
 
@@ -192,19 +174,6 @@ public class InteractiveTutManager : MonoBehaviour
 // ---------------------------------------------------------------- KA UI
 
 
-public class UiMonthMenu : KAUIDropDown
-{
-    public LocaleString _DefaultText;
-
-    public int GetCurrentMonth() { return 0; }
-}
-
-public class DateMenu
-{
-    public DateMenu(KAUI inUI, UiYearMenu inYearMenu, UiMonthMenu inMonthMenu, UiDateMenu inDateMenu, string inYearTemplate, string inMonthTemplate, string inDateTemplate, int inNumOfYears) { }
-
-    public void OnDateChange(int inYear, int inMonth, int inDate) { }
-}
 
 
 // ---------------------------------------------------------------- imported namespaces

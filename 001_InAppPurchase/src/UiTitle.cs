@@ -223,6 +223,12 @@ public class UiTitle : KAUI
         {
             ShowSettings(!mIsSettingsOn);
         }
+        else if (inWidget == mMusicBtn || inWidget == mSFXBtn)
+        {
+            GameSettings.pInstance.pIsMusicOn = !mMusicBtn.IsChecked();
+            GameSettings.pInstance.pIsSFXOn = !mSFXBtn.IsChecked();
+            GameSettings.pInstance.SavePairData();
+        }
         else if (inWidget == mBtnParentsWin)
         {
             return;

@@ -1,0 +1,292 @@
+using System;
+using System.IO;
+using Engine;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// J3-J8: the title menu and the accounts (register, log in and out, remember me, recovery, children, guest play).
+public class AccountTests
+{
+	const string Email = "ann@example.com", Password = "secret1";
+
+	// The game from the start on a save folder; statics that a new process would not keep are cleared.
+	static string Start(string save = null)
+	{
+		UiChildSelection._IsChildSelectedFirstTime = false;
+		UiParents._IsInParentsPage = false;
+		save = GameRun.Start(save);
+		Driver.Run("wait 5");
+		return save;
+	}
+
+	static void Type(string field, string text)
+	{
+		Driver.Run("click " + field);
+		Driver.Run("type " + text);
+	}
+
+	static string Screen() { return Driver.Run("screen"); }
+
+	static string Message() { return Driver.Find("TxtDialog").GetComponent<KAWidget>().GetText(); }
+
+	static void Register(string email, string password, string playerName)
+	{
+		Type("TxtEmail", email);
+		Type("TxtPassword", password);
+		Type("TxtPlayerName", playerName);
+		Driver.Run("click BtnRegister");
+		Driver.Run("frames 3");
+	}
+
+	// An account on the server stand-in with children Kid1..KidN, made as another device would.
+	static void ServerAccount(int children)
+	{
+		string token = null;
+		WsWebService.RegisterParent("Math Game", Email, Password, "Kid1", "en-US", null, null);
+		WsWebService.LoginParent(Email, Password, "", "en-US", (t, e, p, o, u) => token = ((ParentLoginInfo)o).ApiToken, null);
+		Driver.Run("frames 2");
+		for (int i = 2; i <= children; i++)
+			WsWebService.RegisterChild("Math Game", token, "Kid" + i, 1, 1, 2015, "Boy", null, null);
+		Driver.Run("frames 2");
+	}
+
+	static JToken ServerChild(string save, string name)
+	{
+		return JObject.Parse(File.ReadAllText(Path.Combine(save, "WsWebService.json"))).SelectToken("$..Children[?(@.UserName == '" + name + "')]");
+	}
+
+	static void LogIn(string password)
+	{
+		Driver.Run("click BtnLoginTab");
+		Type("TxtEmail", Email);
+		Type("TxtPassword", password);
+		Driver.Run("click BtnLogin");
+		Driver.Run("frames 3");
+	}
+
+	[Fact]
+	public void TitleRollsCreditsSavesSoundTogglesAsksBeforeQuittingAndOpensTheStoreOnlyOnAHold()
+	{
+		string save = Start();
+		Driver.Run("click BtnSettings");
+		Driver.Run("click BtnMusic");
+		Driver.Run("click BtnSound");
+		Assert.False(GameSettings.pInstance.pIsMusicOn || GameSettings.pInstance.pIsSFXOn);
+		Start(save);
+		Assert.False(GameSettings.pInstance.pIsMusicOn || GameSettings.pInstance.pIsSFXOn);
+
+		Driver.Run("click BtnSettings");
+		Driver.Run("click BtnCredits");
+		Assert.Contains("TxtCredits", Screen());
+		Driver.Run("wait 11");
+		Assert.DoesNotContain("TxtCredits", Screen());
+		Assert.Contains("BtnPlay", Screen());
+
+		Driver.Run("key escape");
+		Driver.Run("frames 1");
+		Assert.Contains("Do you want to quit", Message());
+		Driver.Run("click NoBtn");
+		Assert.False(Driver.QuitRequested);
+
+		Driver.Run("click BtnStore");
+		Assert.False(KAUiIAP.pInstance.GetVisibility());
+		Driver.Run("hold BtnStore 3.1");
+		Assert.True(KAUiIAP.pInstance.GetVisibility());
+
+		Start(save);
+		Driver.Run("key escape");
+		Driver.Run("frames 1");
+		Driver.Run("click YesBtn");
+		Assert.True(Driver.QuitRequested);
+	}
+
+	[Fact]
+	public void RegisterChecksEachFieldThenMakesTheAccountAndLogsIn()
+	{
+		string save = Start();
+		Driver.Run("click BtnPlay");
+		foreach (var c in new[] { new[] { "", "secret1", "Ben", "Invalid Email" }, new[] { "ann@example", "secret1", "Ben", "Invalid Email" },
+			new[] { Email, "", "Ben", "at least six" }, new[] { Email, "secret1", "", "Player Name" }, new[] { Email, "secret1", "Ben Z", "Player Name" } })
+		{
+			Register(c[0], c[1], c[2]);
+			Assert.Contains(c[3], Message());
+			Driver.Run("click OKBtn");
+		}
+		Assert.False(File.Exists(Path.Combine(save, "WsWebService.json")));
+
+		Register(Email, Password, "Ben");
+		Assert.Contains("\"ann@example.com\"", File.ReadAllText(Path.Combine(save, "WsWebService.json")));
+		Assert.True(LoginManager.pInstance.pIsParentLoggedIn);
+		Assert.Contains("TxtChildName \"Ben\"", Screen());
+	}
+
+	[Fact]
+	public void TakenEmailLogsInWithItsPasswordAndIsRefusedWithAnother()
+	{
+		Start();
+		ServerAccount(1);
+		Driver.Run("click BtnPlay");
+		Register(Email, "other12", "Ben");
+		Assert.Contains("Email is already in use", Message());
+		Assert.False(LoginManager.pInstance.pIsParentLoggedIn);
+		Driver.Run("click OKBtn");
+
+		Register(Email, Password, "Ben");
+		Assert.True(LoginManager.pInstance.pIsParentLoggedIn);
+		Assert.Contains("TxtChildName \"Kid1\"", Screen());
+	}
+
+	[Fact]
+	public void LogInRemembersTheParentForTheNextStartUntilLogOut()
+	{
+		string save = Start();
+		ServerAccount(1);
+		Driver.Run("click BtnPlay");
+		LogIn("wrong12");
+		Assert.Contains("do not match", Message());
+		Driver.Run("click OKBtn");
+		LogIn(Password);
+		Assert.True(LoginManager.pInstance.pIsParentLoggedIn);
+		Assert.Contains("ChildItem_Kid1", Screen());
+		Assert.DoesNotContain("ann", File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
+
+		Start(save);
+		Driver.Run("click BtnPlay");
+		Driver.Run("frames 2");
+		Assert.True(LoginManager.pInstance.pIsParentLoggedIn);
+		Driver.Run("click BtnBack");
+		Driver.Run("hold BtnParents 3.1");
+		Driver.Run("click BtnLogout");
+		Driver.Run("click YesBtn");
+
+		Start(save);
+		Driver.Run("click BtnPlay");
+		Driver.Run("frames 2");
+		Assert.False(LoginManager.pInstance.pIsParentLoggedIn);
+		Assert.Contains("BtnPlayasGuest", Screen());
+	}
+
+	[Fact]
+	public void UncheckedRememberMeLeavesTheNextStartLoggedOut()
+	{
+		string save = Start();
+		ServerAccount(1);
+		Driver.Run("click BtnPlay");
+		Driver.Run("click BtnLoginTab");
+		Driver.Run("click BtnRememberMe");
+		LogIn(Password);
+		Assert.True(LoginManager.pInstance.pIsParentLoggedIn);
+
+		Start(save);
+		Driver.Run("click BtnPlay");
+		Driver.Run("frames 2");
+		Assert.False(LoginManager.pInstance.pIsParentLoggedIn);
+	}
+
+	[Fact]
+	public void PasswordRecoveryAnswersForAKnownAndAnUnknownEmail()
+	{
+		Start();
+		ServerAccount(1);
+		Driver.Run("click BtnPlay");
+		Driver.Run("click BtnLoginTab");
+		Driver.Run("click BtnForgotPassword");
+		Type("TxtEmail", Email);
+		Driver.Run("click BtnSubmit");
+		Driver.Run("frames 1");
+		Assert.Contains("password has been sent", Message());
+		Driver.Run("click OKBtn");
+		Type("TxtEmail", "bob@example.com");
+		Driver.Run("click BtnSubmit");
+		Driver.Run("frames 1");
+		Assert.Contains("email provided is not valid", Message());
+	}
+
+	[Fact]
+	public void ChildIsAddedAfterTheParentPasswordWithNameBirthDateAndGender()
+	{
+		string save = Start();
+		Driver.Run("click BtnPlay");
+		Register(Email, Password, "Ben");
+		Driver.Run("click BtnAddNewPlayer");
+		Type("TxtPassword", "wrong12");
+		Driver.Run("click BtnSubmit");
+		Driver.Run("frames 1");
+		Assert.Contains("Password is not valid", Message());
+		Driver.Run("click OKBtn");
+		Type("TxtPassword", Password);
+		Driver.Run("click BtnSubmit");
+		Driver.Run("frames 1");
+
+		Driver.Run("click BtnAddPlayer");
+		Assert.Contains("User Name is not valid", Message());
+		Driver.Run("click OKBtn");
+		Type("TxtChildName", "Cy");
+		int year = DateTime.Now.Year - 3;
+		Driver.Run("click BtnDayDrop");
+		Driver.Run("click TemplateName#31");
+		Driver.Run("click BtnYearDrop");
+		Driver.Run("click TemplateName#4");
+		Driver.Run("click BtnMonthDrop");
+		Driver.Run("click TemplateName#4");
+		Assert.Contains("TxtDay \"30\"", Screen());
+		Driver.Run("click BtnGirl");
+		Driver.Run("click BtnAddPlayer");
+		Driver.Run("frames 4");
+
+		JToken cy = ServerChild(save, "Cy");
+		Assert.Equal("Girl 30 4 " + year, cy["Gender"] + " " + cy["Day"] + " " + cy["Month"] + " " + cy["Year"]);
+		Assert.Contains("ChildItem_Cy", Screen());
+	}
+
+	[Fact]
+	public void SeventhChildIsRefused()
+	{
+		Start();
+		ServerAccount(6);
+		Driver.Run("click BtnPlay");
+		Register(Email, Password, "Ben");
+		Assert.Contains("ChildItem_Kid6", Screen());
+		Driver.Run("click BtnAddNewPlayer");
+		Assert.False(ObjRefManager.pInstance._UiAuthorize.GetVisibility());
+	}
+
+	[Fact]
+	public void PickedChildLogsInWithADefaultAvatarAndIsOfferedFirstAtTheNextStart()
+	{
+		string save = Start();
+		ServerAccount(2);
+		Driver.Run("click BtnPlay");
+		LogIn(Password);
+		Driver.Run("click ChildItem_Kid2");
+		Driver.Run("frames 6");
+		Assert.True(UserInfo.pIsReady);
+		Assert.Equal("Kid2", (string)ServerChild(save, "Kid2")["Avatar"]["DisplayName"]);
+		Assert.Contains("BtnPlay \"Play\"", Screen());
+
+		Start(save);
+		Driver.Run("click BtnPlay");
+		Driver.Run("frames 2");
+		Assert.Equal("Kid2", ObjRefManager.pInstance._UiChildSelection.pCurrentChildData._Info.UserName);
+	}
+
+	[Fact]
+	public void GuestPlaysUpToTheLimitThenMustLogInOrRegister()
+	{
+		Start();
+		Driver.Run("click BtnPlay");
+		Driver.Run("click BtnPlayasGuest");
+		for (int played = 1; played <= LoginManager.pInstance._MaxPlayerCanPlayAsGuest; played++)
+		{
+			Assert.Equal(played, LoginManager.pInstance._PlayAsGuestCount);
+			Assert.DoesNotContain("BtnPlayasGuest", Screen());
+			// back on the title, as the grade screen's back button (issue 7) brings the player
+			UiTitle.pInstance.ShowMainPage(true);
+			Driver.Run("click BtnPlay");
+		}
+		Assert.False(LoginManager.pInstance._IsPlayAsGuestChecked);
+		Assert.Contains("BtnPlayasGuest", Screen());
+		Assert.Contains("TxtPlayerName", Screen());
+	}
+}
