@@ -130,11 +130,6 @@ public class BeaversManager : MonoBehaviour
 			if (order.gameObject.activeInHierarchy)
 				levelOrder = order;
 		}
-		if (levelOrder == null)
-		{
-			UtDebug.LogError("No LevelOrder in " + Application.loadedLevelName);
-			return;
-		}
 		mLevelInfo = levelOrder._LevelInfo[GameSettings.pInstance.pLevelNumber - 1];
 		foreach (LevelOrder.BeaversLevelInfo info in levelOrder._LevelInfo)
 		{
@@ -170,12 +165,6 @@ public class BeaversManager : MonoBehaviour
 		mCurrLauncher = launcher.GetComponent<BeaversLauncher>();
 		PlaceNPC(PenguinNPCManager.NPCs.RICO, mCurrLauncher._RecoMarker);
 		PlaceNPC(PenguinNPCManager.NPCs.KOWASKI, mCurrLauncher._KowaskiMarker);
-		if (PenguinNPCManager.pInstance.pIsReady)
-		{
-			GameObject skipper = (GameObject)Instantiate(PenguinNPCManager.pInstance.GetRefObject(PenguinNPCManager.NPCs.SKIPPER));
-			PenguinNPCManager.pInstance.SetNPC(PenguinNPCManager.NPCs.SKIPPER, skipper);
-			skipper.transform.position = mCurrLauncher._SkipperMarker.transform.position;
-		}
 
 		mPrevHighScore = GameSettings.pInstance.pPairData.GetIntValue(GetScoreKey() + GameSettings.pInstance.pLevelNumber + "_HighScore", 0);
 		mLevelLoadedFrame = Time.frameCount;
@@ -200,6 +189,15 @@ public class BeaversManager : MonoBehaviour
 
 	void Update()
 	{
+		// The selected skipper joins the launcher once its bundle is in.
+		if (mIsLevelLoaded && PenguinNPCManager.pInstance.GetNPC(PenguinNPCManager.NPCs.SKIPPER) == null && PenguinNPCManager.pInstance.pIsReady)
+		{
+			GameObject skipper = (GameObject)Instantiate(PenguinNPCManager.pInstance.GetRefObject(PenguinNPCManager.NPCs.SKIPPER));
+			PenguinNPCManager.pInstance.SetNPC(PenguinNPCManager.NPCs.SKIPPER, skipper);
+			skipper.transform.position = mCurrLauncher._SkipperMarker.transform.position;
+			skipper.transform.parent = mCurrLauncher._SkipperMarker.transform;
+		}
+
 		// A press on an ammo (on the launcher or waiting) tells it.
 		if (!mIsLevelLoaded || mIsGamePaused || mIsLevelEnd || !Input.GetMouseButtonDown(0) || _MainCamera == null)
 			return;
@@ -535,6 +533,7 @@ public class BeaversManager : MonoBehaviour
 		return mScore > mPrevHighScore;
 	}
 
+	// The level has the one camera, which follows the ammo itself; it stays on.
 	public void SwitchCamera(bool inAmmoCamera)
 	{
 		_MainCamera.enabled = true;
