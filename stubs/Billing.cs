@@ -1,6 +1,6 @@
 // Stand-in for the device's app-store billing service, which InAppPurchase.IAPManager reaches. It answers a frame
-// later: billing is supported and the products asked about are available; every purchase comes back unpaid.
-// pPaid is the one exception: a hook that only tests set, to answer a purchase paid.
+// later: billing is supported and the products asked about are available; every purchase comes back unpaid, so a
+// restore finds nothing bought before. pPaid is the one exception: a hook that only tests set, to answer a purchase paid.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -24,6 +24,15 @@ namespace InAppPurchase
 			{
 				Debug.Log("Billing: purchase " + inProductID + (paid ? " paid" : " unpaid"));
 				inDone(inProductID, paid);
+			});
+		}
+
+		public static void Restore(Action<string[]> inDone)
+		{
+			Rt.Later(() =>
+			{
+				Debug.Log("Billing: restore, nothing bought before");
+				inDone(new string[0]);
 			});
 		}
 	}

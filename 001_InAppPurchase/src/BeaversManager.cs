@@ -545,15 +545,18 @@ public class BeaversManager : MonoBehaviour
 		return _Zoosters[UnityEngine.Random.Range(0, _Zoosters.Length)];
 	}
 
-	public bool IsDayPassed(string inKey)
+	public static bool IsDayPassed(string inKey)
 	{
 		DateTime prevDate;
 		string saved = GameSettings.pInstance.pPairData.GetStringValue(inKey, string.Empty);
 		return !DateTime.TryParse(saved, out prevDate) || (DateTime.Today - prevDate.Date).TotalDays >= 1;
 	}
 
-	public void ShowLuckySpin(WaitEndEvent inOnDone)
+	public static void ShowLuckySpin(KAUILuckySpin.OnSpinComplete inOnDone)
 	{
+		KAUILuckySpin luckySpin = ((GameObject)Instantiate(RsResourceManager.LoadAssetFromResources("PfUiLuckySpin"))).GetComponent<KAUILuckySpin>();
+		luckySpin._SpinCompleteCallback = inOnDone;
+		KAUI.SetExclusive(luckySpin);
 	}
 
 	public void OnEquationatorClose()

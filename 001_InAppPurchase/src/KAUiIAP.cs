@@ -248,6 +248,7 @@ public class KAUiIAP : KAUI
         {
             mIsGettingProductList = true;
             GameSettings.pInstance.ShowLoadingGears(true);
+            InAppPurchase.IAPManager.pInstance.IAPInit(InAppPurchase.IAPManager.pIAPStoreData);
         }
     }
 
@@ -279,7 +280,7 @@ public class KAUiIAP : KAUI
         }
         else if (inWidget == mDailySpin)
         {
-            BeaversManager.pInstance.ShowLuckySpin(OnLuckySpinDone);
+            BeaversManager.ShowLuckySpin(OnLuckySpinDone);
             SetVisibility(false);
         }
         else if (inWidget == mTwitter)
@@ -425,6 +426,7 @@ public class KAUiIAP : KAUI
         }
         SelectBeaverItem(firstLockedItem);
         KAWidget selectedWidget = _IAPMenu.FindItemAt(firstLockedItem);
+        _IAPMenu.OnClick(selectedWidget);
         HighlightItem(selectedWidget);
     }
 
@@ -922,7 +924,7 @@ public class KAUiIAP : KAUI
         mRateApp.SetVisibility(visible);
         if (visible == true)
         {
-            if (BeaversManager.pInstance.IsDayPassed("PREV_SPIN_DATE") == false)
+            if (BeaversManager.IsDayPassed("PREV_SPIN_DATE") == false)
             {
                 mDailySpin.SetState(KAUIState.NOT_INTERACTIVE);
             }
@@ -1186,6 +1188,10 @@ public class KAUiIAP : KAUI
         {
             this.restoreTransactionsFinished();
             this.OnPurchaseSuccessful(appStoreID);
+        }
+        else
+        {
+            InAppPurchase.IAPManager.pInstance.RestoreTransactions();
         }
         UtDebug.Log("Restoring transactions 3");
     }

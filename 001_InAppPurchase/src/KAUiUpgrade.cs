@@ -9,6 +9,7 @@ public class KAUiUpgrade : KAUI
 
 	private	KAWidget		mBtnClose;
 	private	KAWidget		mBtnBuy;
+	private	KAWidget		mBtnRestore;
 	private	KAUI			mParentInterface;
 	private GameObject		mMsgObj;
 	
@@ -62,6 +63,7 @@ public class KAUiUpgrade : KAUI
 		
 		mBtnClose = FindItem("BtnClose");		
 		mBtnBuy = FindItem("BtnBuyNow");
+		mBtnRestore = FindItem("BtnRestore");
 	}
 	
 	public override void SetVisibility(bool Visible)
@@ -121,6 +123,10 @@ public class KAUiUpgrade : KAUI
 		else if(inWidget == mBtnClose)
 		{
 			SetVisibility(false);
+		}
+		else if(inWidget == mBtnRestore)
+		{
+			PopUpRestore(mParentInterface, null);
 		}
 		else
 		{

@@ -4,6 +4,8 @@
  * object in the message list as billingSupportedEvent and OnProductsReceivedCallback.
  * PurchaseProduct asks billing for a product and tells the buying object, and the message list,
  * OnPurchaseSuccessful(product ID) when it was paid, OnPurchaseFailed otherwise.
+ * RestoreTransactions asks billing for the products bought before: the message list hears
+ * OnPurchaseSuccessful for each, then restoreTransactionsFinished.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -87,6 +89,19 @@ namespace InAppPurchase
                 {
                     SendToAll(inMsgObject, "OnPurchaseFailed", null);
                 }
+            });
+        }
+
+        public void RestoreTransactions()
+        {
+            UtDebug.Log("IAPManager: restore");
+            Billing.Restore(restoredIDs =>
+            {
+                foreach (string productID in restoredIDs)
+                {
+                    SendToAll(null, "OnPurchaseSuccessful", productID);
+                }
+                SendToAll(null, "restoreTransactionsFinished", null);
             });
         }
 
