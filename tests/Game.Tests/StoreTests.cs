@@ -13,6 +13,7 @@ public class StoreTests
 	static string Start(string save = null)
 	{
 		typeof(PenguinsStoreData).GetField("mStoreData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		PenguinsStoreData.pIsReady = false;
 		save = GameRun.Start(save);
 		Driver.Run("wait 5");
 		return save;
