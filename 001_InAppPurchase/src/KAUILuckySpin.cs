@@ -220,7 +220,7 @@ public class KAUILuckySpin : KAUI
 			
 			string		today = DateTime.Today.ToString();
 			
-			GameSettings.pInstance.pPairData.SetValue("PREV_SPIN_DATE", today);
+			GameSettings.pInstance.pPairData.SetValueAndSave("PREV_SPIN_DATE", today);
 			
 			if (mSpinPool != null)
 			{

@@ -118,6 +118,10 @@ public class StoreTests
 		Driver.Run("click BtnFreeGold");
 		Driver.Run("click BtnDailySpin");
 		Assert.Null(Driver.Find("PfUiLuckySpin(Clone)"));
+		OpenStore(save);
+		Driver.Run("click BtnFreeGold");
+		Driver.Run("click BtnDailySpin");
+		Assert.Null(Driver.Find("PfUiLuckySpin(Clone)"));
 
 		GameSettings.pInstance.pPairData.SetValue("PREV_SPIN_DATE", DateTime.Today.AddDays(-1).ToString());
 		GameSettings.pInstance.SavePairData();
