@@ -12,8 +12,8 @@ public class LevelChoiceTests
 	{
 		GameRun.Start();
 		Driver.Run("wait 5");
-		LoginManager.pInstance._IsPlayAsGuestChecked = true;
 		Driver.Run("click BtnPlay");
+		Driver.Run("click BtnPlayasGuest");
 	}
 
 	static bool LoadsFrom(int inLogLine, string inScene)
