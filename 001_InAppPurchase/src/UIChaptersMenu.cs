@@ -181,9 +181,9 @@ public class UiChaptersMenu : KAUIMenu
 	{
 		AnalyticAgent.LogEvent ("Chapter Unlocked", "Chapter:" + GameSettings.pInstance.pChapterSelected);
 		int coinsNeeded = GameSettings.pInstance._Chapters[GameSettings.pInstance.pChapterSelected]._CoinsToUnlock;		
+		GameSettings.pInstance.UnlockChapter(GameSettings.pInstance.pChapterSelected);
 		GameSettings.pInstance.RemoveGoldCoins(coinsNeeded);			
 		BeaversManager.DestroyBuyDB();
-		GameSettings.pInstance.UnlockChapter(GameSettings.pInstance.pChapterSelected);
 		UiTitle.pInstance.GoToLevelsScreen();
 	}
 	

@@ -4,16 +4,17 @@ using UnityEngine;
 using Xunit;
 
 // J12: grade, chapter and level through the title's selection screens; J2: the intro of chapter 1 level 1;
-// the unlocking rules of GameSettings that these screens rest on.
+// J22: the loading gears; the unlocking rules of GameSettings that these screens rest on.
 public class LevelChoiceTests
 {
 	// From a fresh start to the grade screen as a guest.
-	static void ToGrades()
+	static string ToGrades()
 	{
-		GameRun.Start();
+		string save = GameRun.Start();
 		Driver.Run("wait 5");
 		Driver.Run("click BtnPlay");
 		Driver.Run("click BtnPlayasGuest");
+		return save;
 	}
 
 	static bool LoadsFrom(int inLogLine, string inScene)
@@ -24,7 +25,7 @@ public class LevelChoiceTests
 	[Fact]
 	public void GradeChapterAndLevelLoadTheChoiceAndBackStepsReturn()
 	{
-		ToGrades();
+		string save = ToGrades();
 		Driver.Run("click BtnCurriculamTemplate#2");
 		Assert.Equal(1, GameSettings.pInstance.pGradeSelected);
 		Driver.Run("click BtnChapter#1");
@@ -47,6 +48,12 @@ public class LevelChoiceTests
 		Assert.Equal("Game", Application.loadedLevelName);
 		Assert.Equal(1, GameSettings.pInstance.pChapterSelected);
 		Assert.Equal(1, GameSettings.pInstance.pLevelNumber);
+
+		// The bought chapter and the gold left are saved.
+		GameRun.Start(save);
+		Driver.Run("wait 5");
+		Assert.False(GameSettings.pInstance.IsChapterLocked(1));
+		Assert.Equal(10, GameSettings.pInstance.pGoldCoinsCount);
 	}
 
 	[Fact]
@@ -86,6 +93,25 @@ public class LevelChoiceTests
 		Driver.Run("frames 1");
 		Driver.Run("click BtnSkip");
 		Assert.Equal("Game", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void GearsShowWhileTheServerIsAskedAndHideWhenItAnswers()
+	{
+		GameRun.Start();
+		Driver.Run("wait 5");
+		Driver.Run("click BtnPlay");
+		foreach (string[] field in new[] { new[] { "TxtEmail", "ann@example.com" }, new[] { "TxtPassword", "secret1" }, new[] { "TxtPlayerName", "Ann" } })
+		{
+			Driver.Run("click " + field[0]);
+			Driver.Run("type " + field[1]);
+		}
+		Driver.Run("click BtnRegister");
+		Assert.Contains("PfUiABLoading(Clone)", Driver.Run("screen"));
+		Assert.IsType<UiABLoading>(KAUI._GlobalExclusiveUI);
+		Driver.Run("frames 1");
+		Assert.DoesNotContain("PfUiABLoading", Driver.Run("screen"));
+		Assert.False(KAUI._GlobalExclusiveUI is UiABLoading);
 	}
 
 	[Fact]
