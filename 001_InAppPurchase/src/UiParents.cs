@@ -86,11 +86,7 @@ public class UiParents : KAUI {
     	// Registered in Awake so that other panels, such as UiOptions on close, can reach this
     	// page through ObjRefManager.
     	ObjRefManager.pInstance._UiParents = this;
-	}
-	
-	
-	protected override void Start()
-    {
+		// The widgets are looked up here: the page starts disabled, and the title shows it before its Start runs.
 		mBtnRegistration = FindItem( "BtnRegister" );
 		mBtnLogin = FindItem( "BtnLogin" );
 		mBtnLogout = FindItem( "BtnLogout" );
@@ -104,6 +100,11 @@ public class UiParents : KAUI {
 		mBtnStoreWin = FindItem("BtnStoreWin");
 		mBtnFullVersionUpgrade = FindItem("BtnUpgrade");
         mBtnReport = FindItem("BtnReportCard");
+	}
+	
+	
+	protected override void Start()
+    {
 		
 		base.Start();
         _IsUpdatedUserInfo = false;
