@@ -86,7 +86,11 @@ public class UiParents : KAUI {
     	// Registered in Awake so that other panels, such as UiOptions on close, can reach this
     	// page through ObjRefManager.
     	ObjRefManager.pInstance._UiParents = this;
-		// The widgets are looked up here: the page starts disabled, and the title shows it before its Start runs.
+	}
+	
+	
+	protected override void Start()
+    {
 		mBtnRegistration = FindItem( "BtnRegister" );
 		mBtnLogin = FindItem( "BtnLogin" );
 		mBtnLogout = FindItem( "BtnLogout" );
@@ -100,11 +104,6 @@ public class UiParents : KAUI {
 		mBtnStoreWin = FindItem("BtnStoreWin");
 		mBtnFullVersionUpgrade = FindItem("BtnUpgrade");
         mBtnReport = FindItem("BtnReportCard");
-	}
-	
-	
-	protected override void Start()
-    {
 		
 		base.Start();
         _IsUpdatedUserInfo = false;

@@ -9,7 +9,7 @@ public class ParentsTests
 	static void OpenParentsPage()
 	{
 		Driver.Run("wait 5");
-		Driver.Run("hold BtnParents 3.1");
+		Driver.Run("hold BtnParents 3");
 	}
 
 	// A parent with a child Ben, logged in through LoginManager as the account screens do, Ben logged in.
@@ -34,7 +34,7 @@ public class ParentsTests
 		string save = GameRun.Start();
 		Driver.Run("wait 5");
 		GameSettings.pInstance.AddJSCoins(5);
-		Driver.Run("hold BtnParents 3.1");
+		Driver.Run("hold BtnParents 3");
 		Driver.Run("click BtnSync");
 		Assert.Equal("5", Text("TxtCoins"));
 		Assert.DoesNotContain(Driver.LogLines, l => l.Contains("SET_GAME_CURRENCY"));
