@@ -6,15 +6,67 @@ using Xunit;
 // J9 to J11: the parents' page, its options and the report card, opened from the title.
 public class ParentsTests
 {
-	static void OpenParentsPage()
+	// The game from the start on a save folder; statics that a new process would not keep are cleared.
+	static string Start(string save = null)
 	{
+		UserInfo.Destroy();
+		UiParents._IsInParentsPage = false;
+		save = GameRun.Start(save);
 		Driver.Run("wait 5");
-		Driver.Run("hold BtnParents 3");
+		return save;
 	}
 
-	// A parent with a child Ben, logged in through LoginManager as the account screens do, Ben logged in.
-	static void LogInChild()
+	static void Type(string field, string text)
 	{
+		Driver.Run("click " + field);
+		Driver.Run("type " + text);
+	}
+
+	static string Text(string name) { return Driver.Find(name).GetComponent<KAWidget>().GetText(); }
+
+	[Fact]
+	public void ParentsPageOpensOnHoldRegistersSyncsCoinsLogsOutAndGoesBack()
+	{
+		string save = Start();
+		GameSettings.pInstance.AddJSCoins(5);	// as the Equationator gives them
+		Driver.Run("click BtnParents");
+		Assert.Null(Driver.Find("BtnReportCard"));
+		Driver.Run("hold BtnParents 3");
+		Driver.Run("click BtnSync");
+		Assert.DoesNotContain(Driver.LogLines, l => l.Contains("SET_GAME_CURRENCY"));
+
+		Driver.Run("click BtnRegister");
+		Type("TxtEmail", "ann@example.com");
+		Type("TxtPassword", "secret1");
+		Type("TxtPlayerName", "Ben");
+		Driver.Run("click BtnRegister");
+		Driver.Run("frames 3");
+		Driver.Run("click BtnChildDrop");
+		Driver.Run("click ChildItem_Ben");
+		Driver.Run("frames 3");
+		Assert.Equal("5", Text("CoinsEarned/TxtCoins"));
+		Driver.Run("click BtnSync");
+		Assert.Equal("0", Text("CoinsEarned/TxtCoins"));
+		Assert.Contains("\"Currency\": 5", File.ReadAllText(Path.Combine(save, "WsWebService.json")));
+
+		Driver.Run("click BtnLogout");
+		Driver.Run("click NoBtn");
+		Assert.True(LoginManager.pInstance.pIsParentLoggedIn);
+		Driver.Run("click BtnLogout");
+		Driver.Run("click YesBtn");
+		Assert.False(LoginManager.pInstance.pIsParentLoggedIn);
+		Assert.NotNull(Driver.Find("PfUiParents/Page/BtnLogin"));
+		Driver.Run("key escape");
+		Driver.Run("frames 1");
+		Assert.NotNull(Driver.Find("BtnPlay"));
+		Assert.Null(Driver.Find("BtnReportCard"));
+	}
+
+	[Fact]
+	public void FailedCoinSyncKeepsTheCoinsAndLetsTheParentRetry()
+	{
+		Start();
+		GameSettings.pInstance.AddJSCoins(5);
 		LoginManager login = LoginManager.pInstance;
 		GameObject inbox = new GameObject("Inbox");
 		login.RegisterParent("Math Game", "ann@example.com", "secret1", "Ben", "en-US", null, inbox);
@@ -24,49 +76,24 @@ public class ParentsTests
 		string ben = login.pParentInfo.ChildList[0].UserID;
 		login.LoginChild(login.pParentInfo.ApiToken, ben, "en-US", ben, inbox);
 		Driver.Run("frames 3");
-	}
-
-	static string Text(string name) { return Driver.Find(name).GetComponent<KAWidget>().GetText(); }
-
-	[Fact]
-	public void CoinSyncMovesEarnedCoinsToTheChildsAccountOrKeepsThemOnError()
-	{
-		string save = GameRun.Start();
-		Driver.Run("wait 5");
-		GameSettings.pInstance.AddJSCoins(5);
 		Driver.Run("hold BtnParents 3");
+
+		WsWebService.SetToken("expired");
 		Driver.Run("click BtnSync");
-		Assert.Equal("5", Text("TxtCoins"));
-		Assert.DoesNotContain(Driver.LogLines, l => l.Contains("SET_GAME_CURRENCY"));
-
-		LogInChild();
-		try
-		{
-			Driver.Run("frames 1");
-			Assert.Equal("5", Text("TxtCoins"));
-			WsWebService.SetToken("expired");
-			Driver.Run("click BtnSync");
-			Assert.Contains("Sync Error!", Driver.Run("screen"));
-			Driver.Run("click OKBtn");
-			Assert.Equal("5", Text("TxtCoins"));
-
-			WsWebService.SetToken(ProductConfig.pToken);
-			Driver.Run("click BtnSync");
-			Assert.Equal("0", Text("TxtCoins"));
-			Assert.Contains("\"Currency\": 5", File.ReadAllText(Path.Combine(save, "WsWebService.json")));
-			Assert.Equal(0, GameSettings.pInstance.JSCoinsEarned());
-		}
-		finally
-		{
-			UserInfo.Destroy();	// the child's profile is a static that outlives this run
-		}
+		Assert.Contains("Sync Error!", Driver.Run("screen"));
+		Driver.Run("click OKBtn");
+		Assert.Equal("5", Text("CoinsEarned/TxtCoins"));
+		WsWebService.SetToken(ProductConfig.pToken);
+		Driver.Run("click BtnSync");
+		Assert.Equal("0", Text("CoinsEarned/TxtCoins"));
+		Assert.Equal(0, GameSettings.pInstance.JSCoinsEarned());
 	}
 
 	[Fact]
 	public void OptionsSaveMusicAndSoundForTheNextStartAndOpenThePrivacyPageOrTheOfflineMessage()
 	{
-		string save = GameRun.Start();
-		OpenParentsPage();
+		string save = Start();
+		Driver.Run("hold BtnParents 3");
 		Driver.Run("click BtnSettings");
 		Assert.DoesNotContain("BtnRestore", Driver.Run("screen"));
 		Driver.Run("click BtnMusic");
@@ -78,21 +105,21 @@ public class ParentsTests
 		Driver.Run("click OKBtn");
 		Driver.Run("key escape");
 		Driver.Run("frames 1");
-		Assert.Contains("BtnReportCard", Driver.Run("screen"));
+		Assert.NotNull(Driver.Find("BtnReportCard"));
 
-		GameRun.Start(save);
-		OpenParentsPage();
+		Start(save);
 		Assert.False(GameSettings.pInstance.pIsMusicOn);
 		Assert.True(GameSettings.pInstance.pIsSFXOn);
+		Driver.Run("hold BtnParents 3");
 		Driver.Run("click BtnSettings");
-		Assert.True(((KAToggleButton)Driver.Find("BtnMusic").GetComponent<KAWidget>()).IsChecked());
+		Assert.True(((KAToggleButton)Driver.Find("PfUiOptions/BtnMusic").GetComponent<KAWidget>()).IsChecked());
 	}
 
 	[Fact]
 	public void ReportCardShowsEachSkillsCompletionAndAttemptsFromSavedResults()
 	{
-		GameRun.Start();
-		OpenParentsPage();
+		Start();
+		Driver.Run("hold BtnParents 3");
 		Driver.Run("click BtnReportCard");
 		Assert.Contains("TxtSubject \"Numbers\"\n        TxtCompleted \"0\"\n        TxtAtempts \"0\"", Driver.Run("screen").Replace("\r", ""));
 		Driver.Run("click BtnClose");
@@ -109,6 +136,6 @@ public class ParentsTests
 		Assert.Contains("\"Numbers\"\n        TxtCompleted \"66\"\n        TxtAtempts \"3\"", report);
 		Assert.Contains("\"Operations\"\n        TxtCompleted \"0\"\n        TxtAtempts \"0\"\n      Skill\n        TxtSubject \"Operations\"\n        TxtCompleted \"0\"\n        TxtAtempts \"4\"", report);
 		Driver.Run("click BtnClose");
-		Assert.Contains("BtnReportCard", Driver.Run("screen"));
+		Assert.NotNull(Driver.Find("BtnReportCard"));
 	}
 }
