@@ -78,15 +78,14 @@ namespace Engine
 			{
 				case "frames": Frames(int.Parse(w[1])); break;
 				case "wait": Frames((int)Math.Round(Num(w[1]) * 30f)); break;
-				case "click": if ((go = Target(w[1])) != null) { go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); Frame(); } break;
+				case "click": if ((go = Target(w[1])) != null) Send(go, "OnClick", null); break;
 				case "press":
-				case "release": if ((go = Target(w[1])) != null) { go.SendMessage("OnPress", w[0] == "press", SendMessageOptions.DontRequireReceiver); Frame(); } break;
+				case "release": if ((go = Target(w[1])) != null) Send(go, "OnPress", w[0] == "press"); break;
 				case "hold":
 					if ((go = Target(w[1])) == null) break;
-					go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-					Frames((int)Math.Round(Num(w[2]) * 30f) + 1);   // at least SECONDS pass between press and release
-					if (go) go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-					Frame();
+					Send(go, "OnPress", true);
+					Frames((int)Math.Round(Num(w[2]) * 30f));   // at least SECONDS pass between press and release
+					Send(go, "OnPress", false);
 					break;
 				case "type":
 					TouchScreenKeyboard kb = TouchScreenKeyboard.sOpen;
@@ -116,6 +115,18 @@ namespace Engine
 			}
 		}
 
+		// Runs one frame in which GO gets the message after the frame's Start calls, as input reaches scripts in Unity.
+		static void Send(GameObject go, string message, object arg)
+		{
+			Rt.sInput = () =>
+			{
+				if (!go) return;
+				if (arg == null) go.SendMessage(message, SendMessageOptions.DontRequireReceiver);
+				else go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+			};
+			Frame();
+		}
+
 		static GameObject Target(string name)
 		{
 			GameObject go = Find(name);
@@ -142,9 +153,9 @@ namespace Engine
 			Vector2 start = cam != null ? (Vector2)cam.WorldToScreenPoint(col != null ? col.bounds.center : go.transform.position) : new Vector2(UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 2);
 			Vector2 step = new Vector2(dx, dy) / Math.Max(frames, 1), p = start;
 			// As NGUI does, the object under the touch gets OnPress(true) and, at the release, OnPress(false).
-			Pointer(start, TouchPhase.Began); go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver); Frame();
+			Pointer(start, TouchPhase.Began); Send(go, "OnPress", true);
 			for (int i = 0; i < frames; i++) { p += step; Pointer(p, TouchPhase.Moved); Frame(); }
-			Pointer(p, TouchPhase.Ended); if (go) go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver); Frame();
+			Pointer(p, TouchPhase.Ended); Send(go, "OnPress", false);
 		}
 
 		// Both objects get OnCollisionEnter (OnTriggerEnter where either collider is a trigger) with the force along the line between them.

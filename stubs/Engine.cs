@@ -21,6 +21,7 @@ namespace UnityEngine
 		internal static readonly List<Invocation> sInvokes = new List<Invocation>();
 		internal static readonly List<Coroutine> sCoroutines = new List<Coroutine>();
 		internal static readonly List<Action> sLater = new List<Action>();
+		internal static Action sInput;   // the driver's message for this frame, delivered after Start as input is
 		internal static readonly List<string> sLog = new List<string>();
 		internal static StringBuilder sCapture;
 
@@ -359,6 +360,7 @@ namespace UnityEngine
 					if (c is MonoBehaviour && !c.mStarted) { c.mStarted = any = true; Call(c, "Start"); }
 				if (!any) break;
 			}
+			if (sInput != null) { Action input = sInput; sInput = null; try { input(); } catch (Exception e) { Debug.LogException(e); } }
 			foreach (Component c in Live())
 			{
 				if (c is Rigidbody rb) rb.Step(Time.deltaTime);
@@ -396,7 +398,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			foreach (GameObject go in sObjects) { go.mDestroyed = true; go.mLive = false; foreach (Component c in go.mComponents) c.mDestroyed = true; }
-			sObjects.Clear(); sDestroyQueue.Clear(); sInvokes.Clear(); sCoroutines.Clear(); sLog.Clear(); sLater.Clear();
+			sObjects.Clear(); sDestroyQueue.Clear(); sInvokes.Clear(); sCoroutines.Clear(); sLog.Clear(); sLater.Clear(); sInput = null;
 			WsWebService.Reset(); NtNotificationManager.Reset();
 			Resources.sLoaded.Clear(); AssetBundle.sOpen.Clear();
 			Time.frameCount = 0; Time.time = Time.realtimeSinceStartup = Time.deltaTime = Time.sLevelStart = 0f;

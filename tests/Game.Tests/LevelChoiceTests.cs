@@ -109,7 +109,7 @@ public class LevelChoiceTests
 		Driver.Run("click BtnRegister");
 		Assert.Contains("PfUiABLoading(Clone)", Driver.Run("screen"));
 		Assert.IsType<UiABLoading>(KAUI._GlobalExclusiveUI);
-		Driver.Run("frames 1");
+		Driver.Run("frames 2");
 		Assert.DoesNotContain("PfUiABLoading", Driver.Run("screen"));
 		Assert.False(KAUI._GlobalExclusiveUI is UiABLoading);
 	}

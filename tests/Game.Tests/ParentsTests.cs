@@ -46,6 +46,7 @@ public class ParentsTests
 		Driver.Run("frames 3");
 		Assert.Equal("5", Text("CoinsEarned/TxtCoins"));
 		Driver.Run("click BtnSync");
+		Driver.Run("frames 1");
 		Assert.Equal("0", Text("CoinsEarned/TxtCoins"));
 		Assert.Contains("\"Currency\": 5", File.ReadAllText(Path.Combine(save, "WsWebService.json")));
 
@@ -80,11 +81,13 @@ public class ParentsTests
 
 		WsWebService.SetToken("expired");
 		Driver.Run("click BtnSync");
+		Driver.Run("frames 1");
 		Assert.Contains("Sync Error!", Driver.Run("screen"));
 		Driver.Run("click OKBtn");
 		Assert.Equal("5", Text("CoinsEarned/TxtCoins"));
 		WsWebService.SetToken(ProductConfig.pToken);
 		Driver.Run("click BtnSync");
+		Driver.Run("frames 1");
 		Assert.Equal("0", Text("CoinsEarned/TxtCoins"));
 		Assert.Equal(0, GameSettings.pInstance.JSCoinsEarned());
 	}
