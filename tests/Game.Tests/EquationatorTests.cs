@@ -207,23 +207,34 @@ public class EquationatorTests
 	[Fact]
 	public void ExpertIsTimedAndMasteryIsAwardedOnce()
 	{
-		StartLevel2();
+		string save = StartLevel2();
 		OpenRound("54");
 		Assert.Equal(UiEquationator.Difficulty.EXPERT, Ui.pEquationDifficulty);
 		Assert.NotNull(Driver.Find("TxtTime"));
 		Turn(true);
 		Driver.Run("wait 7");
-		Assert.Equal(new[] { "55", "1", "Adding and taking away" }, new[] { Saved("CONTENT_CUR_ROUND_0"), Saved("CONTENT_MASTERY_0"), Saved("MASTERY_POPUP") });
+		Assert.Equal(new[] { "55", "1" }, new[] { Saved("CONTENT_CUR_ROUND_0"), Saved("CONTENT_MASTERY_0") });
 
-		// The grade screen shows the message once and clears it; a later pass does not award it again.
-		GameSettings.pInstance.pPairData.SetValue(GameSettings.pInstance.GetUserName() + "MASTERY_POPUP", "0");
+		// Back at the grades: the message, the gold and the medal, once.
+		Driver.Run("click BtnLevelSelection");
+		Driver.Run("wait 2");
+		string screen = Driver.Run("screen");
+		Assert.Contains("You have achieved Mastery in Adding and taking away", screen);
+		Assert.Contains("AniBadge", screen);
+		Assert.Equal(200, GameSettings.pInstance.pGoldCoinsCount);
+		StartLevel2(save);
 		Ui.BeginRound(false, false);
 		Driver.Run("wait 1");
 		Turn(true);
 		Driver.Run("wait 7");
-		Assert.Equal(new[] { "56", "0" }, new[] { Saved("CONTENT_CUR_ROUND_0"), Saved("MASTERY_POPUP") });
+		Assert.Equal("56", Saved("CONTENT_CUR_ROUND_0"));
+		Driver.Run("click BtnLevelSelection");
+		Driver.Run("wait 2");
+		Assert.DoesNotContain("Mastery", Driver.Run("screen"));
+		Assert.Equal(200, GameSettings.pInstance.pGoldCoinsCount);
 
 		// Past the timer a right round is counted but does not move on.
+		StartLevel2(save);
 		Ui.BeginRound(false, false);
 		Driver.Run("wait 31");
 		Assert.Contains("TxtTime \"0\"", Driver.Run("screen"));
