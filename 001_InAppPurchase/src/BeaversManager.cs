@@ -6,7 +6,8 @@
  * AmmoGenerator makes the ammo of its AmmoGroup; a press on an ammo starts its drag, and the ammo
  * reports its launch and its end. Each hit ends by letting the structure settle (pCheckStructureStatus
  * until every object reports pIsStructureStable in a frame); then the level is won when no enemy is
- * left (the unused ammo scores a bonus) and lost when the ammo is used up, and UiLevelEnd shows.
+ * left (the unused ammo scores a bonus) and lost when the ammo is used up; an Equationator round opens,
+ * and UiLevelEnd shows when it closes.
  * It also pauses, restarts, goes on to the next level, and opens the game's dialogs (static members).
  */
 using System;
