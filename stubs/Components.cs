@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: camera (a simple projection, renders nothing), animation and audio that play for their clips' lengths, renderers, art placeholders and the old GUI.
+// Stand-in for the Unity engine: camera (a simple projection, renders nothing), animation and audio that play for their clips' lengths, renderers, art placeholders, the old GUI and the immediate-mode GUI (what OnGUI draws; the host clicks its buttons).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -233,11 +233,21 @@ namespace UnityEngine
 		public Rect pixelInset;
 	}
 
+	// What OnGUI draws in a frame is listed by `screen` (buttons in brackets) until the next frame draws; a host
+	// click on a drawn button's text presses it at the next OnGUI pass.
 	public static class GUI
 	{
 		public static Color backgroundColor = Color.white, contentColor = Color.white, color = Color.white;
 		public static bool enabled = true;
-		public static bool Button(Rect position, string text) { return false; }
-		public static void Label(Rect position, string text) { }
+		internal static readonly List<string> sDrawn = new List<string>();
+		internal static string sClicked;
+		public static bool Button(Rect position, string text)
+		{
+			sDrawn.Add("[" + text + "]");
+			if (text != sClicked) return false;
+			sClicked = null;
+			return true;
+		}
+		public static void Label(Rect position, string text) { sDrawn.Add(text); }
 	}
 }

@@ -42,6 +42,8 @@ namespace Engine
 		{
 			var sb = new StringBuilder();
 			foreach (GameObject go in Rt.sObjects.ToArray()) if (go.transform.parent == null) Dump(go, 0, sb);
+			if (GUI.sDrawn.Count > 0) sb.AppendLine("OnGUI");
+			foreach (string l in GUI.sDrawn) if (l.Trim().Length > 0) sb.Append("  ").AppendLine(l);
 			return sb.ToString();
 		}
 		static void Dump(GameObject go, int depth, StringBuilder sb)
@@ -78,7 +80,10 @@ namespace Engine
 			{
 				case "frames": Frames(int.Parse(w[1])); break;
 				case "wait": Frames((int)Math.Round(Num(w[1]) * 30f)); break;
-				case "click": if ((go = Target(w[1])) != null) { go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); Frame(); } break;
+				case "click":
+					if (Find(w[1]) == null && GUI.sDrawn.Contains("[" + w[1] + "]")) { GUI.sClicked = w[1]; Frame(); }
+					else if ((go = Target(w[1])) != null) { go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); Frame(); }
+					break;
 				case "press":
 				case "release": if ((go = Target(w[1])) != null) { go.SendMessage("OnPress", w[0] == "press", SendMessageOptions.DontRequireReceiver); Frame(); } break;
 				case "hold":
@@ -108,6 +113,7 @@ namespace Engine
 				case "drag": Drag(w[1], Num(w[2]), Num(w[3]), int.Parse(w[4])); break;
 				case "hit": Hit(w[1], w[2], Num(w[3])); break;
 				case "net": Application.internetReachability = w[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; break;
+				case "push": NtNotificationManager.Receive(rest); Frame(); break;
 				case "background": Rt.SendToAll("OnApplicationPause", true, true); Rt.SendToAll("OnApplicationFocus", false, true); Frame(); break;
 				case "foreground": Rt.SendToAll("OnApplicationPause", false, true); Rt.SendToAll("OnApplicationFocus", true, true); Frame(); break;
 				case "screen": foreach (string l in Screen().Split('\n')) if (l.Length > 0) Rt.Print(l.TrimEnd('\r'), false); break;

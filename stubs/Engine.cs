@@ -369,6 +369,7 @@ namespace UnityEngine
 			RunCoroutines(false);
 			foreach (Component c in Live()) if (c.mEnabledCalled) c.EngineUpdate();
 			foreach (Component c in Live()) if (c is MonoBehaviour && c.mStarted && c.mEnabledCalled) Call(c, "LateUpdate");
+			GUI.sDrawn.Clear();
 			foreach (Component c in Live()) if (c is MonoBehaviour && c.mEnabledCalled) Call(c, "OnGUI");
 			RunCoroutines(true);
 			var due = sDestroyQueue.Where(p => p.Value <= Time.time).ToList();
@@ -397,7 +398,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in sObjects) { go.mDestroyed = true; go.mLive = false; foreach (Component c in go.mComponents) c.mDestroyed = true; }
 			sObjects.Clear(); sDestroyQueue.Clear(); sInvokes.Clear(); sCoroutines.Clear(); sLog.Clear(); sLater.Clear();
-			WsWebService.Reset(); NtNotificationManager.Reset();
+			WsWebService.Reset(); NtNotificationManager.Reset(); GUI.sDrawn.Clear(); GUI.sClicked = null;
 			Resources.sLoaded.Clear(); AssetBundle.sOpen.Clear();
 			Time.frameCount = 0; Time.time = Time.realtimeSinceStartup = Time.deltaTime = Time.sLevelStart = 0f;
 			Time.timeScale = 1f; Time.fixedDeltaTime = Time.Step;

@@ -1,6 +1,8 @@
-// Stand-ins for the device's outside services: push notifications (NtNotificationManager), analytics
-// (AnalyticAgent) and the social game network (SocialGameNetwork). They print what they are given.
+// Stand-ins for the device's outside services: push and local notifications (NtNotificationManager), analytics
+// (AnalyticAgent) and the social game network (SocialGameNetwork). They print what they are given; the local
+// notifications are recorded from when they are scheduled until they are cancelled.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class NtNotification
@@ -19,12 +21,36 @@ public static class NtNotificationManager
 	// The id the push service gives this install once it is registered.
 	public static string pInstallID { get; private set; }
 
-	internal static void Reset() { pNotificationReceievedHandler = null; pNotificationErrorHandler = null; pInstallID = null; }
+	// The local notifications scheduled and not cancelled: seconds from when they were scheduled, and the message.
+	public static readonly List<KeyValuePair<int, string>> pScheduled = new List<KeyValuePair<int, string>>();
+	static int sNextID;
+
+	internal static void Reset() { pNotificationReceievedHandler = null; pNotificationErrorHandler = null; pInstallID = null; pScheduled.Clear(); }
 
 	public static void RegisterAppInstall()
 	{
 		if (pInstallID == null) pInstallID = Guid.NewGuid().ToString("N");
 		Debug.Log("NtNotificationManager: app install registered");
+	}
+
+	// Returns the new notification's id.
+	public static int ScheduleLocalNotification(int inSeconds, string inTitle, string inMessage)
+	{
+		pScheduled.Add(new KeyValuePair<int, string>(inSeconds, inMessage));
+		Debug.Log("NtNotificationManager: local notification scheduled in " + inSeconds + " s: " + inTitle + ": " + inMessage);
+		return ++sNextID;
+	}
+
+	public static void CancelAllLocalNotifications()
+	{
+		Debug.Log("NtNotificationManager: " + pScheduled.Count + " local notifications cancelled");
+		pScheduled.Clear();
+	}
+
+	// The device hands the game a push that has arrived (the host's `push TEXT`).
+	public static void Receive(string inAlertText)
+	{
+		if (pNotificationReceievedHandler != null) pNotificationReceievedHandler(new NtNotification { mAlertText = inAlertText });
 	}
 }
 

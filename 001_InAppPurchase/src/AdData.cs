@@ -119,6 +119,7 @@ public class AdManager : MonoBehaviour {
 	
 	public void ShowLocalNotification()
 	{
+		NtNotificationManager.ScheduleLocalNotification(_HoursForNotification * 3600, _NotificationButtonText.GetLocalizedString(), _NotificationActionText.GetLocalizedString());
 	}
 	
 	
@@ -224,3 +225,49 @@ public class AdManager : MonoBehaviour {
 		UnityEngine.Debug.Log("CompleteVGP : "+success+" "+mVGPID);
 	}
 }
+
+// The ad settings: each ad network's share of the ads, the intervals between ads and each game event's placement.
+// Init reads them from a JSON file in the data folder; AdManager takes them up once pIsReady.
+public class AdData
+{
+	public class AdProvider
+	{
+		public float Percentage;
+		public int AdType;
+	}
+
+	public class AdFrequency
+	{
+		public int[] Intervals;
+	}
+
+	public AdProvider[] AdProviderList;
+	public AdFrequency Frequency;
+	public EventsData[] eventsData;
+
+	const string SETTINGS_FILE = "RS_DATA/AdSettings.json";
+
+	static AdData mAdSettings = null;
+	static bool mIsReady = false;
+
+	public static bool pIsReady { get { return mIsReady; } }
+	public static AdData pAdSettings { get { return mAdSettings; } }
+
+	public static void Init()
+	{
+		string path = Path.Combine(Application.dataPath, SETTINGS_FILE);
+		mAdSettings = File.Exists(path) ? JsonMapper.ToObject<AdData>(File.ReadAllText(path)) : null;
+		mIsReady = true;
+		UtDebug.Log("AdData: " + (mAdSettings != null ? "ad settings loaded, " + mAdSettings.AdProviderList.Length + " providers" : "no ad settings"));
+	}
+}
+
+public class EventsData
+{
+	public AdEventType _AdEventType;
+	public string _PlayHavenString;
+}
+
+public enum AdEventType { }
+
+public enum AdPlacement { }

@@ -1280,10 +1280,12 @@ public class GameSettings : MonoBehaviour
     //======================================================================================================//
     private void NotificationToPlay(int seconds, string message, int index)
     {
+        _PlayGameNotification[index].mNotificationID = NtNotificationManager.ScheduleLocalNotification(seconds, _AndroidNotificationTitle.GetLocalizedString(), message);
     }
     //======================================================================================================//
     private void CancelAllNotification()
     {
+        NtNotificationManager.CancelAllLocalNotifications();
     }
     //======================================================================================================//
     void OnApplicationQuit()

@@ -345,6 +345,13 @@ public class UiParents : KAUI {
             ShowButtons(false);
             _UiReport.SetVisibility(true);
         }
+        else if (item.name == "BtnNews")
+        {
+            if (UtUtilities.IsConnectedToWWW())
+                Instantiate(_UiNotificationNews);
+            else
+                UtUtilities.Alert(_NoNetworkTitleText.GetLocalizedString(), _NoNetworkForNews.GetLocalizedString());
+        }
     }
 	
 	private void OnIAPClosed()
