@@ -8,6 +8,30 @@ using Xunit;
 public class NewsTests
 {
 	[Fact]
+	public void NewsFromTheParentsPageListsTheServerMessagesAndOneOpensAndCloses()
+	{
+		GameRun.Start();
+		Driver.Run("wait 5");
+		Driver.Run("hold BtnParents 3");
+		Driver.Run("click BtnNews");
+		Driver.Run("frames 2");
+		string screen = Driver.Run("screen");
+		Assert.Contains("news_0\n      TxtMessage \"New chapter coming soon\"", screen.Replace("\r", ""));
+		Assert.Contains("TxtMessage \"Two new levels in the forest\"", screen);
+		Driver.Run("click news_1");
+		Assert.Contains("TxtDescription \"The forest has two new forts to knock down.\"", Driver.Run("screen"));
+		Driver.Run("click BtnOK");
+		Assert.Null(Driver.Find("PfUiNotificationDescription(Clone)"));
+		Driver.Run("click BtnClose");
+		Assert.Null(Driver.Find("PfUiNotificationNews(Clone)"));
+
+		Driver.Run("net off");
+		Driver.Run("click BtnNews");
+		Assert.Null(Driver.Find("PfUiNotificationNews(Clone)"));
+		Assert.Contains("Alert: Connection Error!: You need to be online to view the news", Driver.LogLines);
+	}
+
+	[Fact]
 	public void PauseSchedulesTheRemindersAndResumeCancelsThem()
 	{
 		GameRun.Start();
