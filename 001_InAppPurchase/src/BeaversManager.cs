@@ -169,6 +169,7 @@ public class BeaversManager : MonoBehaviour
 		mPrevHighScore = GameSettings.pInstance.pPairData.GetIntValue(GetScoreKey() + GameSettings.pInstance.pLevelNumber + "_HighScore", 0);
 		mLevelLoadedFrame = Time.frameCount;
 		mIsLevelLoaded = true;
+		RsResourceManager.DestroyLoadScreen();
 		CameraMovement.pInstance.Reset();
 		mHUD.SetVisibility(true);
 		mHUD.SetPauseInteractive(true);
