@@ -1,11 +1,11 @@
 /*
  * Loads levels, bundles and Resources assets for the game. LoadLevel shows the level loading
- * screen (Resources PfUiLoading) and hands the scene to the engine. Load reads a path under the data folder (Application.dataPath) and calls its handler a
- * frame later with COMPLETE and the loaded object: the text of an .xml or .txt file, an AssetBundle
- * for a .unity3d bundle, a texture for any other file; or with ERROR when there is no such file.
- * What is loaded stays cached by path; loads not marked to outlive the level are dropped when a
- * level is loaded, and Unload drops one. The level loading screen stays until the loaded scene
- * calls DestroyLoadScreen.
+ * screen (Resources PfUiLoading) and hands the scene to the engine. Load reads a path under the
+ * data folder (Application.dataPath) and calls its handler a frame later with COMPLETE and the
+ * loaded object: the text of an .xml or .txt file, an AssetBundle for a .unity3d bundle, a texture
+ * for any other file; or with ERROR when there is no such file. What is loaded stays cached by
+ * path; loads not marked to outlive the level are dropped when a level is loaded, and Unload drops
+ * one. The level loading screen stays until the loaded scene calls DestroyLoadScreen.
  */
 using System.Collections;
 using System.Collections.Generic;
