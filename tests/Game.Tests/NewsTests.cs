@@ -1,10 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Engine;
 using UnityEngine;
 using Xunit;
 
-// J21: news, notifications and ads.
+// J21: news, notifications and ads; J22: the level loading screen and the leak overlay.
 public class NewsTests
 {
 	[Fact]
@@ -47,8 +48,32 @@ public class NewsTests
 	{
 		GameRun.Start();
 		Driver.Run("wait 5");
-		var distribution = (ProportionValue<AdType>[])typeof(AdManager).GetField("mAdsDistribution", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(AdManager.pInstance);
+		var distribution = (ProportionValue<AdType>[])typeof(AdManager).GetField("mAdsDistribution", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AdManager.pInstance);
 		Assert.Equal(new[] { "CHARTBOOST 0.7", "PLAYHAVEN 0.3" }, distribution.Select(p => p._Value + " " + p._Proportion.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)));
 		Assert.Equal(new[] { 3, 5 }, AdManager.pInstance._ShowAdIntervals);
+	}
+
+	[Fact]
+	public void LoadingScreenStaysUntilTheTitleIsInAndTheLeakOverlayCountsChangeWithALevel()
+	{
+		// As in a new process, the store catalogue's static cache starts empty.
+		typeof(PenguinsStoreData).GetField("mStoreData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		PenguinsStoreData.pIsReady = false;
+		GameRun.Start();
+		Driver.Run("frames 3");
+		Assert.Contains("TxtLoading \"Loading...\"", Driver.Run("screen"));
+		Driver.Run("wait 5");
+		Assert.Null(Driver.Find("PfUiLoading(Clone)"));
+
+		Driver.Run("click Update");
+		string counts = Driver.Run("screen").Split("OnGUI")[1];
+		Assert.Contains("Obj " + Resources.FindObjectsOfTypeAll(typeof(GameObject)).Length, counts);
+		GameSettings.pInstance.pChapterSelected = 0;
+		GameSettings.pInstance.pLevelNumber = 2;
+		GameSettings.pInstance.OnLevelSelected();
+		Driver.Run("wait 4");
+		Assert.Null(Driver.Find("PfUiLoading(Clone)"));
+		Driver.Run("click Update");
+		Assert.NotEqual(counts, Driver.Run("screen").Split("OnGUI")[1]);
 	}
 }
