@@ -259,6 +259,8 @@ public class BeaversManager : MonoBehaviour
 		}
 		if (mIsLevelEnd)
 		{
+			// What still moves (a helicopter) settles while the end screen waits.
+			mCheckStructureStatus = true;
 			mHUD.SetPauseInteractive(false);
 			mHUD.SetPowerupBtnsState(KAUIState.DISABLED);
 			Invoke("ShowLevelEnd", _LevelEndDelay);

@@ -135,7 +135,7 @@ public class KAUiABHelp : KAUI {
 		SetVisibility(enableItems);
 		mHelpBkg.SetVisibility(enableItems);
 		mHelpImages.SetVisibility(enableItems);
-		mNextHelpBtn.SetVisibility(mHelpTexList.Count > 1);
+		mNextHelpBtn.SetVisibility(enableItems && mHelpTexList.Count > 1);
 		if(enableItems)
 		{
 			ChangeInstr();

@@ -22,10 +22,6 @@ public class KAUiCheckboxGenericDB : KAUiGenericDB {
 	
 	public override void OnClick(KAWidget item)
 	{
-		if(item == mDontAskAgainToogle)
-		{
-			mDontAskAgainToogle.SetChecked(!mDontAskAgainToogle.IsChecked());
-		}
 		
 		if(item.name == "YesBtn" && _YesMessage.Length > 0)
 		{

@@ -342,7 +342,7 @@ public class ObImpact : MonoBehaviour
         if (mZooster != null)
         {
             Zooster zooster = this.GetComponentInChildren<Zooster>();
-            zooster._ZoosterEnd = BeaversManager.pInstance.pZoosterEndMarker[BeaversManager.pInstance.pNumberOfZoosters];
+            zooster._ZoosterEnd = BeaversManager.pInstance.pZoosterEndMarker[BeaversManager.pInstance.pNumberOfZoosters - 1];
             zooster.gameObject.SetActive(true);
             mZooster.transform.parent = this.gameObject.transform.parent;
             zooster.enabled = true;

@@ -66,16 +66,6 @@ public class UiPasswordRecover : MonoBehaviour { }
 
 // ---------------------------------------------------------------- data and utilities
 
-public class GrBitmap
-{
-    public Texture _Texture;
-
-    public GrBitmap(Texture2D inTexture, bool inFlag, Color inColor) { }
-
-    public void InitializeTextRenderer(Transform inCamera, Transform inTextObject) { }
-    public void ReleaseTextRenderer() { }
-    public void RenderText(string inText, bool inFlag, bool inDoUpdate) { }
-}
 
 
 // ---------------------------------------------------------------- content
