@@ -1,0 +1,164 @@
+using System;
+using System.Reflection;
+using Engine;
+using InAppPurchase;
+using UnityEngine;
+using Xunit;
+
+// In-level extras (J14): power-ups bought with gold, special ammo and the harbour boss, from the start as the host runs them.
+public class ExtrasTests
+{
+	const string Fish = "PfAmmoFish(Clone)";
+
+	// A new process: the store catalogue and the first-time help flags (statics) start empty.
+	static string StartGame(string inSave = null)
+	{
+		typeof(PenguinsStoreData).GetField("mStoreData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		PenguinsStoreData.pIsReady = false;
+		BeaversManager._IsAmmoHelpShown = new bool[Enum.GetValues(typeof(AmmoType)).Length];
+		string save = GameRun.Start(inSave);
+		Driver.Run("wait 5");
+		return save;
+	}
+
+	static void PlayLevel(int inChapter, int inLevel)
+	{
+		GameSettings.pInstance.pChapterSelected = inChapter;
+		GameSettings.pInstance.pLevelNumber = inLevel;
+		GameSettings.pInstance.OnLevelSelected();
+		Driver.Run("wait 4");
+		Driver.Run("click CloseHelpBtn");
+		Driver.Run("wait 1");
+	}
+
+	static float Shoot()
+	{
+		Driver.Run("drag " + Fish + " -60 -20 10");
+		float force = BeaversManager.pInstance._AmmoInFlight.pAppliedForce.magnitude;
+		Driver.Run("wait 0.7");
+		return force;
+	}
+
+	[Fact]
+	public void SpeedPowerupCostsGoldSpeedsTheNextShotAndTooLittleGoldIsRefused()
+	{
+		string save = StartGame();
+		PlayLevel(0, 2);
+		Driver.Run("click BtnSpeedPowerup");
+		Assert.Contains("TxtDialog \"You need 3 gold for this power-up.\"", Driver.Run("screen"));
+		Driver.Run("click CloseBtn");
+		Assert.False(PowerupManager.pInstance.pIsSpeedIncreased);
+
+		GameSettings.pInstance.AddGoldCoins(7);
+		Driver.Run("click BtnSpeedPowerup");
+		Driver.Run("click BtnDontAsk");
+		Driver.Run("click YesBtn");
+		Assert.Equal(4, GameSettings.pInstance.pGoldCoinsCount);
+		float fast = Shoot();
+		Driver.Run("wait 4");
+		float plain = Shoot();
+		Assert.Equal(plain * 1.1f, fast, 3);
+
+		// Not asked again: the next buy is at once, and the choice is saved.
+		Driver.Run("wait 4");
+		Driver.Run("click BtnSpeedPowerup");
+		Assert.DoesNotContain("BtnDontAsk", Driver.Run("screen"));
+		Assert.Equal(1, GameSettings.pInstance.pGoldCoinsCount);
+		StartGame(save);
+		Assert.True(GameSettings.pInstance.pPairData.GetBoolValue("DONT_ASK_SPEED_PU", false));
+	}
+
+	[Fact]
+	public void DamagePowerupAddsItsShareToTheHitAndTooLittleGoldIsRefused()
+	{
+		StartGame();
+		PlayLevel(0, 2);
+		GameSettings.pInstance.AddGoldCoins(1);
+		Driver.Run("click BtnDamagePowerup");
+		Driver.Run("click YesBtn");
+		Assert.Equal(0, GameSettings.pInstance.pGoldCoinsCount);
+		Shoot();
+		Driver.Run("hit " + Fish + " Enemy1 30");
+		Assert.Equal(37.5f, Driver.Find("Enemy1").GetComponent<ObImpact>().pCurrentDamage, 3);
+
+		Driver.Run("wait 4");
+		Driver.Run("click BtnDamagePowerup");
+		Assert.Contains("You need 1 gold", Driver.Run("screen"));
+		Driver.Run("click CloseBtn");
+		Shoot();
+		Driver.Run("hit " + Fish + " Enemy1 30");
+		Assert.Equal(67.5f, Driver.Find("Enemy1").GetComponent<ObImpact>().pCurrentDamage, 3);
+	}
+
+	[Fact]
+	public void BeehiveTappedInFlightDamagesWhatIsNearOnlyAndItsHelpShowsOnce()
+	{
+		string save = StartGame();
+		GameSettings.pInstance.pChapterSelected = 0;
+		GameSettings.pInstance.pLevelNumber = 3;
+		GameSettings.pInstance.OnLevelSelected();
+		Driver.Run("wait 4");
+		Assert.Contains("TxtHelp \"Tap the beehive in flight and it blows up what is near.\"", Driver.Run("screen"));
+		Driver.Run("click NextInstructionBtn");
+		Driver.Run("click PrevInstructionBtn");
+		Assert.Contains("Tap the beehive", Driver.Run("screen"));
+		Driver.Run("click CloseHelpBtn");
+		Driver.Run("wait 1");
+
+		Driver.Run("drag PfAmmoBeeHive(Clone) -60 -20 10");
+		Driver.Run("wait 0.7");
+		Driver.Run("touch 800 400");
+		Assert.Null(Driver.Find("Enemy1"));
+		float block = Driver.Find("Block1").GetComponent<ObImpact>().pCurrentDamage;
+		Assert.InRange(block, 10f, 99f);
+		Assert.Equal(0f, Driver.Find("Enemy2").GetComponent<ObImpact>().pCurrentDamage);
+
+		StartGame(save);
+		PlayLevel(0, 3);
+		Assert.DoesNotContain("TxtHelp", Driver.Run("screen"));
+	}
+
+	[Fact]
+	public void HarbourShipSinksWhenTheChainIsHitOnlyAfterEnoughLogsDropTheAnchor()
+	{
+		StartGame();
+		Billing.pPaid = true;
+		try
+		{
+			Driver.Run("hold BtnUpgrade 3.2");
+			Driver.Run("click PfUiUpgrade/BtnBuyNow");
+			Driver.Run("frames 2");
+		}
+		finally
+		{
+			Billing.pPaid = false;
+		}
+		PlayLevel(2, 1);
+		Animation ship = Driver.Find("Ship").GetComponent<Animation>();
+
+		// The chain before the anchor is down only shakes the crane.
+		Shoot();
+		Driver.Run("hit " + Fish + " ChainCollision 5");
+		Assert.False(ship.IsPlaying("Sink"));
+
+		// Each log the crane drops into the back tilts the ship; the second drops the anchor.
+		for (int log = 1; log <= 2; log++)
+		{
+			Driver.Run("wait 4");
+			Driver.Run("hit PfClaw LogPicker 1");
+			Shoot();
+			Driver.Run("hit " + Fish + " PfClaw 5");
+			Driver.Run("hit PfWoodLog(Clone)#" + log + " Back 1");
+			Driver.Run("hit PfWoodLog(Clone)#" + log + " Ship 1");
+			Assert.Equal(log == 2, HarborBossManager.pIsAnchorDropped);
+		}
+
+		Driver.Run("wait 4");
+		Shoot();
+		Driver.Run("hit " + Fish + " ChainCollision 5");
+		Assert.True(ship.IsPlaying("Sink"));
+		Driver.Run("wait 1.5");
+		Assert.Null(Driver.Find("Crane"));
+		Assert.True(BeaversManager.pInstance.pIsEnemiesCleared);
+	}
+}
