@@ -103,6 +103,7 @@ public class ExtrasTests
 		Driver.Run("click PrevInstructionBtn");
 		Assert.Contains("Tap the beehive", Driver.Run("screen"));
 		Driver.Run("click CloseHelpBtn");
+		Assert.DoesNotContain("InstructionBtn", Driver.Run("screen"));
 		Driver.Run("wait 1");
 
 		Driver.Run("drag PfAmmoBeeHive(Clone) -60 -20 10");
