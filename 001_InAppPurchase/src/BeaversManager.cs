@@ -170,6 +170,7 @@ public class BeaversManager : MonoBehaviour
 		mPrevHighScore = GameSettings.pInstance.pPairData.GetIntValue(GetScoreKey() + GameSettings.pInstance.pLevelNumber + "_HighScore", 0);
 		mLevelLoadedFrame = Time.frameCount;
 		mIsLevelLoaded = true;
+		RsResourceManager.DestroyLoadScreen();
 		CameraMovement.pInstance.Reset();
 		mHUD.SetVisibility(true);
 		mHUD.SetPauseInteractive(true);
@@ -260,6 +261,8 @@ public class BeaversManager : MonoBehaviour
 		}
 		if (mIsLevelEnd)
 		{
+			// What still moves (a helicopter) settles while the end screen waits.
+			mCheckStructureStatus = true;
 			mHUD.SetPauseInteractive(false);
 			mHUD.SetPowerupBtnsState(KAUIState.DISABLED);
 			Invoke("ShowLevelEnd", _LevelEndDelay);
