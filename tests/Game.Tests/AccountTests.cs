@@ -4,27 +4,12 @@ using Engine;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 // J3-J8: the title menu and the accounts (register, log in and out, remember me, recovery, children, guest play).
 public class AccountTests
 {
 	const string Email = "ann@example.com", Password = "secret1";
-
-	// The game from the start on a save folder; statics that a new process would not keep are cleared.
-	static string Start(string save = null)
-	{
-		UiChildSelection._IsChildSelectedFirstTime = false;
-		UiParents._IsInParentsPage = false;
-		save = GameRun.Start(save);
-		Driver.Run("wait 5");
-		return save;
-	}
-
-	static void Type(string field, string text)
-	{
-		Driver.Run("click " + field);
-		Driver.Run("type " + text);
-	}
 
 	static string Screen() { return Driver.Run("screen"); }
 
@@ -68,12 +53,12 @@ public class AccountTests
 	[Fact]
 	public void TitleRollsCreditsSavesSoundTogglesAsksBeforeQuittingAndOpensTheStoreOnlyOnAHold()
 	{
-		string save = Start();
+		string save = Title();
 		Driver.Run("click BtnSettings");
 		Driver.Run("click BtnMusic");
 		Driver.Run("click BtnSound");
 		Assert.False(GameSettings.pInstance.pIsMusicOn || GameSettings.pInstance.pIsSFXOn);
-		Start(save);
+		Title(save);
 		Assert.False(GameSettings.pInstance.pIsMusicOn || GameSettings.pInstance.pIsSFXOn);
 
 		Driver.Run("click BtnSettings");
@@ -94,7 +79,7 @@ public class AccountTests
 		Driver.Run("hold BtnStore 3.1");
 		Assert.True(KAUiIAP.pInstance.GetVisibility());
 
-		Start(save);
+		Title(save);
 		Driver.Run("key escape");
 		Driver.Run("frames 1");
 		Driver.Run("click YesBtn");
@@ -104,7 +89,7 @@ public class AccountTests
 	[Fact]
 	public void RegisterChecksEachFieldThenMakesTheAccountAndLogsIn()
 	{
-		string save = Start();
+		string save = Title();
 		Driver.Run("click BtnPlay");
 		foreach (var c in new[] { new[] { "", "secret1", "Ben", "Invalid Email" }, new[] { "ann@example", "secret1", "Ben", "Invalid Email" },
 			new[] { Email, "", "Ben", "at least six" }, new[] { Email, "secret1", "", "Player Name" }, new[] { Email, "secret1", "Ben Z", "Player Name" } })
@@ -124,7 +109,7 @@ public class AccountTests
 	[Fact]
 	public void TakenEmailLogsInWithItsPasswordAndIsRefusedWithAnother()
 	{
-		Start();
+		Title();
 		ServerAccount(1);
 		Driver.Run("click BtnPlay");
 		Register(Email, "other12", "Ben");
@@ -140,7 +125,7 @@ public class AccountTests
 	[Fact]
 	public void LogInRemembersTheParentForTheNextStartUntilLogOut()
 	{
-		string save = Start();
+		string save = Title();
 		ServerAccount(1);
 		Driver.Run("click BtnPlay");
 		LogIn("wrong12");
@@ -151,7 +136,7 @@ public class AccountTests
 		Assert.Contains("ChildItem_Kid1", Screen());
 		Assert.DoesNotContain("ann", File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
 
-		Start(save);
+		Title(save);
 		Driver.Run("click BtnPlay");
 		Driver.Run("frames 2");
 		Assert.True(LoginManager.pInstance.pIsParentLoggedIn);
@@ -160,7 +145,7 @@ public class AccountTests
 		Driver.Run("click BtnLogout");
 		Driver.Run("click YesBtn");
 
-		Start(save);
+		Title(save);
 		Driver.Run("click BtnPlay");
 		Driver.Run("frames 2");
 		Assert.False(LoginManager.pInstance.pIsParentLoggedIn);
@@ -170,7 +155,7 @@ public class AccountTests
 	[Fact]
 	public void UncheckedRememberMeLeavesTheNextStartLoggedOut()
 	{
-		string save = Start();
+		string save = Title();
 		ServerAccount(1);
 		Driver.Run("click BtnPlay");
 		Driver.Run("click BtnLoginTab");
@@ -178,7 +163,7 @@ public class AccountTests
 		LogIn(Password);
 		Assert.True(LoginManager.pInstance.pIsParentLoggedIn);
 
-		Start(save);
+		Title(save);
 		Driver.Run("click BtnPlay");
 		Driver.Run("frames 2");
 		Assert.False(LoginManager.pInstance.pIsParentLoggedIn);
@@ -187,7 +172,7 @@ public class AccountTests
 	[Fact]
 	public void PasswordRecoveryAnswersForAKnownAndAnUnknownEmail()
 	{
-		Start();
+		Title();
 		ServerAccount(1);
 		Driver.Run("click BtnPlay");
 		Driver.Run("click BtnLoginTab");
@@ -206,7 +191,7 @@ public class AccountTests
 	[Fact]
 	public void ChildIsAddedAfterTheParentPasswordWithNameBirthDateAndGender()
 	{
-		string save = Start();
+		string save = Title();
 		Driver.Run("click BtnPlay");
 		Register(Email, Password, "Ben");
 		Driver.Run("click BtnAddNewPlayer");
@@ -243,7 +228,7 @@ public class AccountTests
 	[Fact]
 	public void SeventhChildIsRefused()
 	{
-		Start();
+		Title();
 		ServerAccount(6);
 		Driver.Run("click BtnPlay");
 		Register(Email, Password, "Ben");
@@ -255,7 +240,7 @@ public class AccountTests
 	[Fact]
 	public void PickedChildLogsInWithADefaultAvatarAndIsOfferedFirstAtTheNextStart()
 	{
-		string save = Start();
+		string save = Title();
 		ServerAccount(2);
 		Driver.Run("click BtnPlay");
 		LogIn(Password);
@@ -265,7 +250,7 @@ public class AccountTests
 		Assert.Equal("Kid2", (string)ServerChild(save, "Kid2")["Avatar"]["DisplayName"]);
 		Assert.Contains("BtnPlay \"Play\"", Screen());
 
-		Start(save);
+		Title(save);
 		Driver.Run("click BtnPlay");
 		Driver.Run("frames 2");
 		Assert.Equal("Kid2", ObjRefManager.pInstance._UiChildSelection.pCurrentChildData._Info.UserName);
@@ -274,7 +259,7 @@ public class AccountTests
 	[Fact]
 	public void GuestPlaysUpToTheLimitThenMustLogInOrRegister()
 	{
-		Start();
+		Title();
 		Driver.Run("click BtnPlay");
 		Driver.Run("click BtnPlayasGuest");
 		for (int played = 1; played <= LoginManager.pInstance._MaxPlayerCanPlayAsGuest; played++)

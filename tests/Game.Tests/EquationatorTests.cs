@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Engine;
 using UnityEngine;
 using Xunit;
@@ -15,15 +14,8 @@ public class EquationatorTests
 	// A first-time player in level 2 of chapter 1, its first help closed.
 	static string StartLevel2(string inSave = null)
 	{
-		typeof(PenguinsStoreData).GetField("mStoreData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		PenguinsStoreData.pIsReady = false;
-		string save = GameRun.Start(inSave);
-		Driver.Run("wait 5");
-		GameSettings.pInstance.pChapterSelected = 0;
-		GameSettings.pInstance.pLevelNumber = 2;
-		GameSettings.pInstance.OnLevelSelected();
-		Driver.Run("wait 4");
-		Driver.Run("click CloseHelpBtn");
+		string save = GameRun.Title(inSave);
+		GameRun.PlayLevel(0, 2);
 		return save;
 	}
 

@@ -1,35 +1,14 @@
 using System;
-using System.Reflection;
 using Engine;
 using InAppPurchase;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 // In-level extras (J14): power-ups bought with gold, special ammo and the harbour boss, from the start as the host runs them.
 public class ExtrasTests
 {
 	const string Fish = "PfAmmoFish(Clone)";
-
-	// A new process: the store catalogue and the first-time help flags (statics) start empty.
-	static string StartGame(string inSave = null)
-	{
-		typeof(PenguinsStoreData).GetField("mStoreData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		PenguinsStoreData.pIsReady = false;
-		BeaversManager._IsAmmoHelpShown = new bool[Enum.GetValues(typeof(AmmoType)).Length];
-		string save = GameRun.Start(inSave);
-		Driver.Run("wait 5");
-		return save;
-	}
-
-	static void PlayLevel(int inChapter, int inLevel)
-	{
-		GameSettings.pInstance.pChapterSelected = inChapter;
-		GameSettings.pInstance.pLevelNumber = inLevel;
-		GameSettings.pInstance.OnLevelSelected();
-		Driver.Run("wait 4");
-		Driver.Run("click CloseHelpBtn");
-		Driver.Run("wait 1");
-	}
 
 	static float Shoot()
 	{
@@ -42,7 +21,7 @@ public class ExtrasTests
 	[Fact]
 	public void SpeedPowerupCostsGoldSpeedsTheNextShotAndTooLittleGoldIsRefused()
 	{
-		string save = StartGame();
+		string save = Title();
 		PlayLevel(0, 2);
 		Driver.Run("click BtnSpeedPowerup");
 		Assert.Contains("TxtDialog \"You need 3 gold for this power-up.\"", Driver.Run("screen"));
@@ -64,14 +43,14 @@ public class ExtrasTests
 		Driver.Run("click BtnSpeedPowerup");
 		Assert.DoesNotContain("BtnDontAsk", Driver.Run("screen"));
 		Assert.Equal(1, GameSettings.pInstance.pGoldCoinsCount);
-		StartGame(save);
+		Title(save);
 		Assert.True(GameSettings.pInstance.pPairData.GetBoolValue("DONT_ASK_SPEED_PU", false));
 	}
 
 	[Fact]
 	public void DamagePowerupAddsItsShareToTheHitAndTooLittleGoldIsRefused()
 	{
-		StartGame();
+		Title();
 		PlayLevel(0, 2);
 		GameSettings.pInstance.AddGoldCoins(1);
 		Driver.Run("click BtnDamagePowerup");
@@ -93,7 +72,7 @@ public class ExtrasTests
 	[Fact]
 	public void BeehiveTappedInFlightDamagesWhatIsNearOnlyAndItsHelpShowsOnce()
 	{
-		string save = StartGame();
+		string save = Title();
 		GameSettings.pInstance.pChapterSelected = 0;
 		GameSettings.pInstance.pLevelNumber = 3;
 		GameSettings.pInstance.OnLevelSelected();
@@ -114,7 +93,7 @@ public class ExtrasTests
 		Assert.InRange(block, 10f, 99f);
 		Assert.Equal(0f, Driver.Find("Enemy2").GetComponent<ObImpact>().pCurrentDamage);
 
-		StartGame(save);
+		Title(save);
 		PlayLevel(0, 3);
 		Assert.DoesNotContain("TxtHelp", Driver.Run("screen"));
 	}
@@ -122,7 +101,7 @@ public class ExtrasTests
 	[Fact]
 	public void HarbourShipSinksWhenTheChainIsHitOnlyAfterEnoughLogsDropTheAnchor()
 	{
-		StartGame();
+		Title();
 		Billing.pPaid = true;
 		try
 		{

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using Engine;
 using UnityEngine;
 using Xunit;
@@ -9,26 +8,11 @@ public class LevelTests
 {
 	const string Ammo = "PfAmmoFish(Clone)";
 
-	static string StartGame(string inSave = null)
-	{
-		// As in a new process, the store catalogue's static cache starts empty.
-		typeof(PenguinsStoreData).GetField("mStoreData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		PenguinsStoreData.pIsReady = false;
-		string save = GameRun.Start(inSave);
-		Driver.Run("wait 5");
-		return save;
-	}
-
 	// A first-time player in level 2 of the first chapter (one enemy, three fish), the first help closed.
 	static string StartLevel2()
 	{
-		string save = StartGame();
-		GameSettings.pInstance.pChapterSelected = 0;
-		GameSettings.pInstance.pLevelNumber = 2;
-		GameSettings.pInstance.OnLevelSelected();
-		Driver.Run("wait 4");
-		Driver.Run("click CloseHelpBtn");
-		Driver.Run("wait 1");
+		string save = GameRun.Title();
+		GameRun.PlayLevel(0, 2);
 		return save;
 	}
 
@@ -70,7 +54,7 @@ public class LevelTests
 		Assert.Equal(3, GameSettings.pInstance.pLevelNumber);
 		Assert.Null(Driver.Find("TxtLevelEnd"));
 
-		StartGame(save);
+		GameRun.Title(save);
 		Assert.Equal(2, GameSettings.pInstance.GetStars(0, 1));
 		Assert.Equal(0, GameSettings.pInstance.GetStars(0, 2));
 		Assert.Equal(GameSettings.pInstance._CoinsForStars[0] + GameSettings.pInstance._CoinsForStars[1], GameSettings.pInstance.pGoldCoinsCount);

@@ -56,9 +56,6 @@ public class NewsTests
 	[Fact]
 	public void LoadingScreenStaysUntilTheTitleIsInAndTheLeakOverlayCountsChangeWithALevel()
 	{
-		// As in a new process, the store catalogue's static cache starts empty.
-		typeof(PenguinsStoreData).GetField("mStoreData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		PenguinsStoreData.pIsReady = false;
 		GameRun.Start();
 		Driver.Run("frames 3");
 		Assert.Contains("TxtLoading \"Loading...\"", Driver.Run("screen"));

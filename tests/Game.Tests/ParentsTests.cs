@@ -2,32 +2,15 @@ using System.IO;
 using Engine;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 // J9 to J11: the parents' page, its options and the report card, opened from the title.
 public class ParentsTests
 {
-	// The game from the start on a save folder; statics that a new process would not keep are cleared.
-	static string Start(string save = null)
-	{
-		UserInfo.Destroy();
-		UiParents._IsInParentsPage = false;
-		save = GameRun.Start(save);
-		Driver.Run("wait 5");
-		return save;
-	}
-
-	static void Type(string field, string text)
-	{
-		Driver.Run("click " + field);
-		Driver.Run("type " + text);
-	}
-
-	static string Text(string name) { return Driver.Find(name).GetComponent<KAWidget>().GetText(); }
-
 	[Fact]
 	public void ParentsPageOpensOnHoldRegistersSyncsCoinsLogsOutAndGoesBack()
 	{
-		string save = Start();
+		string save = Title();
 		GameSettings.pInstance.AddJSCoins(5);	// as the Equationator gives them
 		Driver.Run("click BtnParents");
 		Assert.Null(Driver.Find("BtnReportCard"));
@@ -66,7 +49,7 @@ public class ParentsTests
 	[Fact]
 	public void FailedCoinSyncKeepsTheCoinsAndLetsTheParentRetry()
 	{
-		Start();
+		Title();
 		GameSettings.pInstance.AddJSCoins(5);
 		LoginManager login = LoginManager.pInstance;
 		GameObject inbox = new GameObject("Inbox");
@@ -95,7 +78,7 @@ public class ParentsTests
 	[Fact]
 	public void OptionsSaveMusicAndSoundForTheNextStartAndOpenThePrivacyPageOrTheOfflineMessage()
 	{
-		string save = Start();
+		string save = Title();
 		Driver.Run("hold BtnParents 3");
 		Driver.Run("click BtnSettings");
 		Assert.DoesNotContain("BtnRestore", Driver.Run("screen"));
@@ -110,7 +93,7 @@ public class ParentsTests
 		Driver.Run("frames 1");
 		Assert.NotNull(Driver.Find("BtnReportCard"));
 
-		Start(save);
+		Title(save);
 		Assert.False(GameSettings.pInstance.pIsMusicOn);
 		Assert.True(GameSettings.pInstance.pIsSFXOn);
 		Driver.Run("hold BtnParents 3");
@@ -121,7 +104,7 @@ public class ParentsTests
 	[Fact]
 	public void ReportCardShowsEachSkillsCompletionAndAttemptsFromSavedResults()
 	{
-		Start();
+		Title();
 		Driver.Run("hold BtnParents 3");
 		Driver.Run("click BtnReportCard");
 		Assert.Contains("TxtSubject \"Numbers\"\n        TxtCompleted \"0\"\n        TxtAtempts \"0\"", Driver.Run("screen").Replace("\r", ""));

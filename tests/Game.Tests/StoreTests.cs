@@ -1,27 +1,17 @@
 using System;
-using System.Reflection;
 using System.Threading;
 using Engine;
 using InAppPurchase;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 // J18-J20: the store, free gold and the full-version upgrade, opened from the title after the hold.
 public class StoreTests
 {
-	// As a new process: the store catalogue that PenguinsStoreData keeps in statics is read again.
-	static string Start(string save = null)
-	{
-		typeof(PenguinsStoreData).GetField("mStoreData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		PenguinsStoreData.pIsReady = false;
-		save = GameRun.Start(save);
-		Driver.Run("wait 5");
-		return save;
-	}
-
 	static string OpenStore(string save = null)
 	{
-		save = Start(save);
+		save = Title(save);
 		Driver.Run("hold BtnStore 3.2");
 		return save;
 	}
@@ -82,7 +72,7 @@ public class StoreTests
 	[Fact]
 	public void PaidAnswerUnlocksTheFullVersion()
 	{
-		Start();
+		Title();
 		Billing.pPaid = true;
 		try
 		{
