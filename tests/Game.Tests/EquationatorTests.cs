@@ -85,7 +85,7 @@ public class EquationatorTests
 	}
 
 	// Fails a new player's first round (its tutorial skipped) up to the level's end screen.
-	public static void FailFirstRound()
+	internal static void FailFirstRound()
 	{
 		for (int i = 0; i < 150 && Driver.Find("BtnSkip") == null; i++)
 			Driver.Run("frames 1");

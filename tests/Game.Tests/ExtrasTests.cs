@@ -1,6 +1,5 @@
 using System;
 using Engine;
-using InAppPurchase;
 using UnityEngine;
 using Xunit;
 using static GameRun;
@@ -102,17 +101,7 @@ public class ExtrasTests
 	public void HarbourShipSinksWhenTheChainIsHitOnlyAfterEnoughLogsDropTheAnchor()
 	{
 		Title();
-		Billing.pPaid = true;
-		try
-		{
-			Driver.Run("hold BtnUpgrade 3.2");
-			Driver.Run("click PfUiUpgrade/BtnBuyNow");
-			Driver.Run("frames 2");
-		}
-		finally
-		{
-			Billing.pPaid = false;
-		}
+		BuyFullVersionPaid();
 		PlayLevel(2, 1);
 		Animation ship = Driver.Find("Ship").GetComponent<Animation>();
 

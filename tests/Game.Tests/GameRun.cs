@@ -49,6 +49,22 @@ static class GameRun
 		Driver.Run("wait 1");
 	}
 
+	// From the title: the upgrade pop-up's Buy, answered paid by the billing stand-in (set so by this test code alone).
+	public static void BuyFullVersionPaid()
+	{
+		InAppPurchase.Billing.pPaid = true;
+		try
+		{
+			Driver.Run("hold BtnUpgrade 3.2");
+			Driver.Run("click PfUiUpgrade/BtnBuyNow");
+			Driver.Run("frames 2");
+		}
+		finally
+		{
+			InAppPurchase.Billing.pPaid = false;
+		}
+	}
+
 	public static void Type(string field, string text)
 	{
 		Driver.Run("click " + field);

@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using Engine;
-using InAppPurchase;
 using UnityEngine;
 using Xunit;
 using static GameRun;
@@ -73,17 +72,7 @@ public class StoreTests
 	public void PaidAnswerUnlocksTheFullVersion()
 	{
 		Title();
-		Billing.pPaid = true;
-		try
-		{
-			Driver.Run("hold BtnUpgrade 3.2");
-			Driver.Run("click PfUiUpgrade/BtnBuyNow");
-			Driver.Run("frames 2");
-		}
-		finally
-		{
-			Billing.pPaid = false;
-		}
+		BuyFullVersionPaid();
 		Assert.True(GameSettings.pInstance.pIsFullVersion);
 		Assert.True(GameSettings.pInstance.pPairData.GetBoolValue("UnlockedGame", false));
 	}
