@@ -1,11 +1,14 @@
 /*
  * A screen of the KA UI: the component on a screen's root object. Its widgets are the KAWidgets
  * below it (not inside another widget or KAUI); FindItem finds any widget below it by name, hidden
- * ones too. SetVisibility shows or hides all of its widgets while the root object stays active, so
- * the screen keeps getting messages. A widget hands OnClick/OnPress to its KAUI only while the
- * widget and the KAUI are visible and INTERACTIVE and no exclusive KAUI other than this one (or one
- * holding it) is open. SetExclusive stacks exclusive screens; RemoveExclusive gives input back to
- * the one below.
+ * ones too. SetVisibility sets the screen's own shown flag and puts its widgets on or off screen by
+ * theirs (see KAWidget): a widget is on screen while it and its KAUI are shown, and a KAUI is shown
+ * while its flag is set and the KAUI holding it is shown (the KAUI it lies in, not inside a widget,
+ * or the one listing it in _MenuList). The root object stays active, so the screen keeps getting
+ * messages. A screen whose widgets all start hidden starts hidden, with its widgets shown for when
+ * it is shown. A widget hands OnClick/OnPress to its KAUI only while the widget and the KAUI are
+ * visible and INTERACTIVE and no exclusive KAUI other than this one (or one holding it) is open.
+ * SetExclusive stacks exclusive screens; RemoveExclusive gives input back to the one below.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -19,14 +22,24 @@ public class KAUI : MonoBehaviour
 
     protected List<KAWidget> mItemInfo = new List<KAWidget>();
     protected bool mVisible = true;
+    private List<KAUI> mHeldUIs = new List<KAUI>();
+    private KAUI mHolder = null;
     private KAUIState mState = KAUIState.INTERACTIVE;
     private KAWidget mClickedItem = null;
 
     protected virtual void Awake()
     {
         AddItems(transform);
+        mHeldUIs.AddRange(_MenuList);
+        foreach (KAUI ui in mHeldUIs)
+        {
+            if (ui != null)
+                ui.mHolder = this;
+        }
         // A screen whose widgets all start hidden starts hidden.
         mVisible = mItemInfo.Count == 0 || mItemInfo.Exists(w => w.gameObject.activeSelf);
+        if (!mVisible)
+            mItemInfo.ForEach(w => w.SetVisibility(true));
     }
 
     private void AddItems(Transform inParent)
@@ -34,9 +47,12 @@ public class KAUI : MonoBehaviour
         foreach (Transform t in inParent)
         {
             KAWidget widget = t.GetComponent<KAWidget>();
+            KAUI ui = t.GetComponent<KAUI>();
             if (widget != null)
                 mItemInfo.Add(widget);
-            else if (t.GetComponent<KAUI>() == null)
+            else if (ui != null)
+                mHeldUIs.Add(ui);
+            else
                 AddItems(t);
         }
     }
@@ -64,11 +80,34 @@ public class KAUI : MonoBehaviour
     public virtual void SetVisibility(bool inVisible)
     {
         mVisible = inVisible;
+        ShowItems();
+    }
+
+    // Puts its widgets, and those of the KAUIs it holds, on or off screen by their own flags.
+    private void ShowItems()
+    {
         foreach (KAWidget widget in mItemInfo)
         {
             if (widget != null)
-                widget.SetVisibility(inVisible);
+                widget.SetVisibility(widget.GetVisibility());
         }
+        foreach (KAUI ui in mHeldUIs)
+        {
+            if (ui != null)
+                ui.ShowItems();
+        }
+    }
+
+    // Whether this widget may be on screen: a widget inside another goes with that one.
+    internal bool LetsShow(KAWidget inWidget)
+    {
+        return !mItemInfo.Contains(inWidget) || IsShown();
+    }
+
+    // Its flag is set and so is every holder's above it.
+    private bool IsShown()
+    {
+        return mVisible && (mHolder == null || mHolder.IsShown());
     }
 
     public bool GetVisibility()

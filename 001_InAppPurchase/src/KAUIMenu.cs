@@ -1,7 +1,8 @@
 /*
  * A list of widgets made from its _Template (CreateWidget clones the template beside it, shown,
- * under the given name). A click on an item, or on a widget inside one, selects that item before
- * the subclass hears of it. All items lie on one page: nothing is laid out to overflow one.
+ * under the given name; on screen while the menu and the KAUI holding it are shown). A click on an
+ * item, or on a widget inside one, selects that item before the subclass hears of it. All items
+ * lie on one page: nothing is laid out to overflow one.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -31,6 +32,8 @@ public class KAUIMenu : KAUI
         base.Awake();
         // The template is no item, and a menu shows whatever items it is given.
         mItemInfo.Remove(_Template);
+        if (_Template != null)
+            _Template.SetVisibility(false);
         mVisible = true;
         mSwipeCollider = GetComponent<BoxCollider>();
     }
@@ -76,9 +79,9 @@ public class KAUIMenu : KAUI
         GameObject go = (GameObject)Instantiate(_Template.gameObject);
         go.name = inTemplateName;
         go.transform.SetParent(_Template.transform.parent, false);
-        go.SetActive(true);
         KAWidget widget = go.GetComponent<KAWidget>();
         mItemInfo.Add(widget);
+        widget.SetVisibility(true);
         return widget;
     }
 

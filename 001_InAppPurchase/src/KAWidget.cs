@@ -1,6 +1,8 @@
 /*
  * A widget of a KA UI screen. The engine's OnClick/OnPress on its object go to the nearest KAUI
- * above it (see KAUI). SetVisibility shows or hides (activates) its object; SetText writes its
+ * above it (see KAUI). SetVisibility sets its own shown flag (GetVisibility) and puts its object on
+ * screen (active) by it: a screen's own widget only while its KAUI is shown too, else it waits for
+ * the KAUI to show it; a widget inside another widget goes with that one. SetText writes its
  * UiLib.UILabel, its own or else the first one below it. Positions are local to its parent;
  * MoveTo glides there and then calls EndMoveTo on its KAUI.
  */
@@ -15,6 +17,7 @@ public class KAWidget : MonoBehaviour
     private Vector3 mMoveTo;
     private float mMoveDuration;
     private float mMoveTime = -1.0f;
+    private bool mWaiting = false;
 
     public UISlicedSprite pBackground
     {
@@ -139,12 +142,16 @@ public class KAWidget : MonoBehaviour
 
     public void SetVisibility(bool inVisible)
     {
-        gameObject.SetActive(inVisible);
+        KAUI ui = GetUI();
+        bool onScreen = inVisible && (ui == null || ui.LetsShow(this));
+        // Shown but kept off screen until its KAUI is shown.
+        mWaiting = inVisible && !onScreen;
+        gameObject.SetActive(onScreen);
     }
 
     public bool GetVisibility()
     {
-        return gameObject.activeSelf;
+        return gameObject.activeSelf || mWaiting;
     }
 
     public void SetState(KAUIState inState)

@@ -222,6 +222,7 @@ public class AccountTests
 
 		JToken cy = ServerChild(save, "Cy");
 		Assert.Equal("Girl 30 4 " + year, cy["Gender"] + " " + cy["Day"] + " " + cy["Month"] + " " + cy["Year"]);
+		Driver.Run("click BtnChildDrop");
 		Assert.Contains("ChildItem_Cy", Screen());
 	}
 
@@ -232,6 +233,7 @@ public class AccountTests
 		ServerAccount(6);
 		Driver.Run("click BtnPlay");
 		Register(Email, Password, "Ben");
+		Driver.Run("click BtnChildDrop");
 		Assert.Contains("ChildItem_Kid6", Screen());
 		Driver.Run("click BtnAddNewPlayer");
 		Assert.False(ObjRefManager.pInstance._UiAuthorize.GetVisibility());
