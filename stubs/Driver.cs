@@ -17,6 +17,7 @@ namespace Engine
 		public static void Start(string dataPath, string savePath, string firstScene)
 		{
 			Rt.Reset();
+			sPressedAt = null;
 			Application.dataPath = dataPath;
 			Application.persistentDataPath = savePath;
 			PlayerPrefs.Load();
@@ -24,7 +25,9 @@ namespace Engine
 			Rt.LoadLevelNow();
 		}
 
-		public static void Frame() { Rt.Frame(); Input.Reset(); }
+		// Where an object is pressed, its touch stays down (stationary) from frame to frame until it is released.
+		static Vector2? sPressedAt;
+		public static void Frame() { Rt.Frame(); Input.Reset(); if (sPressedAt != null) Pointer(sPressedAt.Value, TouchPhase.Stationary); }
 		public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
 
 		// The active object whose path from its root ends with NAME (a name or A/B); NAME#N is the
@@ -85,12 +88,12 @@ namespace Engine
 					else if ((go = Target(w[1])) != null) Send(go, "OnClick", null);
 					break;
 				case "press":
-				case "release": if ((go = Target(w[1])) != null) Send(go, "OnPress", w[0] == "press"); break;
+				case "release": if ((go = Target(w[1])) != null) Press(go, w[0] == "press"); break;
 				case "hold":
 					if ((go = Target(w[1])) == null) break;
-					Send(go, "OnPress", true);
+					Press(go, true);
 					Frames((int)Math.Round(Num(w[2]) * 30f));   // at least SECONDS pass between press and release
-					Send(go, "OnPress", false);
+					Press(go, false);
 					break;
 				case "type":
 					TouchScreenKeyboard kb = TouchScreenKeyboard.sOpen;
@@ -149,14 +152,28 @@ namespace Engine
 			Input.sTouches = new[] { new Touch { position = pos, phase = phase } };
 		}
 
+		// Where no main camera shows the object (a screen of widgets), its place is mid-screen.
+		static Vector2 Place(GameObject go)
+		{
+			Camera cam = Camera.main;
+			Collider col = go.GetComponent<Collider>();
+			return cam != null ? (Vector2)cam.WorldToScreenPoint(col != null ? col.bounds.center : go.transform.position) : new Vector2(UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 2);
+		}
+
+		// A finger put down on GO (a touch that stays down) or lifted from it, with NGUI's OnPress.
+		static void Press(GameObject go, bool down)
+		{
+			Vector2 p = sPressedAt ?? Place(go);
+			sPressedAt = down ? p : (Vector2?)null;
+			Pointer(p, down ? TouchPhase.Began : TouchPhase.Ended);
+			Send(go, "OnPress", down);
+		}
+
 		static void Drag(string name, float dx, float dy, int frames)
 		{
 			GameObject go = Target(name);
 			if (go == null) return;
-			// Where no main camera shows the object (a screen of widgets), the drag starts mid-screen.
-			Camera cam = Camera.main;
-			Collider col = go.GetComponent<Collider>();
-			Vector2 start = cam != null ? (Vector2)cam.WorldToScreenPoint(col != null ? col.bounds.center : go.transform.position) : new Vector2(UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 2);
+			Vector2 start = Place(go);
 			Vector2 step = new Vector2(dx, dy) / Math.Max(frames, 1), p = start;
 			// As NGUI does, the object under the touch gets OnPress(true) and, at the release, OnPress(false).
 			Pointer(start, TouchPhase.Began); Send(go, "OnPress", true);

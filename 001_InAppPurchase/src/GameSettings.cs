@@ -1226,6 +1226,7 @@ public class GameSettings : MonoBehaviour
     {
         Destroy(mGenericDB);
         KAUI.RemoveExclusive(mGenericDBScript);
+        BeaversManager.DestroyGenericDB();
     }
 	#endregion
     //======================================================================================================//

@@ -258,6 +258,7 @@ public class UiParents : KAUI {
         mBtnBack.SetVisibility(isVisible);
 		mAniCoinsGroup.SetVisibility(isVisible);
         mBtnReport.SetVisibility(isVisible);
+        FindItem("BtnNews").SetVisibility(isVisible);
 		if(GameSettings.pInstance.pIsFullVersion)
 		{
 			mBtnFullVersionUpgrade.SetVisibility(false);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Engine;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -14,6 +15,11 @@ public class AccountTests
 	static string Screen() { return Driver.Run("screen"); }
 
 	static string Message() { return Driver.Find("TxtDialog").GetComponent<KAWidget>().GetText(); }
+
+	static bool TitleMusicMuted()
+	{
+		return Resources.FindObjectsOfTypeAll(typeof(AudioSource)).Cast<AudioSource>().Single(s => s.isPlaying && s.clip.name == "MenuMusic").mute;
+	}
 
 	static void Register(string email, string password, string playerName)
 	{
@@ -54,12 +60,15 @@ public class AccountTests
 	public void TitleRollsCreditsSavesSoundTogglesAsksBeforeQuittingAndOpensTheStoreOnlyOnAHold()
 	{
 		string save = Title();
+		Assert.False(TitleMusicMuted());
 		Driver.Run("click BtnSettings");
 		Driver.Run("click BtnMusic");
 		Driver.Run("click BtnSound");
 		Assert.False(GameSettings.pInstance.pIsMusicOn || GameSettings.pInstance.pIsSFXOn);
+		Assert.True(TitleMusicMuted());
 		Title(save);
 		Assert.False(GameSettings.pInstance.pIsMusicOn || GameSettings.pInstance.pIsSFXOn);
+		Assert.True(TitleMusicMuted());
 
 		Driver.Run("click BtnSettings");
 		Driver.Run("click BtnCredits");

@@ -130,4 +130,20 @@ public class ExtrasTests
 		Assert.Null(Driver.Find("Crane"));
 		Assert.True(BeaversManager.pInstance.pIsEnemiesCleared);
 	}
+
+	[Fact]
+	public void TntHitGoesOffDamagesWhatIsNearAndItsWireBurnsToTheBlimp()
+	{
+		Title();
+		PlayLevel(1, 1);
+		Shoot();
+		Driver.Run("hit " + Fish + " TNT 30");
+		Assert.Null(Driver.Find("TNT"));
+		Assert.Equal(100, BeaversManager.pInstance.pScore);
+		Assert.True(Driver.Find("Enemy1").GetComponent<ObImpact>().pCurrentDamage > 0f);
+		Assert.True(Driver.Find("Block1").GetComponent<ObImpact>().pCurrentDamage > 0f);
+		Assert.Equal(0f, Driver.Find("Enemy2").GetComponent<ObImpact>().pCurrentDamage);
+		Driver.Run("wait 3");
+		Assert.Null(Driver.Find("Blimp"));
+	}
 }

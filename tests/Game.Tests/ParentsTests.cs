@@ -81,7 +81,9 @@ public class ParentsTests
 		string save = Title();
 		Driver.Run("hold BtnParents 3");
 		Driver.Run("click BtnSettings");
-		Assert.DoesNotContain("BtnRestore", Driver.Run("screen"));
+		string options = Driver.Run("screen");
+		Assert.DoesNotContain("BtnRestore", options);
+		Assert.DoesNotContain("BtnNews", options);
 		Driver.Run("click BtnMusic");
 		Driver.Run("click BtnPrivacyPolicy");
 		Assert.Contains("OpenURL: http://www.kidsgames.example/customercare/privacy-policy", Driver.LogLines);
@@ -92,6 +94,7 @@ public class ParentsTests
 		Driver.Run("key escape");
 		Driver.Run("frames 1");
 		Assert.NotNull(Driver.Find("BtnReportCard"));
+		Assert.NotNull(Driver.Find("BtnNews"));
 
 		Title(save);
 		Assert.False(GameSettings.pInstance.pIsMusicOn);

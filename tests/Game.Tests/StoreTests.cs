@@ -66,6 +66,17 @@ public class StoreTests
 		Assert.Equal(10, GameSettings.pInstance.pGoldCoinsCount);
 		Assert.False(GameSettings.pInstance.pIsFullVersion);
 		Assert.False(GameSettings.pInstance.pPairData.GetBoolValue("UnlockedGame", false));
+
+		Driver.Run("click OKBtn");
+		Driver.Run("net off");
+		Driver.Run("hold BtnUpgrade 3.2");
+		Driver.Run("click PfUiUpgrade/BtnBuyNow");
+		Driver.Run("frames 2");
+		Assert.Contains("TxtDialog \"No internet connection detected.\"", Driver.Run("screen"));
+		Driver.Run("click OKBtn");
+		Driver.Run("frames 2");
+		Driver.Run("click BtnPlay");
+		Assert.Contains("BtnPlayasGuest", Driver.Run("screen"));
 	}
 
 	[Fact]
@@ -88,8 +99,9 @@ public class StoreTests
 		Assert.Contains("OpenURL: https://twitter.com/ExampleGames", Driver.LogLines);
 
 		Driver.Run("click BtnDailySpin");
-		Driver.Run("hold DailySpin 0");
+		Driver.Run("hold DailySpin 1");
 		Driver.Run("wait 6");
+		Assert.DoesNotContain(Driver.LogLines, l => l.StartsWith("Exception"));
 		Assert.Contains(GameSettings.pInstance.pGoldCoinsCount - 100, new[] { 5, 25, 0, 100, 10, 50 });
 		Thread.Sleep(2100);
 		Driver.Run("frames 2");
