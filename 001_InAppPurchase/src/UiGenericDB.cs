@@ -1,6 +1,7 @@
 /*
- * The older toolkit's generic dialog: a click on YesBtn, NoBtn, OKBtn, CloseBtn, TxtDialog or
- * BtnBuyCoins sends its message, when set, to _MessageObject, then _ButtonClickedMessage with the item.
+ * The older toolkit's generic dialog: the message for each of YesBtn, NoBtn, OKBtn, CloseBtn,
+ * TxtDialog and BtnBuyCoins, and _ButtonClickedMessage, all sent to _MessageObject. Its one
+ * subclass, UiCheckboxGenericDB, sends them on a click.
  */
 using UnityEngine;
 
@@ -14,22 +15,4 @@ public class UiGenericDB : UiInterface
     public string _TextMessage = "";
     public string _BuyCoinsMessage = "";
     public string _ButtonClickedMessage = "";
-
-    public override void ProcessClicked(UiItem item)
-    {
-        string message = "";
-        switch (item.GetName())
-        {
-            case "YesBtn": message = _YesMessage; break;
-            case "NoBtn": message = _NoMessage; break;
-            case "OKBtn": message = _OKMessage; break;
-            case "CloseBtn": message = _CloseMessage; break;
-            case "TxtDialog": message = _TextMessage; break;
-            case "BtnBuyCoins": message = _BuyCoinsMessage; break;
-        }
-        if (_MessageObject != null && message.Length > 0)
-            _MessageObject.SendMessage(message, SendMessageOptions.DontRequireReceiver);
-        if (_MessageObject != null && _ButtonClickedMessage.Length > 0)
-            _MessageObject.SendMessage(_ButtonClickedMessage, item, SendMessageOptions.DontRequireReceiver);
-    }
 }
