@@ -1,6 +1,7 @@
 /*
- * Plays a cut scene: the object's animation plays from Start, and when it has ended OnLoadLevel
- * is called once with the game scene to load. A subclass (IntroClipManager) overrides the steps.
+ * Plays a cut scene: the object's animation plays from Start, and when it has ended by itself
+ * (not stopped by a skip before its length) OnLoadLevel is called once with the game scene to load.
+ * A subclass (IntroClipManager) overrides the steps.
  */
 using UnityEngine;
 
@@ -16,7 +17,7 @@ public class CoAnimController : MonoBehaviour
 
 	public virtual void Update()
 	{
-		if (!mIsLevelRequested && animation != null && !animation.isPlaying)
+		if (!mIsLevelRequested && animation != null && !animation.isPlaying && Time.timeSinceLevelLoad >= animation.clip.length)
 		{
 			mIsLevelRequested = true;
 			OnLoadLevel(GameSettings.pInstance._GameManagerBaseScene);

@@ -99,6 +99,7 @@ public class UiPause : KAUI
                 mNextLevelBtn.SetState(GameSettings.pInstance.IsFinalLevel() ? KAUIState.DISABLED : KAUIState.INTERACTIVE);
             }
             UpdatePauseMenuStatus();
+            BeaversManager.pInstance.SetPauseStatus(true);
         }
         if (inVisible)
 			{

@@ -17,9 +17,9 @@ public class LevelChoiceTests
 		return save;
 	}
 
-	static bool LoadsFrom(int inLogLine, string inScene)
+	static int LoadsFrom(int inLogLine, string inScene)
 	{
-		return Driver.LogLines.Skip(inLogLine).Contains("RsResourceManager.LoadLevel " + inScene);
+		return Driver.LogLines.Skip(inLogLine).Count(l => l == "RsResourceManager.LoadLevel " + inScene);
 	}
 
 	[Fact]
@@ -82,7 +82,7 @@ public class LevelChoiceTests
 		Assert.Equal("Intro", Application.loadedLevelName);
 		int mark = Driver.LogLines.Count;
 		Driver.Run("wait 4");
-		Assert.True(LoadsFrom(mark, "Game"));
+		Assert.Equal(1, LoadsFrom(mark, "Game"));
 
 		GameSettings.pInstance.LoadTitleScreen();
 		Driver.Run("frames 2");
@@ -91,8 +91,10 @@ public class LevelChoiceTests
 		Driver.Run("click BtnLevelTemplate#1");
 		Assert.Equal("Intro", Application.loadedLevelName);
 		Driver.Run("frames 1");
+		mark = Driver.LogLines.Count;
 		Driver.Run("click BtnSkip");
-		Assert.Equal("Game", Application.loadedLevelName);
+		Driver.Run("frames 3");
+		Assert.Equal(1, LoadsFrom(mark, "Game"));
 	}
 
 	[Fact]

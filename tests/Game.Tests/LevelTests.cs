@@ -113,6 +113,11 @@ public class LevelTests
 		Driver.Run("click BtnHelp");
 		Assert.NotNull(Driver.Find("CloseHelpBtn"));
 		Driver.Run("click CloseHelpBtn");
+		// The upgrade pop-up closed over the pause menu leaves the level paused.
+		Driver.Run("hold BtnUpgrade 3.2");
+		Driver.Run("click PfUiUpgrade/BtnClose");
+		Driver.Run("wait 1");
+		Assert.Equal(paused, Driver.Find(Ammo).transform.position);
 
 		Driver.Run("click BtnClose");
 		Driver.Run("wait 0.2");
