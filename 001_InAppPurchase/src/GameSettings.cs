@@ -601,6 +601,8 @@ public class GameSettings : MonoBehaviour
     //======================================================================================================//
     void CacheChapterUnlockInfo()
     {
+        if (mPairData == null)
+            return;
         string chapterInfo = mPairData.GetStringValue("ChapterUnlockInfo", string.Empty);
 
         string[] splitInfo = chapterInfo.Split(new char[] { ',' });
@@ -648,7 +650,10 @@ public class GameSettings : MonoBehaviour
             if (_Chapters[count]._ChapterName._Text != "ComingSoon")
             {
                 if (mPairData == null)
+                {
                     UnityEngine.Debug.Log("fghdjfhjfhdjfhdjfhfjhdjhdfjd");
+                    return;
+                }
 
                 string levelInfo;
                 if (UserInfo.pInstance != null)
@@ -722,7 +727,7 @@ public class GameSettings : MonoBehaviour
                 levelInfo += ",";
             }
             //make sure user information is availble.
-            if (LoginManager.pInstance.pParentInfo != null && UserInfo.pInstance != null)
+            if (UserInfo.pInstance != null)
                 mPairData.SetValue(UserInfo.pInstance.UserID + _Chapters[count]._SceneName, levelInfo);
             else
                 mPairData.SetValue("Guest" + _Chapters[count]._SceneName, levelInfo);

@@ -45,9 +45,6 @@ public class IntroClipManager : CoAnimController
         pIsIntroPlayed = true;
         mIntroAnim.Stop();
         GameSettings.pInstance.OnIntroClipEnd();
-        // pIsIntroPlayed is true only during the OnIntroClipEnd call, so it reads false both
-        // before and after.
-        pIsIntroPlayed = false;
     }
 
     public override void OnLoadLevel(string level)

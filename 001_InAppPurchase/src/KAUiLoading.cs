@@ -49,7 +49,9 @@ public class KAUiLoading : KAUI
 	public void HideLoadingItems(bool hide)
 	{
 		mBkg.SetVisibility(!hide);
-		mtxtLoading.SetVisibility(!hide);
+		// only the text that Start chose for the locale is shown again
+		bool isCJK = "SystemLanguage.Chinese".Contains(UtUtilities.GetLocaleLanguage());
+		(isCJK ? mtxtLoadingCJK : mtxtLoading).SetVisibility(!hide);
 	}
 	
     private void UpdateTask(KeyValuePair<string, float> value)

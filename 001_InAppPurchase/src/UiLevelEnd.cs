@@ -71,7 +71,7 @@ public class UiLevelEnd : KAUI
     private bool mIsScoreCountOn;
     private bool mIsTotalGoldCountOn;
     private bool mInitialized;
-    private int mScoreCounter;
+    private float mScoreCounter;
     private int mGoldEarnedInLevel;
     private bool mIsLevelCleared;
     private float mGoldCounter;
@@ -161,7 +161,7 @@ public class UiLevelEnd : KAUI
 
         if(mIsScoreCountOn)
         {
-            mScoreCounter += (int)(_ScoreCountRate * Time.deltaTime);
+            mScoreCounter += _ScoreCountRate * Time.deltaTime;
             mGoldCounter += _GoldCountRate * Time.deltaTime;
 
             if(isMouseUp || mScoreCounter >= BeaversManager.pInstance.pScore)
@@ -198,7 +198,7 @@ public class UiLevelEnd : KAUI
                 }
             }
 
-            mFinalScore.SetText( StringTable.GetStringData( _ScoreMsg._ID, _ScoreMsg._Text ) + mScoreCounter);
+            mFinalScore.SetText( StringTable.GetStringData( _ScoreMsg._ID, _ScoreMsg._Text ) + (int)mScoreCounter);
             mFinalGold.SetText( StringTable.GetStringData( _GoldMsg._ID, _GoldMsg._Text ) + (int)mGoldCounter);
             mFinalTotalGold.SetText(((int)mTotalGoldCounter).ToString());
 
@@ -210,6 +210,7 @@ public class UiLevelEnd : KAUI
             mSetHSTimer -= Time.deltaTime;
             if(isMouseUp || mSetHSTimer <= 0.0f)
             {
+                mSetHSTimer = 0.0f;
                 mAniLevelNewHS.SetVisibility(true);
                 BeaversSoundManager.pInstance.PlayHighScore();
             }
@@ -435,7 +436,7 @@ public class UiLevelEnd : KAUI
 
     void UpdateStars()
     {
-        int starsOnCriteria = BeaversManager.pInstance.GetStarsForScore(mScoreCounter);
+        int starsOnCriteria = BeaversManager.pInstance.GetStarsForScore((int)mScoreCounter);
 
         if(mStarsOnScreen < starsOnCriteria)
         {

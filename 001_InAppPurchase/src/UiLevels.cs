@@ -199,6 +199,7 @@ public class UiLevels : KAUI
 
     void OnLevelPageChange(int inPageNumber)
     {
+        currentPage = inPageNumber;
         _PageMarkers[inPageNumber].SetChecked(true);
         UpdateButtonsOnScroll(inPageNumber);
     }

@@ -54,6 +54,8 @@ public class UiLoading : UiInterface
 	public void HideLoadingItems(bool hide)
 	{
 		mBkg.SetVisibility(!hide);
-		mtxtLoading.SetVisibility(!hide);
+		// only the text that Awake chose for the locale is shown again
+		bool isCJK = "SystemLanguage.Chinese".Contains(UtUtilities.GetLocaleLanguage());
+		(isCJK ? mtxtLoadingCJK : mtxtLoading).SetVisibility(!hide);
 	}
 }

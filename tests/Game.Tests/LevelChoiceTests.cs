@@ -95,6 +95,7 @@ public class LevelChoiceTests
 		Driver.Run("click BtnSkip");
 		Driver.Run("frames 3");
 		Assert.Equal(1, LoadsFrom(mark, "Game"));
+		Assert.True(IntroClipManager.pIsIntroPlayed);
 	}
 
 	[Fact]
