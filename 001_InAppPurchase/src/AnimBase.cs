@@ -153,14 +153,14 @@ public class AnimBase:MonoBehaviour
 				{
 					if(mTime >= mLength)
 					{
-						_timeMultiplier = -1;
+						_timeMultiplier = -_timeMultiplier;
 					}
 				}
 				else if(_timeMultiplier < 0)
 				{
 					if(mTime <= mFirstKeyTime)
 					{
-						_timeMultiplier = 1;
+						_timeMultiplier = -_timeMultiplier;
 					}
 				}
 				break;

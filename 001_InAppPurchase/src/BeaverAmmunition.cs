@@ -1016,7 +1016,8 @@ public class BeaverAmmunition : MMOMonoBehaviour {
 	
 	private void OnApplicationPause(bool isPaused)
 	{
-		if(!isPaused)
+		// Only a drag cut off by the pause is undone; an ammo in flight or waiting keeps its state.
+		if(!isPaused && mIsAmmoDragged)
 			ResetForNextLaunch();
 	}
     void ResetForNextLaunch()

@@ -863,7 +863,7 @@ public class BeaversSoundManager : MonoBehaviour
 		if(list != null)
 		{
 			int index = Random.Range(0, list.Length);
-			if(index > 0)
+			if(list.Length > 0)
 			{
 				PlaySnd(list[index]);
 			}

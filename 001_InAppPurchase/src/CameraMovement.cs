@@ -418,7 +418,7 @@ public class CameraMovement : MonoBehaviour
             mCamTransSpeed.x < 0.0f && camPos.x <= checkPos.x)
         {
             mCamTransSpeed = new Vector3(0.0f, mCamTransSpeed.y, mCamTransSpeed.z);
-            mCamTransform.position = new Vector3(checkPos.x, camPos.y, camPos.z);
+            mCamTransform.position = camPos = new Vector3(checkPos.x, camPos.y, camPos.z);
         }
         //Compare Speed X
 
@@ -427,7 +427,7 @@ public class CameraMovement : MonoBehaviour
             mCamTransSpeed.y < 0.0f && camPos.y <= checkPos.y)
         {
             mCamTransSpeed = new Vector3(mCamTransSpeed.x, 0.0f, mCamTransSpeed.z);
-            mCamTransform.position = new Vector3(camPos.x, checkPos.y, camPos.z);
+            mCamTransform.position = camPos = new Vector3(camPos.x, checkPos.y, camPos.z);
         }
         //Compare Speed Y
 

@@ -40,7 +40,8 @@ public class ExplosionManager : MonoBehaviour
 
 			if (holder)
 			{
-				float dist = Vector3.Distance(targetPosition, pos);
+				// A collider that reaches into the sphere from a centre beyond it counts as at the radius.
+				float dist = Mathf.Clamp(Vector3.Distance(targetPosition, pos), 0.0f, explosionRadius);
 				float forceAtPoint = explosionForce - ((explosionForce / explosionRadius) * dist);
 				Vector3 _ExplosionDirPoint = (targetPosition - pos).normalized;
 

@@ -48,7 +48,8 @@ public class HarborBossManager : MonoBehaviour {
 
 		mTiltLevel = 1;
 		SetRotation(_TiltAngles[mTiltLevel]);
-		mCurrentAngle = _Ship.transform.rotation.x;
+		// The pitch in degrees, from -180 to 180 as the tilt angles are given.
+		mCurrentAngle = Mathf.Repeat(_Ship.transform.eulerAngles.x + 180.0f, 360.0f) - 180.0f;
 		mIsAnchorDropped = false;
 		
 		floatScript = _Claw.GetComponent<ObFloat>();

@@ -102,8 +102,8 @@ public class KAUiABHelp : KAUI {
 		if(mHelpTexList.Count > 0 && !BeaversManager.pInstance.pIsGamePaused
 			&& BeaversManager.pInstance.pIsAmmosReady)
 		{
-			SetHelpInstrVisibility(true);
 			mIsAutoPopUp = true;
+			SetHelpInstrVisibility(true);
 		}
 		
 		if(Application.platform == RuntimePlatform.Android || Application.isEditor)

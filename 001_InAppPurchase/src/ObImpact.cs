@@ -526,15 +526,15 @@ public class ObImpact : MonoBehaviour
 
     public void SetStrengthStatus()
     {
-        mIsStrengthStatusSet = !mIsStrengthStatusSet;
-        mIsDamageLevelIncreased = !mIsDamageLevelIncreased;
+        mIsStrengthStatusSet = true;
+        mIsDamageLevelIncreased = true;
     }
 
     public bool IsStrengthReduce(float impact)
     {
         if(mIsStrengthStatusSet)
         {
-            SetStrengthStatus();
+            mIsStrengthStatusSet = mIsDamageLevelIncreased = false;
             return false;
         }
         if (mCurrentDamage + impact < _MaxThresholdDamage && _DamageLevels.Length > 0 &&

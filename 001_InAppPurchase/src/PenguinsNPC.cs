@@ -2,7 +2,8 @@
  * Plays NPC animations chosen per mode or taken from a queue. SetMode picks the first entry in
  * AllModes whose type matches and cross-fades to a random clip from it. Update then waits for the
  * current clip to stop or outlive its time limit. At that point it plays the oldest queued clip if
- * there is one, or otherwise a new random clip of the current mode when auto change is on.
+ * there is one, or otherwise a new random clip of the current mode when auto change is on and
+ * SetMode found that mode.
  * PlayAnim plays a clip at once and PlayAnimNext queues one.
  */
 using UnityEngine;
@@ -84,7 +85,7 @@ public class PenguinsNPC : MMOMonoBehaviour
             }
         }
         //Check next animation
-        if (_AutoAnimChange)
+        if (_AutoAnimChange && _CurrMode != null)
         {
             //Check if current animation is completed or not
             if ( !animation.isPlaying || mAnimStartTime+mMaxAnimTime < Time.time)

@@ -174,7 +174,7 @@ public class PowerupManager : MonoBehaviour
 			// The target is the scale plus _BeaverScale times itself: a scale of (1,1,1) with 0.5
 			// gives (1.5,1.5,1.5).
 			mEndScale = BeaversManager.pInstance.pCurrLauncher._BoardGO.transform.localScale + (BeaversManager.pInstance.pCurrLauncher._BoardGO.transform.localScale * _BeaverScale);
-			mScaleBeaver = false;
+			mScaleBeaver = true;
 			BeaversSoundManager.pInstance.PlayScaleAmmo();
 			BeaversManager.pInstance.pCurrLauncher.EnableSpeedBoastAnim(true);
 			

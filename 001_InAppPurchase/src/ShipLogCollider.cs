@@ -37,11 +37,12 @@ public class ShipLogCollider : MMOMonoBehaviour {
     {
         if (col.gameObject.name.Contains("PfWoodLog"))
         {
-            mLogOb = (WoodLogThick)col.gameObject.GetComponent("WoodLogThick");
+            WoodLogThick log = (WoodLogThick)col.gameObject.GetComponent("WoodLogThick");
 
             if (_HarborBossMgr != null
-                && !mLogOb.mLogCollided)
+                && !log.mLogCollided)
             {
+                mLogOb = log;
                 mLogDeposited = false;
                 // Marking the log claims it, so it is taken by only one trigger.
                 mLogOb.mLogCollided = true;

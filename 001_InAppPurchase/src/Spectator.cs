@@ -82,7 +82,10 @@ public class Spectator : MMOMonoBehaviour
 	void StopAnim()
 	{ 
 		mAnim.Stop();
-		mPlacardAnim.Stop();
+		if (mPlacardAnim != null)
+		{
+			mPlacardAnim.Stop();
+		}
 	}
 	 
 	void LevelReset()

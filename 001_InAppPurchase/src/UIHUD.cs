@@ -389,7 +389,8 @@ public class UiHUD : KAUI
     public void UpdateAmmoHelpInfo(string IcoName,string HelpInfo)
     {
         mAmmoHelpTxt.SetText(HelpInfo);
-        mAmmoHelpAni.SetTexture(mIconBundle.LoadAsset(IcoName) as Texture2D, false);
+        if (mIconBundle != null)
+            mAmmoHelpAni.SetTexture(mIconBundle.LoadAsset(IcoName) as Texture2D, false);
     }
 
 

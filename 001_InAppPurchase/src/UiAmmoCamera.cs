@@ -27,7 +27,7 @@ public class UiAmmoCamera : MonoBehaviour
 		if (_Move && _EndPosition != null)
 		{ 		
 			mDirection = _EndPosition.position - transform.position; 
-			transform.Translate((mDirection + _CamOffset) * _CamSpeed * Time.deltaTime);			
+			transform.Translate((mDirection + _CamOffset) * _CamSpeed * Time.deltaTime, Space.World);			
 			if ((_EndPosition.position + _CamOffset - transform.position).sqrMagnitude < 0.1f)
 			{
 				_Move = false;

@@ -30,7 +30,7 @@ public class Watermelon : MMOMonoBehaviour
                 DestroyMelon();
             }
         }
-        if (_MelonAnimation.IsPlaying("Break02") && _MelonAnimation["Break02"].normalizedTime > 0.9)
+        else if (_MelonAnimation.IsPlaying("Break02") && _MelonAnimation["Break02"].normalizedTime > 0.9)
         {
             DestroyMelon();
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Engine;
 using UnityEngine;
 using Xunit;
@@ -9,9 +10,9 @@ public class ExtrasTests
 {
 	const string Fish = "PfAmmoFish(Clone)";
 
-	static float Shoot()
+	static float Shoot(string pull = "-60 -20")
 	{
-		Driver.Run("drag " + Fish + " -60 -20 10");
+		Driver.Run("drag " + Fish + " " + pull + " 10");
 		float force = BeaversManager.pInstance._AmmoInFlight.pAppliedForce.magnitude;
 		Driver.Run("wait 0.7");
 		return force;
@@ -32,9 +33,12 @@ public class ExtrasTests
 		Driver.Run("click BtnDontAsk");
 		Driver.Run("click YesBtn");
 		Assert.Equal(4, GameSettings.pInstance.pGoldCoinsCount);
-		float fast = Shoot();
+		Driver.Run("wait 1");
+		Assert.Equal(1.5f, BeaversManager.pInstance.pCurrLauncher._BoardGO.transform.localScale.x, 3);
+		// Pulled to the launcher's full stretch, the grown board gives the same pull as the plain one.
+		float fast = Shoot("-600 0");
 		Driver.Run("wait 4");
-		float plain = Shoot();
+		float plain = Shoot("-600 0");
 		Assert.Equal(plain * 1.1f, fast, 3);
 
 		// Not asked again: the next buy is at once, and the choice is saved.
@@ -95,6 +99,17 @@ public class ExtrasTests
 		Title(save);
 		PlayLevel(0, 3);
 		Assert.DoesNotContain("TxtHelp", Driver.Run("screen"));
+
+		// Tapping waiting ammo now and then has it say its help; the first of its voices too.
+		string heard = "";
+		for (int tap = 0; tap < 40 && !heard.Contains("1"); tap++)
+		{
+			Driver.Run("drag " + (tap % 2 == 0 ? "PfAmmoSkunk(Clone)" : "PfAmmoRabbit(Clone)") + " 0 0 1");
+			heard += string.Concat(Driver.Find("PfSnChannels").GetComponentsInChildren<AudioSource>()
+				.Where(s => s.isPlaying && (s.clip.name.StartsWith("VoMort") || s.clip.name.StartsWith("VoJulian"))).Select(s => s.clip.name));
+			Driver.Run("wait 1.2");
+		}
+		Assert.Contains("1", heard);
 	}
 
 	[Fact]

@@ -122,6 +122,10 @@ public class LevelTests
 		Driver.Run("click BtnClose");
 		Driver.Run("wait 0.2");
 		Assert.NotEqual(paused, Driver.Find(Ammo).transform.position);
+		// The app sent away and back keeps the ammo in flight tracked.
+		Driver.Run("background");
+		Driver.Run("foreground");
+		Assert.NotNull(BeaversManager.pInstance._AmmoInFlight);
 
 		Driver.Run("hit " + Ammo + " Enemy1 60");
 		Driver.Run("click PauseBtn");
