@@ -28,9 +28,10 @@ public class Watermelon : MMOMonoBehaviour
             if (mObjRigidBody.velocity.sqrMagnitude < lSquareIdleVelocity * lSquareIdleVelocity)
             {
                 DestroyMelon();
+                return;
             }
         }
-        else if (_MelonAnimation.IsPlaying("Break02") && _MelonAnimation["Break02"].normalizedTime > 0.9)
+        if (_MelonAnimation.IsPlaying("Break02") && _MelonAnimation["Break02"].normalizedTime > 0.9)
         {
             DestroyMelon();
         }

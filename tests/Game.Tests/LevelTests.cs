@@ -43,6 +43,13 @@ public class LevelTests
 		EquationatorTests.FailFirstRound();
 		Assert.Contains("TxtLevelEnd \"Level Completed!\"", Driver.Run("screen"));
 		Assert.DoesNotContain("Score 2700", Driver.Run("screen"));
+		// A count slower than a point a frame still counts up.
+		UiLevelEnd end = Driver.Find("PfUiLevelEnd(Clone)").GetComponent<UiLevelEnd>();
+		end._ScoreCountRate = 15;
+		string counted = GameRun.Text("TxtFinalScore");
+		Driver.Run("wait 0.5");
+		Assert.NotEqual(counted, GameRun.Text("TxtFinalScore"));
+		end._ScoreCountRate = 3000;
 		Driver.Run("wait 2");
 		string screen = Driver.Run("screen");
 		Assert.Contains("TxtFinalScore \"Score 2700\"", screen);
