@@ -804,11 +804,14 @@ public class LoginManager : MonoBehaviour
             {
                 case WsServiceEvent.COMPLETE:
                     {
-                        if (inObject != null)
-                        {
-                            if (mMessageObject != null)
-                                mMessageObject.SendMessage("OnServiceEvent_RecoverPassword_Complete", inObject, SendMessageOptions.DontRequireReceiver);
-                        }
+                        if (mMessageObject != null)
+                            mMessageObject.SendMessage("OnServiceEvent_RecoverPassword_Complete", inObject ?? false, SendMessageOptions.DontRequireReceiver);
+                        break;
+                    }
+                case WsServiceEvent.ERROR:
+                    {
+                        if (mMessageObject != null)
+                            mMessageObject.SendMessage("OnServiceEvent_RecoverPassword_Complete", false, SendMessageOptions.DontRequireReceiver);
                         break;
                     }
             }

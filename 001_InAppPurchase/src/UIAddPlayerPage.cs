@@ -144,7 +144,7 @@ public class UIAddPlayerPage : KAUI
 			}
 
 			String lastPlayedChildName = LoginManager.pInstance.GetLastPlayedChildName();
-			setSelectedItem(String.IsNullOrEmpty(lastPlayedChildName) ? inParentInfo.ChildList[0].UserName : lastPlayedChildName);
+			setSelectedItem(String.IsNullOrEmpty(lastPlayedChildName) && findFlag ? inParentInfo.ChildList[0].UserName : lastPlayedChildName);
 
 
             if (LoginManager.pInstance._IsUnauthorizedUser) // [Auth]
@@ -324,6 +324,9 @@ public class UIAddPlayerPage : KAUI
 
 	public void OnServiceEvent_LoginChild_Error()
     {		
+		GameSettings.pInstance.ShowLoadingGears(false);
+		SetState(KAUIState.INTERACTIVE);
+		ObjRefManager.pInstance._UiParents.SetState(KAUIState.INTERACTIVE);
 	}
 
 	public void OnServiceEvent_GetAvatarByUserID_Complete(System.Object inObject)

@@ -297,9 +297,9 @@ public class UiAdapter
 
         UiInterface	uiInterface = null;
         if (path.Length > 1) {
-            // The string overload of GetComponent returns a plain Component, hence the cast; the
-            // named component must be a UiInterface.
-            uiInterface = (UiInterface)go.GetComponent(path[1]);
+            // The string overload of GetComponent returns a plain Component; a named component
+            // that is not a UiInterface (a KAUI) gives null, so GetAdapter goes on to try it as a KAUI.
+            uiInterface = go.GetComponent(path[1]) as UiInterface;
         }
         else {
             uiInterface = go.GetComponent<UiInterface>();

@@ -105,7 +105,7 @@ public class UiChildLogIn : KAUI
 			if(!LoginManager.pInstance._IsUnauthorizedUser)
 			{
 				string userName = LoginManager.pInstance.GetLastPlayedChildName();	
-				if(userName == string.Empty)
+				if(userName == string.Empty && found)
 				{
 					userName = inParentInfo.ChildList[0].UserName;
 				}
@@ -298,6 +298,9 @@ public class UiChildLogIn : KAUI
 
 	public void OnServiceEvent_LoginChild_Error()
 	{
+		GameSettings.pInstance.ShowLoadingGears(false);
+		SetState(KAUIState.INTERACTIVE);
+		ObjRefManager.pInstance._UiParents.SetState(KAUIState.INTERACTIVE);
 	}
 
 	public void OnServiceEvent_GetAvatarByUserID_Complete(object inObject=null)

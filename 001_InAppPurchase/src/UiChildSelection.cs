@@ -307,11 +307,17 @@ public class UiChildSelection : KAUI
 	public void OnServiceEvent_LoginChild_Error()
 	{
 		UtDebug.LogError("WEB SERVICE CALL LoginChild FAILED!!!");
+		GameSettings.pInstance.ShowLoadingGears(false);
 		if(LoginManager.pInstance._IsUnauthorizedUser)
 		{
 			UtDebug.LogError("UnauthorizedUser : LoginChild FAILED!");
 			ObjRefManager.pInstance._UIRegisterLoginPanel.ShowPanel(true ,false ,true);
 			SetState(KAUIState.INTERACTIVE);
+		}
+		else
+		{
+			SetState(KAUIState.INTERACTIVE);
+			ObjRefManager.pInstance._UiTitle.SetState(KAUIState.INTERACTIVE);
 		}
 	}
 

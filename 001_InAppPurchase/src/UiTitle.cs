@@ -117,12 +117,12 @@ public class UiTitle : KAUI
         SocialGameNetwork.ShowIcon(inVisible);
         
         base.SetVisibility(inVisible);
-        ShowSettings(mIsSettingsOn);
         
         mBtnStore.SetVisibility(inVisible);
         
         mMusicBtn.SetVisibility(false);
         mSFXBtn.SetVisibility(false);
+        ShowSettings(mIsSettingsOn);
         
         mBtnStoreWin.SetVisibility(false);
         mBtnParentsWin.SetVisibility(false);
@@ -652,7 +652,7 @@ public class UiTitle : KAUI
     {
 
         mOnBackKeyPressed = false;
-        BeaversManager.ShowGenericDB(_QuitApplication._Text, "QuitApp", "ContinuePlay", gameObject);
+        BeaversManager.ShowGenericDB(_QuitApplication.GetLocalizedString(), "QuitApp", "ContinuePlay", gameObject);
     }
 
     public static bool mAdShownFirstLaunch = false;

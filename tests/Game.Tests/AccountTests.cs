@@ -34,7 +34,7 @@ public class AccountTests
 	static void ServerAccount(int children)
 	{
 		string token = null;
-		WsWebService.RegisterParent("Math Game", Email, Password, "Kid1", "en-US", null, null);
+		WsWebService.RegisterParent("Math Game", Email, Password, children > 0 ? "Kid1" : null, "en-US", null, null);
 		WsWebService.LoginParent(Email, Password, "", "en-US", (t, e, p, o, u) => token = ((ParentLoginInfo)o).ApiToken, null);
 		Driver.Run("frames 2");
 		for (int i = 2; i <= children; i++)
@@ -54,6 +54,19 @@ public class AccountTests
 		Type("TxtPassword", password);
 		Driver.Run("click BtnLogin");
 		Driver.Run("frames 3");
+	}
+
+	// Picks the child while the server fails its login, then picks it again (reopening the drop-down list) and it logs in.
+	static void PickAgainAfterAFailedLogin(string child, bool reopen)
+	{
+		Driver.Run("click ChildItem_" + child);
+		Driver.Run("net off");
+		Driver.Run("frames 2");
+		Driver.Run("net on");
+		if (reopen) Driver.Run("click BtnChildDrop");
+		Driver.Run("click ChildItem_" + child);
+		Driver.Run("frames 6");
+		Assert.True(UserInfo.pIsReady);
 	}
 
 	[Fact]
@@ -151,6 +164,8 @@ public class AccountTests
 		Assert.True(LoginManager.pInstance.pIsParentLoggedIn);
 		Driver.Run("click BtnBack");
 		Driver.Run("hold BtnParents 3.1");
+		Driver.Run("click BtnChildDrop");
+		PickAgainAfterAFailedLogin("Kid1", true);
 		Driver.Run("click BtnLogout");
 		Driver.Run("click YesBtn");
 
@@ -195,6 +210,37 @@ public class AccountTests
 		Driver.Run("click BtnSubmit");
 		Driver.Run("frames 1");
 		Assert.Contains("email provided is not valid", Message());
+
+		// a request that fails is answered too, and the screen takes the next one
+		Driver.Run("click OKBtn");
+		Type("TxtEmail", Email);
+		Driver.Run("click BtnSubmit");
+		Driver.Run("net off");
+		Driver.Run("frames 1");
+		Driver.Run("net on");
+		Driver.Run("click OKBtn");
+		Driver.Run("click BtnSubmit");
+		Driver.Run("frames 1");
+		Assert.Contains("password has been sent", Message());
+	}
+
+	[Fact]
+	public void ParentWithNoChildIsAskedToAddOne()
+	{
+		Title();
+		ServerAccount(0);
+		Driver.Run("click BtnPlay");
+		Register(Email, Password, "Ben");
+		Assert.Contains("add at least one child", Message());
+		Driver.Run("click OKBtn");
+		Assert.Contains("BtnAddPlayer", Screen());
+
+		Title();
+		ServerAccount(0);
+		Driver.Run("hold BtnParents 3.1");
+		Driver.Run("click BtnLogin");
+		LogIn(Password);
+		Assert.Contains("add at least one child", Message());
 	}
 
 	[Fact]
@@ -233,6 +279,7 @@ public class AccountTests
 		Assert.Equal("Girl 30 4 " + year, cy["Gender"] + " " + cy["Day"] + " " + cy["Month"] + " " + cy["Year"]);
 		Driver.Run("click BtnChildDrop");
 		Assert.Contains("ChildItem_Cy", Screen());
+		PickAgainAfterAFailedLogin("Cy", true);
 	}
 
 	[Fact]
@@ -255,9 +302,7 @@ public class AccountTests
 		ServerAccount(2);
 		Driver.Run("click BtnPlay");
 		LogIn(Password);
-		Driver.Run("click ChildItem_Kid2");
-		Driver.Run("frames 6");
-		Assert.True(UserInfo.pIsReady);
+		PickAgainAfterAFailedLogin("Kid2", false);
 		Assert.Equal("Kid2", (string)ServerChild(save, "Kid2")["Avatar"]["DisplayName"]);
 		Assert.Contains("BtnPlay \"Play\"", Screen());
 
