@@ -174,6 +174,8 @@ public class AdManager : MonoBehaviour {
 	
 	public string GetPlayHavenLoc(AdEventType evt)
 	{
+		if(AdData.pAdSettings == null)
+			return string.Empty;
 		EventsData[] data = AdData.pAdSettings.eventsData;
 		string loc = string.Empty;
 		for(int i=0;i<data.Length;i++)

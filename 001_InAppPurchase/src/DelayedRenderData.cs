@@ -24,8 +24,8 @@ public class DelayedRenderData
     // share one GUIText don't overwrite each other's text.
     mGuitext.text = mText;
     mGuitext.alignment = mTextAlignment;
-    mGuitext.font.material.color = mColor;
-    mGuitext.font = mFont;        
+    mGuitext.font = mFont;
+    mGuitext.font.material.color = mColor;        
 		
 		UtUtilities.TextRenderTexture(mCam,mGuitext,mInTexture,mBkgTexture);	
 		

@@ -42,7 +42,7 @@ public class EqCamera : MMOMonoBehaviour
             }
             else
             {
-                transform.Translate(newDir * _CamSpeed * Time.deltaTime);
+                transform.Translate(newDir * _CamSpeed * Time.deltaTime, Space.World);
             }
         }
     }

@@ -103,11 +103,11 @@ public class KAUiIAP : KAUI
             {
                 if (i < _GoldItems.Length)
                 {
-                    mGoldItemPrice[i] = string.Empty + _GoldItems[i].price;
+                    mGoldItemPrice[i] = _GoldItems[i].price.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
                 }
                 else
                 {
-                    mGoldItemPrice[i] = string.Empty + _NonConsumableList[i - _GoldItems.Length].price;
+                    mGoldItemPrice[i] = _NonConsumableList[i - _GoldItems.Length].price.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
         }
@@ -927,6 +927,10 @@ public class KAUiIAP : KAUI
             if (BeaversManager.IsDayPassed("PREV_SPIN_DATE") == false)
             {
                 mDailySpin.SetState(KAUIState.NOT_INTERACTIVE);
+            }
+            else
+            {
+                mDailySpin.SetState(KAUIState.INTERACTIVE);
             }
         }
         mFreeGoldSelected = visible;

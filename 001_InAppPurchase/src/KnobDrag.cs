@@ -81,7 +81,7 @@ public class KnobDrag : MMOMonoBehaviour, ITouchCallback
 		
 		TouchManager.AddListener((ITouchCallback)this, 5);
 	}
-	void Destroy()
+	void OnDestroy()
 	{
 		TouchManager.RemoveListener((ITouchCallback)this);
 	}

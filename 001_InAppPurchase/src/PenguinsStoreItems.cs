@@ -154,14 +154,14 @@ public class PenguinsStoreData
             {
                 iapItemCategory.ItemDataList[i] = new InAppPurchase.IAPItemData();
 
-                // The store ID is copied as given; the displayed price is the XML price with a
-                // dollar sign in front, so 1.99 becomes $1.99.
+                // The store ID is copied as given; the displayed price is the XML price with two
+                // decimals and a dollar sign in front, so 1.99 becomes $1.99 and 2.5 $2.50.
                 iapItemCategory.ItemDataList[i].AppStoreID = itemData[i].appStoreID;
 
                 #region Set Item Price
 
                 // Now SLider 1.3 use Price from XML
-                iapItemCategory.ItemDataList[i].FormattedPrice = "$" + itemData[i].price;
+                iapItemCategory.ItemDataList[i].FormattedPrice = "$" + itemData[i].price.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
 
                 #endregion
 

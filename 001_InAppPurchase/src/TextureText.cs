@@ -134,9 +134,7 @@ public class TextureText : MonoBehaviour
 	
 	public void WriteText(string str)
 	{
-		// Keeps the string so OnApplicationFocus can redraw it, then renders with clearing and
-		// update turned on.
-		mText.Add(str);
+		// Renders with clearing and update turned on.
 		WriteText(str, true, true);
 	}
 	
@@ -170,7 +168,7 @@ public class TextureText : MonoBehaviour
 			Texture renderTexture = UtUtilities.GetObjectTexture(_TargetObject, _TargetObjectMaterialIndex);
             // The name holds the size, so a 64 by 64 target gives "((TextRenderTexture))64,64". A
             // slot texture with exactly that name is reused. A new size or any other texture leads
-            // to a new one being created and assigned.
+            // to a new one being created and assigned; a tracked one that it replaces is released.
             String targetName = "((TextRenderTexture))" + _TargetObjectTextureWidth + "," + _TargetObjectTextureHeight;
             RenderTexture renderTexture2 = null;
             if (renderTexture != null && renderTexture.name == targetName)
@@ -179,17 +177,28 @@ public class TextureText : MonoBehaviour
             }
             else 
             {
+                if (renderTexture is RenderTexture && IsAdded((RenderTexture)renderTexture))
+                {
+                    mText.RemoveAt(mRenderTextures.IndexOf((RenderTexture)renderTexture));
+                    mRenderTextures.Remove((RenderTexture)renderTexture);
+                    Destroy(renderTexture);
+                }
                 renderTexture2 = new RenderTexture(_TargetObjectTextureWidth, _TargetObjectTextureHeight, 16, RenderTextureFormat.ARGB32);
                 renderTexture2.name = targetName;
 
                 UtUtilities.SetObjectTexture(_TargetObject, _TargetObjectMaterialIndex, renderTexture2);
             }
 			
-			// Each render texture is tracked only once, so focus handling recreates it a single
-			// time.
+			// Each render texture is tracked only once, with the latest string written to it, so
+			// focus handling recreates it a single time with that string.
 			if (!IsAdded(renderTexture2))
 			{
 				mRenderTextures.Add(renderTexture2);
+				mText.Add(str);
+			}
+			else
+			{
+				mText[mRenderTextures.IndexOf(renderTexture2)] = str;
 			}
 
 			// Clearing to colour wipes earlier text, while Nothing lets the new string draw over
@@ -205,14 +214,14 @@ public class TextureText : MonoBehaviour
 			
 			if (_DelayRender) 
 			{
-                // Falls back to the object named PfAvatarCamera, then to Camera.current's object,
-                // and caches the result in _MainCam.
+                // Falls back to the object named PfAvatarCamera, then to Camera.current's object
+                // (Camera.main's outside rendering), and caches the result in _MainCam.
                 if (_MainCam == null)
                 {
                     _MainCam = GameObject.Find("PfAvatarCamera");
                     if (_MainCam == null)
                     {
-                        _MainCam = Camera.current.gameObject;
+                        _MainCam = (Camera.current != null ? Camera.current : Camera.main).gameObject;
                     }
                 }
                 
@@ -259,7 +268,7 @@ public class TextureText : MonoBehaviour
 
 			// A RenderTexture can lose its contents, which shows here as IsCreated returning
 			// false. Such textures are recreated and redrawn with the string at the same position
-			// in mText.
+			// in mText, the latest one written to them.
 			foreach(RenderTexture rt in mRenderTextures)
 			{
 				if (rt != null) 

@@ -50,7 +50,7 @@ public class UiAnimatedFinger : KAUI
 		 
 		UtDebug.Log("EndMoveTo : widget = " + widget.name);	
 		
-		if (_TutorialManager._TutSteps[_TutorialManager.pCurrentTutIndex] != null 
+		if (_TutorialManager != null && _TutorialManager._TutSteps[_TutorialManager.pCurrentTutIndex] != null 
 			&& _TutorialManager._TutSteps[_TutorialManager.pCurrentTutIndex]._StepDetails._TranslateObject != null)
 		{
 			KAWidget translateObj = _TutorialManager._TutSteps[_TutorialManager.pCurrentTutIndex]._StepDetails._TranslateObject.GetComponent<KAWidget>();

@@ -900,6 +900,7 @@ public class UiEquationator : KAUI {
         if (mEquations.Count < mNumQuestions)
         {
             UtDebug.LogError("Failed to Load unique questions");
+            _EquationatorMenu.PopulateEquationatorItems(mEquations.Count);
         }
     }
 

@@ -107,6 +107,8 @@ public class EquationatorTests
 	public void ALevelsEndOpensARoundWithItsTutorialOnceAndAPassIsScoredSavedAndGoesBackToTheLevel()
 	{
 		string save = StartLevel2();
+		// The camera zooms in at a tilt; zooming out still reaches its marker and the level's end.
+		EquationatorManager.pInstance._EqCamera._ZoomInMarker.rotation = Quaternion.Euler(20f, 0f, 0f);
 		EndLevel();
 		Assert.NotNull(Driver.Find("PfEqTutorial/PfUiAnimatedFinger/IndexFinger"));
 		Driver.Run("wait 14");
