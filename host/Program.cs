@@ -14,7 +14,7 @@ class Program
 			else if (args[i] == "--server" && i + 1 < args.Length) WsWebService.pSettingsFile = Path.GetFullPath(args[++i]);
 			else file = args[i];
 		string data = FindData(AppContext.BaseDirectory) ?? FindData(Directory.GetCurrentDirectory());
-		if (data == null) { Console.Error.WriteLine("001_InAppPurchase/ not found"); return 1; }
+		if (data == null) { Console.Error.WriteLine("Assets/ not found"); return 1; }
 		TextReader input = file == null ? Console.In : File.OpenText(file);
 		Driver.Start(data, save, "Launch");
 		string line;
@@ -30,7 +30,7 @@ class Program
 	static string FindData(string dir)
 	{
 		for (; dir != null; dir = Path.GetDirectoryName(dir))
-			if (Directory.Exists(Path.Combine(dir, "001_InAppPurchase", "Scenes"))) return Path.Combine(dir, "001_InAppPurchase");
+			if (Directory.Exists(Path.Combine(dir, "Assets", "Scenes"))) return Path.Combine(dir, "Assets");
 		return null;
 	}
 }

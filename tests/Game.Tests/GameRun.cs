@@ -12,8 +12,8 @@ static class GameRun
 	static string Data()
 	{
 		string dir = AppContext.BaseDirectory;
-		while (!Directory.Exists(Path.Combine(dir, "001_InAppPurchase", "Scenes"))) dir = Path.GetDirectoryName(dir);
-		return Path.Combine(dir, "001_InAppPurchase");
+		while (!Directory.Exists(Path.Combine(dir, "Assets", "Scenes"))) dir = Path.GetDirectoryName(dir);
+		return Path.Combine(dir, "Assets");
 	}
 
 	// As a new process: the game's statics that one start leaves behind are cleared first.
