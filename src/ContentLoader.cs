@@ -162,9 +162,9 @@ public class ContentLoader : MonoBehaviour
         if (inEvent == RsResourceLoadEvent.COMPLETE)
         {
             UtDebug.LogError("url is = " + inURL);
-            string aString = (string)inFile;
+            string lessonFileText = (string)inFile;
             mLessonFile = new UtTableXMLReader();
-            mLessonFile.LoadString(aString);
+            mLessonFile.LoadString(lessonFileText);
 
             mSubjectTable = mLessonFile["tnSubjectList"];
             CmLessonData.pActivityID = mSubjectTable.GetValue<int>(mSubjectTable.GetFieldIndex("tfActivityID"), 0);

@@ -69,8 +69,8 @@ public class EqCamera : MMOMonoBehaviour
 
     public void SwitchToEquationatorCam(bool shown)
     {
-        Camera anOrtho = GetComponent<Camera>();
-        anOrtho.enabled = shown;
+        Camera eqCamera = GetComponent<Camera>();
+        eqCamera.enabled = shown;
 
         BeaversManager.pInstance._MainCamera.enabled = !shown;
 
