@@ -190,8 +190,7 @@ public class UiEquationator : KAUI {
         base.OnClick(inWidget);
         if (inWidget == mVerifyBtn)
         {
-            bool allAnswered = isAllAnswered();
-            if (allAnswered)
+            if (isAllAnswered())
             {
                 bool passed;
 
@@ -277,10 +276,10 @@ public class UiEquationator : KAUI {
         mVerifyBtn.SetState(KAUIState.INTERACTIVE);
     }
 
-    void SelectedOption(string num)
+    void SelectedOption(string inOptionIndex)
     {
         BeaversSoundManager.pInstance.PlaySndEqDialer();
-        int dialNum = int.Parse(num);
+        int dialNum = int.Parse(inOptionIndex);
 
         if (mSelectedEquation != -1)
         {
@@ -338,9 +337,9 @@ public class UiEquationator : KAUI {
                     }
                     else
                     {
-                        int failTime = (GameSettings.pInstance.pPairData.GetIntValue(GameSettings.pInstance.GetUserName() + "TIMED_MODE_FAILS_" + GameSettings.pInstance.pGradeSelected, 0)) + 1;
-                        GameSettings.pInstance.pPairData.SetValue(GameSettings.pInstance.GetUserName() + "TIMED_MODE_FAILS_" + GameSettings.pInstance.pGradeSelected, failTime.ToString());                 
-                        if (failTime > 1)
+                        int timedModeFails = (GameSettings.pInstance.pPairData.GetIntValue(GameSettings.pInstance.GetUserName() + "TIMED_MODE_FAILS_" + GameSettings.pInstance.pGradeSelected, 0)) + 1;
+                        GameSettings.pInstance.pPairData.SetValue(GameSettings.pInstance.GetUserName() + "TIMED_MODE_FAILS_" + GameSettings.pInstance.pGradeSelected, timedModeFails.ToString());                 
+                        if (timedModeFails > 1)
                         {
                             mCurRound = _ExpertDiffRoundStart;
                             GameSettings.pInstance.pPairData.SetValue(GameSettings.pInstance.GetUserName() + "TIMED_MODE_FAILS_" + GameSettings.pInstance.pGradeSelected, 0.ToString());
@@ -1320,11 +1319,11 @@ public class UiEquationator : KAUI {
         mDialer.SetToScreenPosition(screenPos);
         mDialer.gameObject.transform.parent = parent;
 
-        Transform temp = _EquationatorMenu.transform.parent;
+        Transform menuParent = _EquationatorMenu.transform.parent;
         _EquationatorMenu.transform.parent = null;
         Vector3 newPos = EquationatorManager.pInstance._ObjMonitor.transform.position;
         _EquationatorMenu.transform.position = new Vector3(newPos.x, newPos.y, _EquationatorMenu.transform.position.z);
-        _EquationatorMenu.transform.parent = temp;
+        _EquationatorMenu.transform.parent = menuParent;
 
     }
 

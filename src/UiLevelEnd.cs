@@ -79,7 +79,7 @@ public class UiLevelEnd : KAUI
     private float mSetHSTimer;
 
     //To stop tally sound.
-    private SnIChannel mAmmoChannel;
+    private SnIChannel mTallyChannel;
 
     private int mStarsOnScreen;
 
@@ -147,7 +147,7 @@ public class UiLevelEnd : KAUI
             BeaversSoundManager.pInstance.LevelEndSnd(BeaversManager.pInstance.pIsEnemiesCleared);
         }else
         {
-            mAmmoChannel = null;
+            mTallyChannel = null;
             mIsLevelCleared = false;
         }
     }
@@ -157,21 +157,21 @@ public class UiLevelEnd : KAUI
         base.Update();
 
         //check for mouse click to stop counting animation on the level end screen
-        bool isMouseUp = Input.GetMouseButtonDown(0);
+        bool isMouseDown = Input.GetMouseButtonDown(0);
 
         if(mIsScoreCountOn)
         {
             mScoreCounter += _ScoreCountRate * Time.deltaTime;
             mGoldCounter += _GoldCountRate * Time.deltaTime;
 
-            if(isMouseUp || mScoreCounter >= BeaversManager.pInstance.pScore)
+            if(isMouseDown || mScoreCounter >= BeaversManager.pInstance.pScore)
             {
                 mIsScoreCountOn = false;
 
-                if(mAmmoChannel != null)
+                if(mTallyChannel != null)
                 {
-                    mAmmoChannel.pLoop = false;
-                    mAmmoChannel.Stop();
+                    mTallyChannel.pLoop = false;
+                    mTallyChannel.Stop();
                 }
 
                 mScoreCounter = BeaversManager.pInstance.pScore;
@@ -181,7 +181,7 @@ public class UiLevelEnd : KAUI
                 }
             }
 
-            if(isMouseUp || mGoldCounter >= mGoldEarnedInLevel)
+            if(isMouseDown || mGoldCounter >= mGoldEarnedInLevel)
             {
                 mGoldCounter = mGoldEarnedInLevel;
                 mIsTotalGoldCountOn = true;
@@ -189,7 +189,7 @@ public class UiLevelEnd : KAUI
 
             if(mIsTotalGoldCountOn)
             {
-                if(isMouseUp || mTotalGoldCounter >= GameSettings.pInstance.pGoldCoinsCount)
+                if(isMouseDown || mTotalGoldCounter >= GameSettings.pInstance.pGoldCoinsCount)
                 {
                     mTotalGoldCounter = GameSettings.pInstance.pGoldCoinsCount;
                 }else
@@ -208,7 +208,7 @@ public class UiLevelEnd : KAUI
         if(mSetHSTimer > 0.0f)
         {
             mSetHSTimer -= Time.deltaTime;
-            if(isMouseUp || mSetHSTimer <= 0.0f)
+            if(isMouseDown || mSetHSTimer <= 0.0f)
             {
                 mSetHSTimer = 0.0f;
                 mAniLevelNewHS.SetVisibility(true);
@@ -365,7 +365,7 @@ public class UiLevelEnd : KAUI
             mGoldCounter = 0.0f;
             mIsScoreCountOn = true;
 
-            mAmmoChannel = BeaversSoundManager.pInstance.PlayScoreTally(mTallySnSettings);
+            mTallyChannel = BeaversSoundManager.pInstance.PlayScoreTally(mTallySnSettings);
 
             mStar1.SetVisibility(false);
             mStar2.SetVisibility(false);

@@ -61,7 +61,7 @@ public class UiLevelsMenu : KAUIMenu
 		
 		for(int i = 0; i < count; ++i)
 		{
-			KAWidget item = (KAWidget)CreateWidget(_Template.name);
+			KAWidget item = CreateWidget(_Template.name);
 
 			KAWidget btn = item.FindChildItem ("BtnLevel");
 			KAWidget text = item.FindChildItem("TxtLevelNo");

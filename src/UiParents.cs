@@ -225,12 +225,12 @@ public class UiParents : KAUI {
 	/// Every visibility change also refreshes the coin count and the buttons; on show, the upgrade
 	/// button stays hidden in the full version.
 	/// </summary>
-	public override void SetVisibility(bool t)
+	public override void SetVisibility(bool inVisible)
     {
-        base.SetVisibility(t);
+        base.SetVisibility(inVisible);
         UpdatedCreditsEarned();
-        ShowButtons(t);
-        if (t)
+        ShowButtons(inVisible);
+        if (inVisible)
         {
 			if(GameSettings.pInstance.pIsFullVersion)
 			{

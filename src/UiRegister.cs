@@ -56,9 +56,7 @@ public class UiRegister : KAUI
     public override void OnClick(KAWidget inItem)
     {
         base.OnClick(inItem);
-        string id = inItem.name;
-
-        if (id == "BtnRegister")
+        if (inItem.name == "BtnRegister")
         {
             if (ObjRefManager.pInstance._UiLogIn.CheckForConnection(ConnectivityErrorLocation.LOGIN_SCENE))
             {
@@ -75,15 +73,10 @@ public class UiRegister : KAUI
 
                 string password = mTxtPassword.GetText();
 
-                switch (password)
+                if (string.IsNullOrEmpty(password) || password.Length < 6)
                 {
-                    case var _ when string.IsNullOrEmpty(password) || password.Length < 6:
-                        GameSettings.pInstance.ShowOkMessageDialog(
-                            UiLogIn.GetStrings()._InvalidPasswordLength.GetLocalizedString(),
-                            "OnDBClose",
-                            gameObject,
-                            5);
-                        return;
+                    GameSettings.pInstance.ShowOkMessageDialog(UiLogIn.GetStrings()._InvalidPasswordLength.GetLocalizedString(), "OnDBClose", gameObject, 5);
+                    return;
                 }
 
                 mPlayerName = mTxtPlayerName.GetText().Trim();

@@ -11,10 +11,10 @@ public class UiReport : KAUI
         base.Start();
     }
 
-    public override void SetVisibility(bool t)
+    public override void SetVisibility(bool inVisible)
     {
-        base.SetVisibility(t);
-        _Menu.SetVisibility(t);
+        base.SetVisibility(inVisible);
+        _Menu.SetVisibility(inVisible);
     }
 
     public override void OnClick(KAWidget inWidget)

@@ -12,11 +12,11 @@ public class UiReportMenu : KAUIMenu
         PopulateItems();
     }
 
-    public override void SetVisibility(bool t)
+    public override void SetVisibility(bool inVisible)
     {
-        base.SetVisibility(t);
-        _panel.SetVisibility(t);
-        if(t)
+        base.SetVisibility(inVisible);
+        _panel.SetVisibility(inVisible);
+        if(inVisible)
         {
             PopulateItems();
         }

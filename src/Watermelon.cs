@@ -21,11 +21,11 @@ public class Watermelon : MMOMonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        float lSquareIdleVelocity = BeaversManager.pInstance._ObjectIdleVelocity;
+        float lIdleVelocity = BeaversManager.pInstance._ObjectIdleVelocity;
 
         if (mCheckIdle)
         {
-            if (mObjRigidBody.velocity.sqrMagnitude < lSquareIdleVelocity * lSquareIdleVelocity)
+            if (mObjRigidBody.velocity.sqrMagnitude < lIdleVelocity * lIdleVelocity)
             {
                 DestroyMelon();
                 return;

@@ -1,7 +1,7 @@
 /*
  * Drives a wheelbarrow-style launcher from a dragged chain end. While the tail is held, each
  * StretchTail call turns the board to follow the drag angle, spins the wheels and moves the tail.
- * It also stores the angle change in mCurrentMagDifference. Update consumes that value once to
+ * It also stores the angle change in mCurrentAngleDifference. Update consumes that value once to
  * scroll the chain texture and step the two PullChain animations by hand. A lerped reset snaps the
  * tail home right away, then Update eases the board back to level over mLerpTime seconds, and
  * IsBusy reports true during that ease.
@@ -30,10 +30,10 @@ public class WheelBarrowLauncher : BeaversLauncher
     private Vector3 mInitBoardRot;
     private Vector3 mZeroTailDirFromCenter;
     /// <summary>
-    /// Despite the name, this holds the angle change in degrees from the last StretchTail. Update
+    /// The angle change in degrees from the last StretchTail. Update
     /// clears it after applying it, so each change is used once.
     /// </summary>
-    private float mCurrentMagDifference;
+    private float mCurrentAngleDifference;
     private float mPrevAngle;
     private bool mIsTailStretched = false;
     /// <summary>
@@ -160,7 +160,7 @@ public class WheelBarrowLauncher : BeaversLauncher
 
         CalculateAngleVariables(ToPos - _ZDCenterOfRotation.transform.position);
 
-        mCurrentMagDifference = mCurrAngleWRTUp - PrevAngle;
+        mCurrentAngleDifference = mCurrAngleWRTUp - PrevAngle;
 
         CurTailPos = _TailEndGO.transform.position;
         // Example: a drag direction 30 degrees below left gives an angle of 120, so the board
@@ -171,7 +171,7 @@ public class WheelBarrowLauncher : BeaversLauncher
         {
             // Multiplying by 3.14f/180 turns the degree change into radians for this RotateAround
             // overload, so the wheels roll by the same angle the board tilts.
-            g.transform.RotateAround(g.transform.right, mCurrentMagDifference * 3.14f / 180);
+            g.transform.RotateAround(g.transform.right, mCurrentAngleDifference * 3.14f / 180);
         }
         // The tail sits the drag distance from the centre along its own negative forward axis, not
         // along mCurrDirVector.
@@ -263,9 +263,7 @@ public class WheelBarrowLauncher : BeaversLauncher
 
         // Example: centre at the origin, finger at (3,0,0) and offset 0.4 give direction (-1,0,0)
         // and a result of (2.6,0,0).
-        Vector3 newpos = FingerPos + DirvectorFromTouchPointToCenter * mTouchOffsetMag;
-
-        return newpos;
+        return FingerPos + DirvectorFromTouchPointToCenter * mTouchOffsetMag;
     }
 
     public override void EnableGhostTail(bool Enable, Vector3 position, Quaternion rot)
@@ -312,14 +310,14 @@ public class WheelBarrowLauncher : BeaversLauncher
             }
         }
 
-        if (mIsTailStretched == true && mCurrentMagDifference != 0)
+        if (mIsTailStretched == true && mCurrentAngleDifference != 0)
         {
-            _ChainScroll.pMaterial.mainTextureOffset += new Vector2(Time.deltaTime * mCurrentMagDifference, Time.deltaTime * 0);
-            mRico.GetComponent<Animation>()["PullChain"].time += 1 * Time.deltaTime * mCurrentMagDifference;
+            _ChainScroll.pMaterial.mainTextureOffset += new Vector2(Time.deltaTime * mCurrentAngleDifference, Time.deltaTime * 0);
+            mRico.GetComponent<Animation>()["PullChain"].time += 1 * Time.deltaTime * mCurrentAngleDifference;
             // mKowaski's clip is set from mRico's time after that time has already been advanced,
             // so it runs one step further ahead.
-            mKowaski.GetComponent<Animation>()["PullChain"].time = mRico.GetComponent<Animation>()["PullChain"].time + 1 * Time.deltaTime * mCurrentMagDifference;
-            mCurrentMagDifference = 0;
+            mKowaski.GetComponent<Animation>()["PullChain"].time = mRico.GetComponent<Animation>()["PullChain"].time + 1 * Time.deltaTime * mCurrentAngleDifference;
+            mCurrentAngleDifference = 0;
             BeaversSoundManager.pInstance.PlaySndRampTilt();
         }
         else

@@ -36,12 +36,10 @@ public class Zooster : MMOMonoBehaviour
         PositionParachute();
         mAnimation.Play("Parachute");
 
-        Vector3 vec = new Vector3(0, 30, 0);
-
         // The character takes the marker's rotation while it falls, so it lands already facing the
         // right way.
         transform.rotation = _ZoosterEnd.rotation;
-        transform.position = _ZoosterEnd.position + vec;
+        transform.position = _ZoosterEnd.position + new Vector3(0, 30, 0);
 	}
 
     void PositionZooster()
@@ -101,9 +99,7 @@ public class Zooster : MMOMonoBehaviour
         {
             // The GLORIA type gets a fixed local rotation for its parachute; other types keep the
             // bone's rotation.
-            Vector3 vec = new Vector3(-90, 90, 0); 
-
-            mParachute.transform.localEulerAngles = vec;
+            mParachute.transform.localEulerAngles = new Vector3(-90, 90, 0);
         }
     }
 }
