@@ -22,7 +22,7 @@ namespace UnityEngine
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{
 			if (isKinematic) return;
-			float m = mass > 0f ? mass : 1f, dt = 1f / 30f;
+			float m = mass > 0f ? mass : 1f, dt = Time.Step;
 			velocity += mode == ForceMode.Force ? force * (dt / m) : mode == ForceMode.Impulse ? force / m : mode == ForceMode.Acceleration ? force * dt : force;
 		}
 		public void WakeUp() { }

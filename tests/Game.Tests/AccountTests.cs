@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 using static GameRun;
 
-// J3-J8: the title menu and the accounts (register, log in and out, remember me, recovery, children, guest play).
+// The title menu and the accounts (register, log in and out, remember me, recovery, children, guest play).
 public class AccountTests
 {
 	const string Email = "ann@example.com", Password = "secret1";
@@ -322,7 +322,7 @@ public class AccountTests
 		{
 			Assert.Equal(played, LoginManager.pInstance._PlayAsGuestCount);
 			Assert.DoesNotContain("BtnPlayasGuest", Screen());
-			// back on the title, as the grade screen's back button (issue 7) brings the player
+			// back on the title, as the grade screen's back button brings the player
 			UiTitle.pInstance.ShowMainPage(true);
 			Driver.Run("click BtnPlay");
 		}

@@ -5,7 +5,7 @@ using Engine;
 using UnityEngine;
 using Xunit;
 
-// J17: the Equationator round that a level's end opens, played with the equations, the knob and Verify as the
+// The Equationator round that a level's end opens, played with the equations, the knob and Verify as the
 // host drives them; its rules (attempts, failed rounds, difficulty steps, the expert timer, mastery) and tutorials.
 public class EquationatorTests
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using static GameRun;
 
-// In-level extras (J14): power-ups bought with gold, special ammo and the harbour boss, from the start as the host runs them.
+// In-level extras: power-ups bought with gold, special ammo and the harbour boss, from the start as the host runs them.
 public class ExtrasTests
 {
 	const string Fish = "PfAmmoFish(Clone)";

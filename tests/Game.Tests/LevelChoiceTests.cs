@@ -3,8 +3,8 @@ using Engine;
 using UnityEngine;
 using Xunit;
 
-// J12: grade, chapter and level through the title's selection screens; J2: the intro of chapter 1 level 1;
-// J22: the loading gears; the unlocking rules of GameSettings that these screens rest on.
+// Grade, chapter and level through the title's selection screens; the intro of chapter 1 level 1;
+// the loading gears; the unlocking rules of GameSettings that these screens rest on.
 public class LevelChoiceTests
 {
 	// From a fresh start to the grade screen as a guest.

@@ -3,7 +3,7 @@ using Engine;
 using UnityEngine;
 using Xunit;
 
-// Playing a level (J13), pausing it (J15) and its end screen (J16), from the start as the host runs them.
+// Playing a level, pausing it and its end screen, from the start as the host runs them.
 public class LevelTests
 {
 	const string Ammo = "PfAmmoFish(Clone)";

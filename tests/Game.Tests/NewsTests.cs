@@ -5,7 +5,7 @@ using Engine;
 using UnityEngine;
 using Xunit;
 
-// J21: news, notifications and ads; J22: the level loading screen and the leak overlay.
+// News, notifications and ads; the level loading screen and the leak overlay.
 public class NewsTests
 {
 	[Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static GameRun;
 
-// J9 to J11: the parents' page, its options and the report card, opened from the title.
+// The parents' page, its options and the report card, opened from the title.
 public class ParentsTests
 {
 	[Fact]

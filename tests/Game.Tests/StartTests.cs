@@ -4,7 +4,7 @@ using Engine;
 using UnityEngine;
 using Xunit;
 
-// J1: the start, from the first scene to the title.
+// The start, from the first scene to the title.
 public class StartTests
 {
 	[Fact]

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using static GameRun;
 
-// J18-J20: the store, free gold and the full-version upgrade, opened from the title after the hold.
+// The store, free gold and the full-version upgrade, opened from the title after the hold.
 public class StoreTests
 {
 	static string OpenStore(string save = null)

@@ -6,7 +6,7 @@ using Xunit;
 public class UiTests
 {
 	// GameSettings.ShowOkMessageDialog's steps, the message going to GameSettings. The prefab comes from
-	// Resources here: RsResourceManager.LoadAssetFromResources belongs to the start (issue 4). Kept over
+	// Resources here: RsResourceManager.LoadAssetFromResources belongs to the start. Kept over
 	// the start's level load, as GameSettings is.
 	static KAUiGenericDB ShowOkMessageDialog(string text, string okMessage)
 	{
