@@ -79,11 +79,11 @@ public class KnobDrag : MMOMonoBehaviour, ITouchCallback
 		mMarkerAngle = 360.0f / mMarkersOnDial;
 		mDialRotSpeed = mActualDialRotSpeed;		
 		
-		TouchManager.AddListener((ITouchCallback)this, 5);
+		TouchManager.AddListener(this, 5);
 	}
 	void OnDestroy()
 	{
-		TouchManager.RemoveListener((ITouchCallback)this);
+		TouchManager.RemoveListener(this);
 	}
 	void Update()
 	{
@@ -163,7 +163,7 @@ public class KnobDrag : MMOMonoBehaviour, ITouchCallback
 	/// at starting drag calculate initial heading based on mouse input
 	void SetKnobInitialHeading()
 	{
-		Vector3 point = ((MMOMonoBehaviour)KAUIManager.pInstance).camera.ScreenToWorldPoint(Input.mousePosition);
+		Vector3 point = KAUIManager.pInstance.camera.ScreenToWorldPoint(Input.mousePosition);
 		mCurHeading = (point - transform.position).normalized;
 		mInitHeading = mCurHeading;
 	}
@@ -175,11 +175,11 @@ public class KnobDrag : MMOMonoBehaviour, ITouchCallback
 		
 		if(BeaversManager.pInstance.pShowEquationatorTut && EquationatorManager.pInstance._UiEquationator.pTutDialRotate)
 		{
-			point = ((MMOMonoBehaviour)KAUIManager.pInstance).camera.ScreenToWorldPoint(EquationatorManager.pInstance._UiEquationator.GetAnimFingerScreenPos());
+			point = KAUIManager.pInstance.camera.ScreenToWorldPoint(EquationatorManager.pInstance._UiEquationator.GetAnimFingerScreenPos());
 		}
 		else
 		{
-			point = ((MMOMonoBehaviour)KAUIManager.pInstance).camera.ScreenToWorldPoint(Input.mousePosition);
+			point = KAUIManager.pInstance.camera.ScreenToWorldPoint(Input.mousePosition);
 		}
 
 		mCurHeading = (point - transform.position).normalized;
@@ -204,8 +204,7 @@ public class KnobDrag : MMOMonoBehaviour, ITouchCallback
 		{
 			mDialRotTimeParam += Time.deltaTime * mDialRotSpeed;
 			mTargetPrevAngle = transform.eulerAngles.z;
-			Quaternion final = Quaternion.Slerp(mStartRotation, Quaternion.Euler(Vector3.forward * mTargetAngle), mDialRotTimeParam);
-			transform.rotation =  final;
+			transform.rotation = Quaternion.Slerp(mStartRotation, Quaternion.Euler(Vector3.forward * mTargetAngle), mDialRotTimeParam);
 		}
 		else
 		{
@@ -317,8 +316,7 @@ public class KnobDrag : MMOMonoBehaviour, ITouchCallback
 		if(mBounceTimeParam  < 1.0f)
 		{
 			mBounceTimeParam += Time.deltaTime * mBounceRotSpeed;
-			Quaternion final = Quaternion.Slerp(Quaternion.Euler(Vector3.forward * mBounceStartAngle),Quaternion.Euler(Vector3.forward * mBounceEndAngle), mBounceTimeParam );
-			transform.rotation =  final;
+			transform.rotation = Quaternion.Slerp(Quaternion.Euler(Vector3.forward * mBounceStartAngle),Quaternion.Euler(Vector3.forward * mBounceEndAngle), mBounceTimeParam );
 		}
 		else if(mBounceCount >2)
 		{
@@ -363,12 +361,12 @@ public class KnobDrag : MMOMonoBehaviour, ITouchCallback
 		
 		mStartRotation = transform.rotation;
 			
-		float mDist = Mathf.Abs(mTargetAngle - transform.eulerAngles.z);
-		if(mDist >180)
+		float dist = Mathf.Abs(mTargetAngle - transform.eulerAngles.z);
+		if(dist >180)
 		{
-			mDist = 360 - mDist;
+			dist = 360 - dist;
 		}
-		if(mDist<95)
+		if(dist<95)
 		{
 			mDialRotSpeed = mActualDialRotSpeed * 2;
 		}
@@ -380,7 +378,7 @@ public class KnobDrag : MMOMonoBehaviour, ITouchCallback
 	
 	void SetTappedTarget()
 	{
-		Vector3 point = ((MMOMonoBehaviour)KAUIManager.pInstance).camera.ScreenToWorldPoint(Input.mousePosition);
+		Vector3 point = KAUIManager.pInstance.camera.ScreenToWorldPoint(Input.mousePosition);
 		Vector3 curDir = (point - transform.position).normalized;
 		mMovingToTarget = true;
 		mMoveOnFlick = false;
@@ -400,16 +398,16 @@ public class KnobDrag : MMOMonoBehaviour, ITouchCallback
 	void DragOrFlickDial(Vector2 inVecPosition, bool isFlicked)
 	{
 		Vector2 avgDist   = mUserHand.GetAvgDisplacements(0,mMousePosMaxCount);
-		float dragdia = avgDist.magnitude;
+		float avgDistMagnitude = avgDist.magnitude;
 		UtDebug.Log("GetAvgDisplacements = "+avgDist);
 
-		UtDebug.Log("magnitude = " + dragdia);
+		UtDebug.Log("magnitude = " + avgDistMagnitude);
 
-		float mDragDist = Vector2.Distance(inVecPosition, mDragStartPos);
+		float dragDist = Vector2.Distance(inVecPosition, mDragStartPos);
 		
-		UtDebug.Log("OnDragEnd" + mDragDist);
+		UtDebug.Log("OnDragEnd" + dragDist);
 		
-		if(mDragDist < mMinDragDistance)
+		if(dragDist < mMinDragDistance)
 		{
 			SetTappedTarget();
 		}
@@ -484,7 +482,7 @@ public class KnobDrag : MMOMonoBehaviour, ITouchCallback
 	
 	bool IsOnDial()
 	{
-		Vector3 point = ((MMOMonoBehaviour)KAUIManager.pInstance).camera.ScreenToWorldPoint(Input.mousePosition);
+		Vector3 point = KAUIManager.pInstance.camera.ScreenToWorldPoint(Input.mousePosition);
 	
 		if(point.x > collider.bounds.min.x && point.x < collider.bounds.max.x && point.y > collider.bounds.min.y && point.y < collider.bounds.max.y)
 			return true;

@@ -248,8 +248,7 @@ public class LoginManager : MonoBehaviour
 	/// <returns>The unique identifier.</returns>
 	string GetUniqueId()
 	{
-		string uniqueIDString = TripleDES.EncryptUnicode(ProductConfig.pApiKey+UtUtilities.GetUniqueID(), ProductConfig.pSecret);
-        return uniqueIDString;
+		return TripleDES.EncryptUnicode(ProductConfig.pApiKey+UtUtilities.GetUniqueID(), ProductConfig.pSecret);
 	}
 	
 	

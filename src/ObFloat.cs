@@ -25,7 +25,7 @@ public class ObFloat : MonoBehaviour {
 		Vector3 pos = mStartPosition;
 
 		float t = Time.timeSinceLevelLoad;
-		float r = t * 3.1415927f * 2;
+		float r = t * Mathf.PI * 2;
 		if (_Speed.x != 0 && _Distance.x != 0) {
 			// _Speed is in cycles per second: at t = 0 the axis sits at start minus _Distance, and
 			// with a speed of 0.5 it reaches start plus _Distance at t = 1.

@@ -205,8 +205,7 @@ public class ObImpact : MonoBehaviour
             BeaverAmmunition ammo = collision.gameObject.GetComponent<BeaverAmmunition>();
             if (ammo != null && ammo.pIsDamageIncreased)
             {
-                float pPowerupForce = ammo._PowerupForce;
-                pImpactForce += (pImpactForce * pPowerupForce);
+                pImpactForce += (pImpactForce * ammo._PowerupForce);
             }
             if (pImpactForce > 0.0f)
             {

@@ -69,7 +69,7 @@ public class PenguinNPCManager : MonoBehaviour
 	{
         if (ObjType == NPCs.SKIPPER)
         {
-            return (mSkipperBundle.LoadAsset((string)GameSettings.pInstance._Skippers[GameSettings.pInstance.pSelectedSkipper].prefabName) as GameObject);
+            return (mSkipperBundle.LoadAsset(GameSettings.pInstance._Skippers[GameSettings.pInstance.pSelectedSkipper].prefabName) as GameObject);
         }
 		return _NPCORefObjs[(int)ObjType];
 	}

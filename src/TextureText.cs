@@ -105,9 +105,9 @@ public class TextureText : MonoBehaviour
 		// slot.
 		if (!_UserSeperateRenderTexture)
 		{
-			Texture2D tt = new Texture2D(_TargetObjectTextureWidth, _TargetObjectTextureHeight, _TargetObjectTextureFormat, false);
-			tt.name = "textTexture";
-			mTextBMP = new GrBitmap(tt, true, Color.yellow);
+			Texture2D textTexture = new Texture2D(_TargetObjectTextureWidth, _TargetObjectTextureHeight, _TargetObjectTextureFormat, false);
+			textTexture.name = "textTexture";
+			mTextBMP = new GrBitmap(textTexture, true, Color.yellow);
 
 			if(_TargetObject != null)
 			{
@@ -170,10 +170,10 @@ public class TextureText : MonoBehaviour
             // slot texture with exactly that name is reused. A new size or any other texture leads
             // to a new one being created and assigned; a tracked one that it replaces is released.
             String targetName = "((TextRenderTexture))" + _TargetObjectTextureWidth + "," + _TargetObjectTextureHeight;
-            RenderTexture renderTexture2 = null;
+            RenderTexture targetTexture = null;
             if (renderTexture != null && renderTexture.name == targetName)
             {
-                renderTexture2 = renderTexture as RenderTexture;
+                targetTexture = renderTexture as RenderTexture;
             }
             else 
             {
@@ -183,22 +183,22 @@ public class TextureText : MonoBehaviour
                     mRenderTextures.Remove((RenderTexture)renderTexture);
                     Destroy(renderTexture);
                 }
-                renderTexture2 = new RenderTexture(_TargetObjectTextureWidth, _TargetObjectTextureHeight, 16, RenderTextureFormat.ARGB32);
-                renderTexture2.name = targetName;
+                targetTexture = new RenderTexture(_TargetObjectTextureWidth, _TargetObjectTextureHeight, 16, RenderTextureFormat.ARGB32);
+                targetTexture.name = targetName;
 
-                UtUtilities.SetObjectTexture(_TargetObject, _TargetObjectMaterialIndex, renderTexture2);
+                UtUtilities.SetObjectTexture(_TargetObject, _TargetObjectMaterialIndex, targetTexture);
             }
 			
 			// Each render texture is tracked only once, with the latest string written to it, so
 			// focus handling recreates it a single time with that string.
-			if (!IsAdded(renderTexture2))
+			if (!IsAdded(targetTexture))
 			{
-				mRenderTextures.Add(renderTexture2);
+				mRenderTextures.Add(targetTexture);
 				mText.Add(str);
 			}
 			else
 			{
-				mText[mRenderTextures.IndexOf(renderTexture2)] = str;
+				mText[mRenderTextures.IndexOf(targetTexture)] = str;
 			}
 
 			// Clearing to colour wipes earlier text, while Nothing lets the new string draw over
@@ -232,12 +232,12 @@ public class TextureText : MonoBehaviour
 					textRender = _MainCam.AddComponent<GrTextDelayRenderer>();
 				}
 
-				textRender.AddDelayedRender(mTextCamera.GetComponent<Camera>(), mTextObj.gameObject.GetComponent<GUIText>(), str, mTextObj.gameObject.GetComponent<GUIText>().alignment, renderTexture2, null);
+				textRender.AddDelayedRender(mTextCamera.GetComponent<Camera>(), mTextObj.gameObject.GetComponent<GUIText>(), str, mTextObj.gameObject.GetComponent<GUIText>().alignment, targetTexture, null);
 			}
 			else
 			{
 				mTextObj.gameObject.GetComponent<GUIText>().text = str;
-				UtUtilities.TextRenderTexture(mTextCamera.GetComponent<Camera>(), mTextObj.gameObject.GetComponent<GUIText>(), renderTexture2, null);
+				UtUtilities.TextRenderTexture(mTextCamera.GetComponent<Camera>(), mTextObj.gameObject.GetComponent<GUIText>(), targetTexture, null);
 			}		
 		}
 		else
