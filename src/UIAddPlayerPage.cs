@@ -104,7 +104,7 @@ public class UIAddPlayerPage : KAUI
 	{
 
 
-        if (!LoginManager.pInstance._IsUnauthorizedUser)  // [Auth]
+        if (!LoginManager.pInstance._IsUnauthorizedUser)
         {
             SetVisibility(true);
         }
@@ -116,7 +116,7 @@ public class UIAddPlayerPage : KAUI
 			mMenu = (UiChildLogInMenu)_MenuList[0];
 		}
 		mError = ErrorType.NONE;
-		bool findFlag = false;
+		bool found = false;
 		mMenu.ClearItems();
 		mParentAPIKey = inParentInfo.ApiToken;
 	    LoginManager.pInstance.pmParentEmailID = inParentInfo.Email;
@@ -135,25 +135,25 @@ public class UIAddPlayerPage : KAUI
 				ChildData ud = new ChildData();
 				ud._Info = item;
 				w.SetUserData(ud);
-				if (!findFlag)
+				if (!found)
 				{
 					mCurrentChildData = ud;
 					mTxtChildName.SetText(item.UserName);
-					findFlag = true;
+					found = true;
 				}
 			}
 
 			String lastPlayedChildName = LoginManager.pInstance.GetLastPlayedChildName();
-			setSelectedItem(String.IsNullOrEmpty(lastPlayedChildName) && findFlag ? inParentInfo.ChildList[0].UserName : lastPlayedChildName);
+			setSelectedItem(String.IsNullOrEmpty(lastPlayedChildName) && found ? inParentInfo.ChildList[0].UserName : lastPlayedChildName);
 
 
-            if (LoginManager.pInstance._IsUnauthorizedUser) // [Auth]
+            if (LoginManager.pInstance._IsUnauthorizedUser)
             {
                 mBtnAddPlayer.SetState(KAUIState.DISABLED);
             }
             else
             {
-                mBtnAddPlayer.SetState(mMenu.GetNumItems() < 6 ? KAUIState.INTERACTIVE : KAUIState.DISABLED);
+                mBtnAddPlayer.SetState(mMenu.GetNumItems() < LoginManager.pInstance._MaxNumChild ? KAUIState.INTERACTIVE : KAUIState.DISABLED);
             }
 		}
         else if(inParentInfo.ChildList ==null)
@@ -163,7 +163,7 @@ public class UIAddPlayerPage : KAUI
 
 
         
-        if (!findFlag)
+        if (!found)
         {
             mError = ErrorType.NO_CHILD;
             SetState(KAUIState.DISABLED);
@@ -200,7 +200,7 @@ public class UIAddPlayerPage : KAUI
 		else if (itemName == "BtnAddNewPlayer")
 		{
 			ObjRefManager.pInstance._UiParents.ShowButtons(false);
-			if (mMenu.GetNumItems() >= 6)
+			if (mMenu.GetNumItems() >= LoginManager.pInstance._MaxNumChild)
 			{
 				GameSettings.pInstance.ShowOkMessageDialog(UiLogIn.GetStrings()._NumChildError.GetLocalizedString(), "OnDBClose", this.gameObject, 5);
 			}
@@ -295,7 +295,7 @@ public class UIAddPlayerPage : KAUI
 	{
 		if (!string.IsNullOrEmpty(childToken))
 		{
-			if (LoginManager.pInstance._IsUnauthorizedUser)  // [Auth]
+			if (LoginManager.pInstance._IsUnauthorizedUser)
 			{
 				UtDebug.Log("UnauthorizedUser : Child Login Completed");
 				ObjRefManager.pInstance._UiParents.ShowButtons(true);

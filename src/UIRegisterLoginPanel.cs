@@ -46,8 +46,7 @@ public class UIRegisterLoginPanel : KAUI
             transform.parent = ObjRefManager.pInstance._UiRegister.transform;
             ObjRefManager.pInstance._UiLogIn.SetVisibility(false);
 
-            bool isRegisterTabChecked = mBtnRegisterTab.IsChecked();
-            if (!isRegisterTabChecked)
+            if (!mBtnRegisterTab.IsChecked())
             {
                 mBtnRegisterTab.SetChecked(true);
             }
@@ -58,8 +57,7 @@ public class UIRegisterLoginPanel : KAUI
             transform.parent = ObjRefManager.pInstance._UiLogIn.transform;
             ObjRefManager.pInstance._UiRegister.SetVisibility(false);
 
-            bool isLoginTabChecked = mBtnLoginTab.IsChecked();
-            if (!isLoginTabChecked)
+            if (!mBtnLoginTab.IsChecked())
             {
                 mBtnLoginTab.SetChecked(true);
             }

@@ -333,22 +333,22 @@ public class UiAddChild : KAUI
 				if (LoginManager.pInstance.pParentInfo != null && LoginManager.pInstance.pParentInfo.LoginStatus == MembershipUserStatus.Success)
 				{
 					SetVisibility(false);
-					GameObject obj = null;					
+					GameObject messageObject = null;					
 					if (!UiParents._IsInParentsPage)
 					{
 						ObjRefManager.pInstance._UIAddPlayerPage.pCurrentChildData = new UIAddPlayerPage.ChildData();
 						ObjRefManager.pInstance._UIAddPlayerPage.pCurrentChildData._Info = LoginManager.pInstance.pParentInfo.ChildList[0];
-						obj = ObjRefManager.pInstance._UIAddPlayerPage.gameObject;
+						messageObject = ObjRefManager.pInstance._UIAddPlayerPage.gameObject;
 						ObjRefManager.pInstance._UiChildLogIn.SetVisibility(false);
 					}
 					else
 					{
 						ObjRefManager.pInstance._UiChildLogIn.pCurrentChildData = new UiChildLogIn.ChildData();
 						ObjRefManager.pInstance._UiChildLogIn.pCurrentChildData._Info = LoginManager.pInstance.pParentInfo.ChildList[0];
-						obj = ObjRefManager.pInstance._UiChildLogIn.gameObject;
+						messageObject = ObjRefManager.pInstance._UiChildLogIn.gameObject;
 						ObjRefManager.pInstance._UIAddPlayerPage.SetVisibility(false);
 					}
-					LoginManager.pInstance.LoginChild(LoginManager.pInstance.pParentInfo.ApiToken, LoginManager.pInstance.pParentInfo.ChildList[0].UserID, LoginManager.pInstance.pLocale, LoginManager.pInstance.pParentInfo.ChildList[0].UserID, obj);
+					LoginManager.pInstance.LoginChild(LoginManager.pInstance.pParentInfo.ApiToken, LoginManager.pInstance.pParentInfo.ChildList[0].UserID, LoginManager.pInstance.pLocale, LoginManager.pInstance.pParentInfo.ChildList[0].UserID, messageObject);
 					return;
 				}
 			}

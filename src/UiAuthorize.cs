@@ -72,8 +72,7 @@ public class UiAuthorize : KAUI
 
 	public void OnServiceEvent_AuthenticateUser_Complete(System.Object inObject)
 	{
-		bool returnVal = (bool)inObject;
-		if (!returnVal || ObjRefManager.pInstance._UiLogIn == null )
+		if (!(bool)inObject || ObjRefManager.pInstance._UiLogIn == null )
 		{
 			GameSettings.pInstance.ShowOkMessageDialog(UiLogIn.GetStrings()._InvalidPassword.GetLocalizedString(), "OnDBClose", this.gameObject, 5);
 		}

@@ -81,23 +81,23 @@ public class UiChildLogIn : KAUI
 		
 		if (inParentInfo.ChildList != null)
 		{
-			foreach (UserLoginInfo tempInfo in inParentInfo.ChildList)
+			foreach (UserLoginInfo childInfo in inParentInfo.ChildList)
 			{
-				KAWidget temp = mMenu.CreateWidget("TemplateName");
+				KAWidget widget = mMenu.CreateWidget("TemplateName");
 				
-				temp.SetText(tempInfo.UserName);
-				UtDebug.LogWarning(" Name: "+tempInfo.UserName+" email: "+tempInfo.Email+" userID: "+tempInfo.UserID);
-				temp.name = "ChildItem_"+tempInfo.UserName;
-				temp.SetVisibility(true);
-				temp.SetState(KAUIState.INTERACTIVE);
+				widget.SetText(childInfo.UserName);
+				UtDebug.LogWarning(" Name: "+childInfo.UserName+" email: "+childInfo.Email+" userID: "+childInfo.UserID);
+				widget.name = "ChildItem_"+childInfo.UserName;
+				widget.SetVisibility(true);
+				widget.SetState(KAUIState.INTERACTIVE);
 				ChildData data = new ChildData();
-				data._Info = tempInfo;
-				temp.SetUserData(data);
+				data._Info = childInfo;
+				widget.SetUserData(data);
 				
 				if (found == false)
 				{
 					mCurrentChildData = data;
-					mTxtChildName.SetText(tempInfo.UserName);
+					mTxtChildName.SetText(childInfo.UserName);
 					found = true;
 				}
 			}
@@ -118,7 +118,7 @@ public class UiChildLogIn : KAUI
 			}
 			else
 			{
-				mBtnAddPlayer.SetState(mMenu.GetNumItems() < 6 ? KAUIState.INTERACTIVE : KAUIState.DISABLED);
+				mBtnAddPlayer.SetState(mMenu.GetNumItems() < LoginManager.pInstance._MaxNumChild ? KAUIState.INTERACTIVE : KAUIState.DISABLED);
 			}
 		}
 		else if (inParentInfo.ChildList == null)
@@ -167,7 +167,7 @@ public class UiChildLogIn : KAUI
 		{
 			ObjRefManager.pInstance._UiParents.ShowButtons(false);
 
-			if(mMenu.GetNumItems() >= 6)
+			if(mMenu.GetNumItems() >= LoginManager.pInstance._MaxNumChild)
 			{
 				GameSettings.pInstance.ShowOkMessageDialog(UiLogIn.GetStrings()._NumChildError.GetLocalizedString(), "OnDBClose", this.gameObject, 5);
 			}
@@ -343,12 +343,12 @@ public class UiChildLogIn : KAUI
 				UISlicedSprite bgSprite = _BackgroundObject.gameObject.GetComponentInChildren<UISlicedSprite>();
 				if(bgSprite != null)
 				{
-					Vector3 _scale = bgSprite.transform.localScale;
-					_scale.y = (_DefaultGrid.cellHeight + mMenuBkgHeightOffsetY) * cellCount;
+					Vector3 scale = bgSprite.transform.localScale;
+					scale.y = (_DefaultGrid.cellHeight + mMenuBkgHeightOffsetY) * cellCount;
 						
 					if(_BackgroundObject != null)
 					{
-						bgSprite.transform.localScale = _scale;
+						bgSprite.transform.localScale = scale;
 					}
 				}
 			}

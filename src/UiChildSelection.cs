@@ -160,17 +160,17 @@ public class UiChildSelection : KAUI
 			
 		if (inParentInfo.ChildList != null)
 		{
-			int temp = 0;
-			foreach (UserLoginInfo tempInfo in inParentInfo.ChildList)
+			int buttonIndex = 0;
+			foreach (UserLoginInfo childInfo in inParentInfo.ChildList)
 			{
-				KAWidget widget = _ChildSelectButtons[temp++];
+				KAWidget widget = _ChildSelectButtons[buttonIndex++];
 				
-				widget.SetText(tempInfo.UserName);
-				widget.name = "ChildItem_"+tempInfo.UserName;
+				widget.SetText(childInfo.UserName);
+				widget.name = "ChildItem_"+childInfo.UserName;
 				widget.SetVisibility(true);
 				widget.SetState(KAUIState.INTERACTIVE);
 				ChildData data = new ChildData();
-				data._Info = tempInfo;
+				data._Info = childInfo;
 				widget.SetUserData(data);
 				if (found == false)
 				{
