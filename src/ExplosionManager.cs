@@ -43,9 +43,9 @@ public class ExplosionManager : MonoBehaviour
 				// A collider that reaches into the sphere from a centre beyond it counts as at the radius.
 				float dist = Mathf.Clamp(Vector3.Distance(targetPosition, pos), 0.0f, explosionRadius);
 				float forceAtPoint = explosionForce - ((explosionForce / explosionRadius) * dist);
-				Vector3 _ExplosionDirPoint = (targetPosition - pos).normalized;
+				Vector3 explosionDir = (targetPosition - pos).normalized;
 
-				holder.AddForce(_ExplosionDirPoint * forceAtPoint, _ExplosionForceMode);
+				holder.AddForce(explosionDir * forceAtPoint, _ExplosionForceMode);
 
 				float damageAtThisPoint = (damageAtCenter - ((damageAtCenter - minDamage) / explosionRadius) * dist);
 

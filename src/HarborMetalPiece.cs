@@ -5,8 +5,7 @@ public class HarborMetalPiece : MonoBehaviour {
 	
 	void OnCollisionEnter(Collision col)
 	{
-		BeaverAmmunition script = col.gameObject.GetComponent<BeaverAmmunition>
-																() as BeaverAmmunition;
+		BeaverAmmunition script = col.gameObject.GetComponent<BeaverAmmunition>();
 		if(_HarborBossMgr != null)
 		{ 
 			if(script == null || script == HarborBossManager.pLastAmmoDroppedLog)

@@ -566,12 +566,10 @@ public class KAUiIAP : KAUI
     {
         if (mPrevSelected != null && selectedItem != mPrevSelected)
         {
-            KAWidget checkBox = mPrevSelected.FindChildItem("BtnFrame") as KAWidget;
-            KAToggleButton prevToggle = checkBox as KAToggleButton;
+            KAToggleButton prevToggle = mPrevSelected.FindChildItem("BtnFrame") as KAToggleButton;
             prevToggle.SetChecked(false);
         }
-        KAWidget checkBox1 = selectedItem.FindChildItem("BtnFrame") as KAWidget;
-        KAToggleButton currToggle = checkBox1 as KAToggleButton;
+        KAToggleButton currToggle = selectedItem.FindChildItem("BtnFrame") as KAToggleButton;
         currToggle.SetChecked(true);
         mPrevSelected = selectedItem;
     }

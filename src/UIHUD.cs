@@ -185,7 +185,7 @@ public class UiHUD : KAUI
 			{
 				UtDebug.LogError("Not enough coins for Extra Speed Powerup.");
 				ShowHUD(false);
-				string generalMsg = string.Format(PowerupManager.pInstance._NoCoinsText.GetLocalizedString(),(int)PowerupManager.pInstance._ExtraSpeedPowerupCoins);
+				string generalMsg = string.Format(PowerupManager.pInstance._NoCoinsText.GetLocalizedString(),PowerupManager.pInstance._ExtraSpeedPowerupCoins);
                 BeaversManager.ShowBuyCoins(generalMsg, gameObject, "OnBuyCoins", "OnBuyDBClose");
 			}else
 			{
@@ -207,7 +207,7 @@ public class UiHUD : KAUI
                     {
                         UtDebug.LogError("Not enough coins for Extra Damage Powerup.");
                         ShowHUD(false);
-                        string generalMsg = string.Format(PowerupManager.pInstance._NoCoinsText.GetLocalizedString(),(int)PowerupManager.pInstance._ExtraDamagePowerupCoins);
+                        string generalMsg = string.Format(PowerupManager.pInstance._NoCoinsText.GetLocalizedString(),PowerupManager.pInstance._ExtraDamagePowerupCoins);
                         BeaversManager.ShowBuyCoins(generalMsg, gameObject, "OnBuyCoins", "OnBuyDBClose");
                     }
                     else
